@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker point, found by its Mark value.
+/// </summary>
+public class BubbleFramePoint : TortabexPointMarkBase
+{
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Editor-only scale settings; this type has no Reset override that copies them into runtime
+/// values.
+/// </summary>
+[System.Serializable]
+public class BulletPropertyScaleData : BaseBulletPropertyData
+{
+    [FieldName("弹射物缩小")]
+    [SerializeField] Vector3 upScale;
+    [FieldName("弹射物放大")]
+    [SerializeField] Vector3 downScale;
+}

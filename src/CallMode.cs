@@ -1,0 +1,9 @@
+/// <summary>
+/// Mouse is 0, the default, and Other and Special are fixed at 10 and 20.
+/// </summary>
+public enum CallMode
+{
+    Mouse,
+    Other = 10,
+    Special = 20,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// 追逐模式
+/// </summary>
+public class ChaseModePrucedure : BaseModePrucedure
+{
+}

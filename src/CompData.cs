@@ -1,0 +1,8 @@
+/// <summary>
+/// ThingComp.OnInit calls Reset; the default does nothing.
+/// </summary>
+public abstract class CompData
+{
+    public virtual void Reset() { }
+
+}

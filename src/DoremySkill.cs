@@ -1,0 +1,9 @@
+using Spine.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Uses only the base skill behaviour.
+/// </summary>
+public class DoremySkill : NewBossSkillBase
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker point, found by its Mark value.
+/// </summary>
+public class Fog : TortabexPointMarkBase
+{
+    
+}

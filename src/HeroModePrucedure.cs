@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// 英雄模式
+/// </summary>
+public class HeroModePrucedure : BaseModePrucedure
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and adds no behaviour when attached.
+/// </summary>
+public class LifeRange : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+namespace MyGame
+{
+    public enum HideOrShow
+    {
+        Hide = 0,
+        Show = 1,
+    }
+}

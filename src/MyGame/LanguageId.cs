@@ -1,0 +1,9 @@
+namespace MyGame
+{
+    public enum LanguageId
+    {
+        Chinese = 0,
+        English = 1,
+        Japanese = 2,
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// 练习场模式
+/// </summary>
+public class PracticeModePruedure : BaseModePrucedure
+{
+}

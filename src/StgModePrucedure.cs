@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Stg模式
+/// </summary>
+public class StgModePrucedure : BaseModePrucedure
+{
+}

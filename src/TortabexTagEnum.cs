@@ -1,0 +1,11 @@
+/// <summary>
+/// 自定义Tag枚举
+/// </summary>
+public enum TortabexTagEnum
+{
+    /// <summary>
+    /// Fixed at 0, so an unset field reads as KongTou rather than as no tag.
+    /// </summary>
+    [EnumName("空投")]
+    KongTou = 0,    //空投
+}

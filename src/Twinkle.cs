@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Twinkle : MonoBehaviour
+{
+    public void Update()
+    {
+    }
+}
