@@ -1,4 +1,3 @@
-using torvilor;
 using UnityEngine;
 
 /// <summary>

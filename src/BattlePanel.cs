@@ -2,8 +2,6 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using static ExcelDataModify;
-using static ZalnoRelAsset;
 
 //战斗面板，里面的UI显示信息具体见名字，顶部说明
 public class BattlePanel : PanelBase

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using TimeUnit = ReadyGamerOne.Utility.TimeUnit;
 
 /// <summary>
 /// 自适应按钮

@@ -1,4 +1,3 @@
-using EnumBuff = Defines.EnumBuff;
 
 /// <summary>
 /// Chooses the buff class from the configured duration.

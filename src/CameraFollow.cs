@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using DG.Tweening;
-using Framework;
 using UnityEngine;
 using UnityEngine.Rendering;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using UStart;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using HumanAI;
 using LitJson;
 using Spine.Unity;
 using UnityEngine.Events;
@@ -11,8 +9,6 @@ using Dranelor;
 using TMPro;
 using System.Security.Cryptography;
 using System;
-using DarkTonic.MasterAudio;
-using IngameDebugConsole;
 using UnityEngine.SceneManagement;
 using System.Threading.Tasks;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// Sets this portrait's anchored position every frame from the dialogue config entry keyed by Name.

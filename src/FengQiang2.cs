@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using ScriptGenerated;
 
 /// <summary>
 /// This wind wall stacks SmallNodeCount ring nodes up its height; big nodes set the key sizes and

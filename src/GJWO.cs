@@ -1,4 +1,3 @@
-using Cysharp.Threading.Tasks;
 using Spine;
 using Spine.Unity;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using DG.Tweening;
-using I2.Loc;
 using LitJson;
-using SPFramework;
 using System;
 using System.Collections;
 using System.Collections.Generic;

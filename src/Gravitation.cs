@@ -1,5 +1,4 @@
 using UnityEngine;
-using RiseAndFall;
 using TMPro;
 using System;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using CustomEvent;
 
 /// <summary>
 ///  重写

@@ -1,11 +1,9 @@
 using DG.Tweening;
-using SPActor;
 using Spine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TaoTie;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

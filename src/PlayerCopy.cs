@@ -1,4 +1,3 @@
-using QFramework.Example;
 using UnityEngine;
 
 

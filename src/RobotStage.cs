@@ -1,8 +1,6 @@
 using Spine.Unity; using System.Collections; using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI; using System;
-using Sirenix.OdinInspector;
-using Status = AIAgent2D.Status;
 
 /// <summary>
 /// 机器人boss的阶段

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using Framework2DGame;
 using LitJson;
 using Spine.Unity;
 using Spine.Unity.Examples;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using I2.Loc;
 using UnityEngine;
 
 public class SaveManager : BaseSingleTon<SaveManager>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using IngameDebugConsole;
 using Rewired;
 using System.Collections.Generic;
 using System;

@@ -1,15 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using FancyScrollView.Example05;
 using System;
-using FluxAssembly.Flux;
 using Spine;
 using System.Collections.Generic;
 using System.Linq;
 using Event = Spine.Event;
 using DG.Tweening;
-using Obi;
-using FMODUnity;
 
 public class SummonPerformanceYoumu : SummonPerformanceBase
 {

@@ -4,12 +4,9 @@ using System.Threading.Tasks;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
-using EditorExtension;
-using TimeManagerEx;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
-using ObvivioTools;
 public class TC:TortabexMono
 {
     [FieldName("禁止操作")]public bool CantOprate=true;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
-using EventMgr = MyEventSystem.EventMgr;
 
 public class TargetTool:MonoBehaviour
 {

@@ -1,7 +1,3 @@
-using FluxJson;
-using FluxJson.Linq;
-using Framework.Localization;
-using I2.Loc;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

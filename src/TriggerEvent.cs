@@ -1,4 +1,3 @@
-using Cysharp.Threading.Tasks;
 using UnityEngine;
 using System.Threading.Tasks;
 using System.Collections.Generic;

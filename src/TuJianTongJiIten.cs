@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Framework.Localization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

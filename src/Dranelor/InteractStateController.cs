@@ -1,6 +1,3 @@
-using Cysharp.Threading.Tasks;
-using FrameWork;
-using FrameWork.Battle;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using Cysharp.Threading.Tasks;
-using FrameWork;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,5 @@
-using FrameWork;
 using UnityEngine;
 using System.Collections.Generic;
-using FrameWork.Battle;
-using FrameWork.Data;
 
 
 namespace Dranelor
