@@ -1,0 +1,35 @@
+// Stands in for Unity's Debug (the console: one line each on standard output, prefixed by the level),
+// Gizmos (editor drawing: nothing to do headless) and ScreenCapture (writes a 1x1 blank PNG).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Write("Log", message);
+        public static void LogWarning(object message) => Write("Warning", message);
+        public static void LogError(object message) => Write("Error", message);
+
+        public static void LogException(Exception exception)
+        {
+            string at = exception.StackTrace?.Split('\n')[0].Trim();
+            Write("Exception", $"{exception.GetType().Name}: {exception.Message}" + (at == null ? "" : " (" + at + ")"));
+        }
+
+        static void Write(string level, object message) =>
+            Console.Out.WriteLine($"[{level}] " + (message?.ToString() ?? "Null").Replace("\r\n", "\n").Replace("\n", " | "));
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+    }
+
+    public static class ScreenCapture
+    {
+        public static void CaptureScreenshot(string filename) =>
+            File.WriteAllBytes(filename, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+    }
+}
