@@ -197,7 +197,7 @@ namespace UnityEngine
         {
             double d = rad * 180.0 / Math.PI % 360.0;
             if (d < 0) d += 360.0;
-            if (d > 359.9999) d = 0;
+            if (d > 359.9999 || d == 0) d = 0; // also turns -0 into 0
             return (float)Math.Round(d, 4);
         }
     }
