@@ -4,8 +4,7 @@ using UnityEngine;
 /// Editor-only scale settings; this type has no Reset override that copies them into runtime
 /// values.
 /// </summary>
-[System.Serializable]
-public class BulletPropertyScaleData : BaseBulletPropertyData
+public partial class BulletPropertyScaleData : BaseBulletPropertyData
 {
     [FieldName("弹射物缩小")]
     [SerializeField] Vector3 upScale;

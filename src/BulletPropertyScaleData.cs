@@ -6,7 +6,7 @@ using UnityEngine;
 /// disappearing.
 /// </summary>
 [Serializable]
-public class BulletPropertyScaleData : BaseBulletPropertyData
+public partial class BulletPropertyScaleData : BaseBulletPropertyData
 {
     [FieldName("启用延时")]
     [SerializeField]

@@ -828,24 +828,3 @@ public class CfgRocketComboSetting
 
 	private readonly Dictionary<int, RowCfgRocketComboSetting> _configs = new Dictionary<int, RowCfgRocketComboSetting>();
 }
-public class RowCfgRole
-{
-	public int id;
-	public string annotate;
-	public string condition;
-	public string portrait;
-	public string name;
-	public string race;
-	public string condition1;
-	public int info1;
-	public string condition2;
-	public int info2;
-	public string condition3;
-	public int info3;
-	public string condition4;
-	public List<string> taches1;
-	public string condition5;
-	public List<string> taches2;
-	public string condition6;
-	public List<string> taches3;
-}
