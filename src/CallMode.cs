@@ -4,6 +4,9 @@
 public enum CallMode
 {
     Mouse,
+    Key = 1,
+    Input = 2,
+    Click = 3,
     Other = 10,
     Special = 20,
 }

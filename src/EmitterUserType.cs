@@ -17,4 +17,9 @@ public enum EmitterUserType
     /// </summary>
     [EnumName("主角")]
     Player,
+
+    /// <summary>
+    /// The enemy that the stop events mean is the boss, so this names the same value.
+    /// </summary>
+    Enemy = Boss,
 }

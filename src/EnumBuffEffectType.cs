@@ -16,6 +16,11 @@ public enum EnumBuffEffectType
 	/// </summary>
 	[EnumNameAttribute("消耗型属性变更，血量经验等 【属性id，值】属性id<100时会使用这种效果类型")] PropertyConsumable = 1,
 	[EnumNameAttribute("持久型属性变更，伤害系数等【属性id，值】 属性id>=100时会使用这种效果类型")] Property = 2,
+	/// <summary>
+	/// The names BaseBuff picks by property id: below 100 the consumable kind, 100 or more the lasting one.
+	/// </summary>
+	BaseProperty = PropertyConsumable,
+	AgentProperty = Property,
 	[EnumNameAttribute("触发型buff，满足触发条件后会动态添加给定buff  【触发，事件id，buff1，buff2....】")] Trigger = 3,
 	[EnumNameAttribute("会升级与降级的buff")] DynamicBuff = 4,
 	[EnumNameAttribute("特殊效果   【效果，5，10】 创建一个冰护盾，冰护盾持续10S")] Shield = 5,

@@ -4,6 +4,10 @@ public enum EnumEffect
 	/// Explicit values. A999 is declared second yet holds 999, and None stays 0, the default.
 	/// </summary>
 	None = 0,
+	/// <summary>
+	/// No effect: the same value as None.
+	/// </summary>
+	Null = None,
 	[EnumName("空特效")]
 	A999 = 999,
 	[EnumName("测试特效1")]

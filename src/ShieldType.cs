@@ -10,4 +10,8 @@ public enum ShieldType
     SpellCardShield,    //符卡给予的护盾
     [EnumName("道具给予的护盾")]
     PropShield,     //道具给予的护盾
+    /// <summary>
+    /// No kind given in the buff's parameters.
+    /// </summary>
+    Empty,
 }

@@ -8,4 +8,9 @@ public enum TortabexTagEnum
     /// </summary>
     [EnumName("空投")]
     KongTou = 0,    //空投
+
+    /// <summary>
+    /// The supply drop is the air drop (the same hit sound as 空投 on the boss), so this names the same value.
+    /// </summary>
+    Supply = KongTou,
 }

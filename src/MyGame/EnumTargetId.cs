@@ -12,6 +12,10 @@ namespace MyGame
         /// Zero means no target was picked; NoTarget further down is a choice made on purpose.
         /// </summary>
         None = 0,
+        /// <summary>
+        /// No target picked: the same value as None.
+        /// </summary>
+        NothingId = None,
         [EnumName("Player")]
         Player = 1,
         [EnumName("Boss")]

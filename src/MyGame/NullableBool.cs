@@ -10,5 +10,9 @@ namespace MyGame
         None,
         True,
         False,
+        /// <summary>
+        /// Not set: the same value as None.
+        /// </summary>
+        NotSet = None,
     }
 }
