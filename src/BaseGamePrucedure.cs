@@ -5,6 +5,13 @@ using UnityEngine;
 public abstract class BaseGamePrucedure : IFsmState
 {
     /// <summary>
+    /// 初始化状态
+    /// </summary>
+    public virtual void OnInit()
+    {
+    }
+
+    /// <summary>
     /// 进入状态
     /// </summary>
     public virtual void OnEnter(params object[] args)

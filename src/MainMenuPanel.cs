@@ -111,6 +111,11 @@ public class MainMenuPanel : PanelBase
     [HideInInspector]
     public bool m_SavePanel2;
 
+    /// <summary>
+    /// 存档界面是否显示中
+    /// </summary>
+    public bool haveSavePanel => SavePanel != null && SavePanel.gameObject.activeInHierarchy;
+
     #endregion
 
     [Header("设置界面")]
@@ -574,7 +579,7 @@ public class MainMenuPanel : PanelBase
             // The opening animation waits ClickDelay seconds, converted to milliseconds, so the
             // click animation plays first.
             m_MainPanelBGAnim.Play("盖子0-1");
-        }, ClickDelay * 1000,Dranelor.TimeUnit.Millisecond);
+        }, ClickDelay * 1000,TimeUnit.Millisecond);
     }
 
     /// <summary>

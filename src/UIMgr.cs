@@ -524,21 +524,27 @@ public class UIMgr : MonoBehaviour
         OpenURL(url);
     }
 
+    /// <summary>
+    /// Named levels for NeedReturn: NavigateAndClick runs every check, as level 5 does.
+    /// </summary>
+    public enum Ignore { NavigateAndClick = 5 }
+
     //level 5 覆盖对话框
     //level 4 否 正在切换面板
     //level 3 否
     //level 2 否 突进冷却中
     //level 1 否 攻击CD
     //level null 否 面板正在进行开打关闭动画
-    public static bool NeedReturn(GameObject go, int level = 5, bool back = false)
+    public static bool NeedReturn(GameObject go, int level = 5, bool back = false, bool ignoreStack = false)
     {
         // These first checks always apply, whatever level is passed.
         if (DynamicPanel.Instance.Banner.gameObject.activeInHierarchy) return true;
         if (!Application.isFocused) return true;
         if (Player.Instance != null && Player.Instance.gameObject != null && Player.Instance.CantOparate > 0) return true;
 
-        // back=true lets input through while teaching is shown.
-        if (!back && DynamicPanel.Instance.ExistTeaching) return true;
+        // back=true, or ignoreStack for the teaching stacked above the panel, lets input through
+        // while teaching is shown.
+        if (!back && !ignoreStack && DynamicPanel.Instance.ExistTeaching) return true;
         
         if (!go.activeInHierarchy)
         {
