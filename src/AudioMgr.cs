@@ -301,7 +301,7 @@ public class AudioMgr : MonoSingleton<AudioMgr>
             RemainCDList[i].CD -= TimeManager.DeltaTime;
         }
     }
-    public static AudioSource PlaySoundGP(EnumAudioClip name, float cd = 0, AudioType type = AudioType.Sound, bool autoRecycle = true)
+    public static AudioSource PlaySoundGP(EnumAudioClip name, float cd = 0, AudioType type = AudioType.Sound, bool autoRecycle = true, bool loop = false, bool isStopOther = false)
     {
         if (name == EnumAudioClip.None || !DataMgr.AudioClipPathDic.ContainsKey(name) || string.IsNullOrEmpty(DataMgr.AudioClipPathDic[name].path) || DataMgr.AudioClipPathDic[name].path == "None") return null;
         if (!CurrentRemainCDDic.ContainsKey(name))
@@ -318,7 +318,7 @@ public class AudioMgr : MonoSingleton<AudioMgr>
             cd = (cd == 0) ? DataMgr.AudioClipPathDic[name].cD : cd;
             CurrentRemainCDDic[name].CD = cd;   //赋值cd
             // gp = true stops PlaySound from routing back here and looping forever.
-            return PlaySound(name, type, autoRecycle, true);
+            return PlaySound(name, type, autoRecycle, true, loop, isStopOther);
         }
         return null;
     }
@@ -334,8 +334,10 @@ public class AudioMgr : MonoSingleton<AudioMgr>
     /// <param name="name">音效名</param>
     /// <param name="type">类型：音效，语音，背景音乐</param>
     /// <param name="autoRecycle">是否自动管理生命周期，默认为是</param>
+    /// <param name="loop">是否循环播放(背景音乐总是循环)</param>
+    /// <param name="isStopOther">是否停止同类型的其他音频</param>
     /// <returns></returns>
-    public static AudioSource PlaySound(EnumAudioClip name, AudioType type = AudioType.Sound, bool autoRecycle = true, bool gp = false)
+    public static AudioSource PlaySound(EnumAudioClip name, AudioType type = AudioType.Sound, bool autoRecycle = true, bool gp = false, bool loop = false, bool isStopOther = false)
     {
         if (name == EnumAudioClip.A30)
         {
@@ -352,7 +354,7 @@ public class AudioMgr : MonoSingleton<AudioMgr>
         // coming from it.
         if (DataMgr.AudioClipPathDic[name].cD!=0&&!gp)
         {
-            return PlaySoundGP(name, DataMgr.AudioClipPathDic[name].cD,type,autoRecycle);
+            return PlaySoundGP(name, DataMgr.AudioClipPathDic[name].cD,type,autoRecycle, loop, isStopOther);
         }
         // Reuses an idle source if there is one, or else adds a new AudioSource to the manager's
         // GameObject.
@@ -362,6 +364,12 @@ public class AudioMgr : MonoSingleton<AudioMgr>
 
         // A configured volume of 0 means full scale (1), not silence.
         var volumeScale = DataMgr.AudioClipPathDic[name].volume != 0 ? DataMgr.AudioClipPathDic[name].volume : 1f;
+
+        // The others are only stopped; each stays in its list until its own recycle.
+        if (isStopOther)
+        {
+            (type == AudioType.Voice ? m_VoiceAudios : type == AudioType.Music ? m_MusicAudios : type == AudioType.EnemyAttack ? m_EnemyAttackAudios : m_SoundAudios).ForEach(a => a.Stop());
+        }
 
         switch (type)
         {
@@ -392,6 +400,10 @@ public class AudioMgr : MonoSingleton<AudioMgr>
                 m_MusicAudios.Add(audio);
                 audio.loop = true;
                 break;
+        }
+        if (loop)
+        {
+            audio.loop = true;
         }
 
         // The source is returned before its clip is assigned, so callers may see a null clip until

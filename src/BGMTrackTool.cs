@@ -28,7 +28,7 @@ public class BGMTrackTool : MonoBehaviour
             {
                 // One-shot timer, 7000 ms, for the first-visit achievement; m_First keeps it from
                 // being scheduled twice.
-                Timer time = TimeManager.Timer.AddTimeTask((a) =>
+                int time = TimeManager.Timer.AddTimeTask((a) =>
                 {
                     print("首次进入街机房");
                     BaseMonoSingleTon<GameManager>.Instance.UnlockedAchievement(EventName.FirstEnterBar);

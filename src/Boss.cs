@@ -217,7 +217,7 @@ public class Boss : MonoBehaviour, IEnemy, IBuffOwner
     /// 击中保护间隔
     /// </summary>
     private float m_HitCD;
-    public void ChangeCollider(int colliderIndex)
+    public void ChangeCollider(int colliderIndex = 0)
     {
         for (var i = 0; i < Colliders.Count; i++)
         {

@@ -856,7 +856,7 @@ public class Bullet : ThingWithComps
     /// OldParent and isDestoryed are set before the comps run, so the release timer and later
     /// trigger calls ignore this bullet. Comps can move hitPoint by ref before the effect spawns.
     /// </summary>
-    public void OnHit(Vector2 hitPoint, EnumEffect effectId, EnumAudioClip audioClipId, bool showEffect, string collisionTag = null)
+    public void OnHit(Vector2 hitPoint, EnumEffect effectId, EnumAudioClip audioClipId, bool showEffect = true, string collisionTag = null)
     {
         OldParent = -1;
         isDestoryed = true;

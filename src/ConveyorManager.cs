@@ -216,7 +216,7 @@ public class ConveyorManager : MonoBehaviour
     /// Cancels pending warnings before issuing the stop, otherwise a queued timer could restart the
     /// belt afterwards.
     /// </summary>
-    public object Close(object[] obj)
+    public object Close(object[] obj = null)
     {
         if (audio != null)
         {

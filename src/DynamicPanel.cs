@@ -427,7 +427,9 @@ public class DynamicPanel : PanelBase
     /// <param name="yes">点击是按钮的回调事件</param>
     /// <param name="pause">是否暂停游戏</param>
     /// <param name="no">点击否按钮的回调事件</param>
-    public void ShowComfirm(int tipTextId, UnityAction yes, bool pause = false, UnityAction no = null)
+    /// <param name="CheckBox">是否显示勾选框(确认框没有勾选框)</param>
+    /// <param name="ClickOtherClostCallBack">不点是而关闭时的回调事件</param>
+    public void ShowComfirm(int tipTextId, UnityAction yes, bool pause = false, UnityAction no = null, bool CheckBox = false, UnityAction ClickOtherClostCallBack = null)
     {
         if (BtnClickCD > 0)
             return;
@@ -480,6 +482,8 @@ public class DynamicPanel : PanelBase
         ComfrimYesBtn.onClick.AddListener(afterYesAction);
         A = yes;
         A += afterYesAction;
+        // Any close other than Yes (the No button or No()) also runs ClickOtherClostCallBack.
+        no += ClickOtherClostCallBack;
         ComfirmNoBtn.onClick.RemoveAllListeners();
         // On the No button, closing runs before no. For B, no runs first, then closing.
         ComfirmNoBtn.onClick.AddListener(afterYesAction);
@@ -599,7 +603,7 @@ public class DynamicPanel : PanelBase
             }, 1 * 1000, TimeUnit.Millisecond, 1);
         }
     }
-    public async void ShowTeaching(int index)
+    public async void ShowTeaching(int index = 0)
     {
         // Only one teaching picture or TC at a time; extra calls are dropped.
         if (ExistTeaching)

@@ -1498,7 +1498,7 @@ public class GameManager : BaseMonoSingleTon<GameManager>
     {
         bool queue = arg.IsQueue();
         Player.CanOpenPause = true;
-        DialogueMgr.Instance.InitDialogue(int.Parse(arg[UnityEngine.Random.Range(1, arg.Length - 1)].ToString()), isBubble: true, queue: queue);
+        DialogueMgr.Instance.InitDialogue(int.Parse(arg[UnityEngine.Random.Range(1, arg.Length - 1)].ToString()), bubble: true, queue: queue);
         return null;
     }
 
@@ -1789,7 +1789,7 @@ public class GameManager : BaseMonoSingleTon<GameManager>
     /// </summary>
     /// <param name="arg"></param>
     /// <returns></returns>
-    public object GotoTargetTask(object[] arg)
+    public object GotoTargetTask(params object[] arg)
     {
         // The id is taken from arg[1] when present, or from arg[0] when the event is called
         // directly with one value.

@@ -97,7 +97,7 @@ public class NewBossStageBase : BossStageBase
         {
             if (Boss.Instance.SpecialSkillIndex == 99)
             {
-                skill = SpecialSkills1[Random.Range(0, SpecialSkills1.Count)];
+                skill = SpecialSkills1[UnityEngine.Random.Range(0, SpecialSkills1.Count)];
             }
             else
             {
@@ -118,7 +118,7 @@ public class NewBossStageBase : BossStageBase
             {
                 if (RandomSpecialSkill)
                 {
-                    skill = SpecialSkills[Random.Range(0, SpecialSkills.Count)];
+                    skill = SpecialSkills[UnityEngine.Random.Range(0, SpecialSkills.Count)];
                 }
                 else
                 {
@@ -173,14 +173,14 @@ public class NewBossStageBase : BossStageBase
     object ResetExitCDEvent(object[] arg)
     {
         // The integer Random.Range excludes the max, so (2, 5) yields 2 to 4.
-        CurCD = Random.Range(ExitCD.x, ExitCD.y);
+        CurCD = UnityEngine.Random.Range(ExitCD.x, ExitCD.y);
         return null;
     }
     
     
     object ResetEnterCDEvent(object[] arg)
     {
-        CurCD = Random.Range(EnterCD.x, EnterCD.y);
+        CurCD = UnityEngine.Random.Range(EnterCD.x, EnterCD.y);
         return null;
     }
     

@@ -227,15 +227,15 @@ public class PlayerAttack : PlayerStateBase
                     }
                     else if(collision.transform.position.x < -5)
                     {
-                        ToolFun.ShowEffect(collision.bounds.ClosestPoint(transform.position) + Vector2.left * 0.5f, IceDashData.HitEffect, 270);
+                        ToolFun.ShowEffect((Vector2)collision.bounds.ClosestPoint(transform.position) + Vector2.left * 0.5f, IceDashData.HitEffect, 270);
                     }
                     else if (collision.transform.position.x > 5)
                     {
-                        ToolFun.ShowEffect(collision.bounds.ClosestPoint(transform.position) + Vector2.right * 0.5f, IceDashData.HitEffect, 90);
+                        ToolFun.ShowEffect((Vector2)collision.bounds.ClosestPoint(transform.position) + Vector2.right * 0.5f, IceDashData.HitEffect, 90);
                     }
                     else 
                     {
-                        ToolFun.ShowEffect(collision.bounds.ClosestPoint(transform.position) + Vector2.up * 0.5f, IceDashData.HitEffect, 180);
+                        ToolFun.ShowEffect((Vector2)collision.bounds.ClosestPoint(transform.position) + Vector2.up * 0.5f, IceDashData.HitEffect, 180);
                     }
                    
                 }

@@ -150,7 +150,7 @@ public abstract class SpineBase : MonoBehaviour
     /// <param name="anim">不循环模式下队列执行完的下一个循环动画</param>
     /// <param name="copys">全部循环模式下用到的参数不用填</param>
     /// <param name="loopTimes">全部循环循环模式下用到的参数 队列循环次数不用填</param>
-    public void SetAnimQueue(List<string> animNames, bool lastIsLoop, TrackEntry track = null,
+    public void SetAnimQueue(List<string> animNames, bool lastIsLoop = true, TrackEntry track = null,
         SpineAnimQueueMode mode = SpineAnimQueueMode.LoopLast, List<string> anims = null, string anim = "",
         List<string> copys = null, int loopTimes = 99999,int trackIndex = 0)
     {

@@ -407,7 +407,7 @@ public class ZZZMgr : MonoBehaviour
         Player.StateDic[State.Static].OnEnter();
         Player.Instance.CurLevel = Mathf.Clamp(Player.Instance.CurLevel, Player.Instance.InitLevel + Player.Data.InitialLevel, Player.Instance.MaxLevel);
         BaseSingleTon<SaveManager>.Instance.CurSave1Data.ZZZP1Finish = true;
-        BaseSingleTon<SaveManager>.Instance.SavePlayerData(isSavePlayerData:true, isSaveRecord:true, isSaveWeaponData:true);
+        BaseSingleTon<SaveManager>.Instance.SavePlayerData(true, true, true);
         BaseSingleTon<BattleManager>.Instance.AlreadyReStart = false;
         // The achievement needs all three devices intact; it fires 7 s later.
         if (GameManager.Instance.SRZZNumb == 3)

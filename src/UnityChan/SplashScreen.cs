@@ -14,7 +14,7 @@ namespace UnityChan
         private void NextLevel()
         {
             // Loads the scene at the next build index, which must exist in the build settings.
-            SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1);
         }
     }
 }
