@@ -1863,7 +1863,7 @@ public class ToolFun : MonoBehaviour
             GetMaterials(item, materials);
         }
     }
-    public static void 特效淡入淡出(GameObject go, bool fadeIn, float time, bool autoDes = true)
+    public static void 特效淡入淡出(GameObject go, bool fadeIn, float time, bool autoDes = true, bool isRealTime = false)
     {
         if (go != null)
         {
@@ -1884,7 +1884,7 @@ public class ToolFun : MonoBehaviour
                         num = a;
                         Color c = new Color(oldColor.r, oldColor.g, oldColor.b, num);
                         item.SetColor("_Color", c);
-                    }, oldColor.a, time);
+                    }, oldColor.a, time).SetUpdate(isRealTime);
                 }
             }
             else
@@ -1898,7 +1898,7 @@ public class ToolFun : MonoBehaviour
                         num = a;
                         Color c = new Color(oldColor.r, oldColor.g, oldColor.b, num);
                         item.SetColor("_Color", c);
-                    }, 0, time);
+                    }, 0, time).SetUpdate(isRealTime);
                     // The callback runs once per material. The first one destroys or hides go.
                     // Alpha is then restored so a hidden object comes back opaque when shown
                     // again.

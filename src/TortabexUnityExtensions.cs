@@ -33,7 +33,7 @@ public static class TortabexUnityExtensions
     /// object is collected, and a child that fails the active test is skipped with its whole
     /// subtree.
     /// </summary>
-    private static void GetTsInChildren<T>(Transform trans,List<T> ts, bool containHidden = false)
+    public static void GetTsInChildren<T>(this Transform trans,List<T> ts, bool containHidden = false)
     {
         foreach (Transform t in trans)
         {
