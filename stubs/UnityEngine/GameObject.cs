@@ -3,8 +3,10 @@
 // Internal API for the other stand-ins (all in this assembly):
 //   GameObject.CreateAsset(name)      a GameObject outside the scene (a prefab asset): no messages, not
 //                                     found by Find/FindObjectOfType; Object.Instantiate of it gives a
-//                                     live scene copy. Children parented under it and components added to
-//                                     it stay outside the scene too. Destroy of it is refused, as Unity.
+//                                     live scene copy (Awake/OnEnable run). Make every object of an asset
+//                                     hierarchy with CreateAsset and join them with SetParent; components
+//                                     added, SetActive and enabled on assets send nothing. Destroy of an
+//                                     asset is refused, as Unity; Lifecycle.DestroyNow releases one.
 //   go.AddComponent(Type)             adds a component by type (RequireComponent honoured; adding a
 //                                     RectTransform replaces the plain Transform).
 //   go.m_Components                   the components, Transform first (read only, please).
