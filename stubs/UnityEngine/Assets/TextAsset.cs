@@ -1,0 +1,18 @@
+// Stands in for Unity's TextAsset: a text file loaded as an asset (its text, and its bytes as
+// UTF-8).
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        [SerializeField] string m_Text = "";
+
+        public TextAsset() { }
+        public TextAsset(string text) { m_Text = text ?? ""; }
+
+        public string text => m_Text;
+        public byte[] bytes => Encoding.UTF8.GetBytes(m_Text);
+        public override string ToString() => m_Text;
+    }
+}
