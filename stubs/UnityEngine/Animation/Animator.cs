@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        [SerializeField] float m_Length = 1f;
+        float m_Length = 1f;
 
         public float length => m_Length;
     }
@@ -27,8 +27,8 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
-        [SerializeField] string[] clips = new string[0];
-        [SerializeField] string defaultState;
+        string[] clips = new string[0];
+        string defaultState = null;
         [NonSerialized] AnimationClip[] m_Clips;
 
         public AnimationClip[] animationClips
@@ -57,9 +57,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        [SerializeField] RuntimeAnimatorController m_Controller;
-        [SerializeField] float m_Speed = 1f;
-        [SerializeField] AnimatorUpdateMode m_UpdateMode;
+        RuntimeAnimatorController m_Controller;
+        float m_Speed = 1f;
+        AnimatorUpdateMode m_UpdateMode;
         [NonSerialized] readonly Dictionary<int, AnimationClip> m_StateClips = new Dictionary<int, AnimationClip>();
         [NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 

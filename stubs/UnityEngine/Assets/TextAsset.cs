@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        [SerializeField] string m_Text = "";
+        string m_Text = "";
 
         public TextAsset() { }
         public TextAsset(string text) { m_Text = text ?? ""; }

@@ -4,7 +4,7 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        [SerializeField] float m_Length = 1f;
+        float m_Length = 1f;
 
         // The clip's length in seconds.
         public float length => m_Length;

@@ -8,11 +8,11 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour, IMediaTicking
     {
-        [SerializeField] AudioClip m_Clip;
-        [SerializeField] float m_Volume = 1f;
-        [SerializeField] bool m_Loop;
-        [SerializeField] bool m_Mute;
-        [SerializeField] bool m_PlayOnAwake = true;
+        AudioClip m_Clip;
+        float m_Volume = 1f;
+        bool m_Loop;
+        bool m_Mute;
+        bool m_PlayOnAwake = true;
         [NonSerialized] bool m_Playing, m_Paused;
         [NonSerialized] float m_Time;
 

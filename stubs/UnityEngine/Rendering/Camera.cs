@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        [SerializeField] float m_OrthographicSize = 5f;
+        float m_OrthographicSize = 5f;
 
         // The first enabled, active camera tagged "MainCamera".
         public static Camera main

@@ -1,10 +1,8 @@
-// Stands in for Unity's Font, CharacterInfo and FontStyle: a font with no glyph data whose glyph
-// advance is a fixed share of the size (CJK glyphs a full em, others half), enough for the code
-// that measures text widths.
+// Stands in for Unity's Font and CharacterInfo (FontStyle is with the UI's text enums): a font
+// with no glyph data whose glyph advance is a fixed share of the size (CJK glyphs a full em,
+// others half), enough for the code that measures text widths.
 namespace UnityEngine
 {
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
     public struct CharacterInfo
     {
         public int index;

@@ -11,13 +11,13 @@ namespace UnityEngine
 
     public class ParticleSystem : Component, IMediaTicking
     {
-        [SerializeField] float m_Duration = 5f;
-        [SerializeField] bool m_Looping = true;
-        [SerializeField] float m_StartLifetime = 5f;
-        [SerializeField] float m_StartSize = 1f;
-        [SerializeField] ParticleSystemStopAction m_StopAction;
-        [SerializeField] bool m_EmissionEnabled = true;
-        [SerializeField] bool m_PlayOnAwake = true;
+        float m_Duration = 5f;
+        bool m_Looping = true;
+        float m_StartLifetime = 5f;
+        float m_StartSize = 1f;
+        ParticleSystemStopAction m_StopAction;
+        bool m_EmissionEnabled = true;
+        bool m_PlayOnAwake = true;
         [NonSerialized] bool m_Playing, m_Paused;
         [NonSerialized] float m_Time;
 

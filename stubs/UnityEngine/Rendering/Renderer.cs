@@ -7,9 +7,9 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
-        [SerializeField] Material[] m_Materials;
-        [SerializeField] int m_SortingOrder;
+        bool m_Enabled = true;
+        Material[] m_Materials;
+        int m_SortingOrder;
         [NonSerialized] bool m_Instanced;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
@@ -44,9 +44,9 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] Color m_Color = Color.white;
-        [SerializeField] Vector2 m_Size = Vector2.one;
+        Sprite m_Sprite;
+        Color m_Color = Color.white;
+        Vector2 m_Size = Vector2.one;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get => m_Color; set => m_Color = value; }
@@ -58,8 +58,8 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        [SerializeField] Color m_StartColor = Color.white;
-        [SerializeField] Color m_EndColor = Color.white;
+        Color m_StartColor = Color.white;
+        Color m_EndColor = Color.white;
 
         public Color startColor { get => m_StartColor; set => m_StartColor = value; }
         public Color endColor { get => m_EndColor; set => m_EndColor = value; }

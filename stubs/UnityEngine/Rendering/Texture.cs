@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        [SerializeField] int m_Width = 100;
-        [SerializeField] int m_Height = 100;
+        int m_Width = 100;
+        int m_Height = 100;
 
         public virtual int width { get => m_Width; set => m_Width = value; }
         public virtual int height { get => m_Height; set => m_Height = value; }
@@ -22,8 +22,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        [SerializeField] Texture2D m_Texture;
-        [SerializeField] Vector2 m_Pivot = new Vector2(-1, -1);
+        Texture2D m_Texture;
+        Vector2 m_Pivot = new Vector2(-1, -1);
 
         // The texture the sprite is cut from, a placeholder named like the sprite if none was given.
         public Texture2D texture => m_Texture != null ? m_Texture : m_Texture = new Texture2D { name = name };

@@ -8,7 +8,7 @@ namespace UnityEngine.Video
 {
     public class VideoClip : Object
     {
-        [SerializeField] double m_Length = 1.0;
+        double m_Length = 1.0;
 
         // The clip's length in seconds.
         public double length => m_Length;
@@ -16,8 +16,8 @@ namespace UnityEngine.Video
 
     public class VideoPlayer : Behaviour
     {
-        [SerializeField] VideoClip m_Clip;
-        [SerializeField] RenderTexture m_TargetTexture;
+        VideoClip m_Clip;
+        RenderTexture m_TargetTexture;
         [NonSerialized] readonly Dictionary<ushort, float> m_DirectAudioVolumes = new Dictionary<ushort, float>();
 
         public VideoClip clip { get => m_Clip; set => m_Clip = value; }
