@@ -1,0 +1,80 @@
+// Stands in for Unity's Canvas (namespace UnityEngine): the root of a UI tree. A root canvas in
+// ScreenSpaceOverlay (the default) is laid over the screen as Unity drives it: its RectTransform sits
+// at the screen centre, scaled by its CanvasScaler's factor, sized to the screen divided by that
+// factor; so the world position of any RectTransform under it is in screen pixels (origin bottom
+// left, Screen 1920x1080). A root canvas in another mode maps world positions to the screen through
+// its camera (WorldToScreenPoint) when it has one. A graphic's area on screen is the box around the
+// four corners of its RectTransform's rect. sortingOrder puts a canvas above those with a lower one.
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public class Canvas : Behaviour
+    {
+        [SerializeField] private RenderMode m_RenderMode;
+        [SerializeField] private Camera m_Camera;
+        [SerializeField] private int m_SortingOrder;
+
+        public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
+
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+
+        /// <summary>The nearest enabled Canvas at or above t.</summary>
+        internal static Canvas Nearest(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Canvas c = t.GetComponent<Canvas>();
+                if (c != null && c.enabled) return c;
+            }
+            return null;
+        }
+
+        internal Canvas RootCanvas
+        {
+            get
+            {
+                Canvas root = this;
+                for (Canvas c = this; c != null; c = Nearest(c.transform.parent)) root = c;
+                return root;
+            }
+        }
+
+        /// <summary>Screen pixels covered by t's RectTransform rect, under its canvas's mapping.</summary>
+        internal static Rect ScreenRect(Transform t)
+        {
+            if (!(t is RectTransform rt)) return Rect.zero;
+            Canvas canvas = Nearest(t);
+            Canvas root = canvas == null ? null : canvas.RootCanvas;
+            Camera camera = root != null && root.m_RenderMode != RenderMode.ScreenSpaceOverlay ? root.m_Camera : null;
+            Rect r = rt.rect;
+            float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
+            foreach (Vector2 corner in new[] { r.min, r.max, new Vector2(r.xMin, r.yMax), new Vector2(r.xMax, r.yMin) })
+            {
+                Vector3 p = rt.TransformPoint(corner);
+                if (camera != null) p = camera.WorldToScreenPoint(p);
+                xMin = Mathf.Min(xMin, p.x); xMax = Mathf.Max(xMax, p.x);
+                yMin = Mathf.Min(yMin, p.y); yMax = Mathf.Max(yMax, p.y);
+            }
+            return Rect.MinMaxRect(xMin, yMin, xMax, yMax);
+        }
+
+        /// <summary>Lays a root overlay canvas over the screen.</summary>
+        internal void Drive()
+        {
+            if (!isActiveAndEnabled || m_RenderMode != RenderMode.ScreenSpaceOverlay || Nearest(transform.parent) != null) return;
+            CanvasScaler scaler = GetComponent<CanvasScaler>();
+            float s = scaler != null && scaler.isActiveAndEnabled ? scaler.ScaleFactor() : 1f;
+            transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            transform.localScale = new Vector3(s, s, s);
+            if (transform is RectTransform rt) rt.sizeDelta = new Vector2(Screen.width / s, Screen.height / s);
+        }
+
+        internal static void DriveRootCanvases()
+        {
+            foreach (Canvas canvas in FindObjectsOfType<Canvas>()) canvas.Drive();
+        }
+    }
+}
