@@ -29,5 +29,7 @@ namespace UnityEngine
         public Texture2D texture => m_Texture != null ? m_Texture : m_Texture = new Texture2D { name = name };
         // The pivot in pixels within the texture (its centre unless set).
         public Vector2 pivot => m_Pivot.x >= 0 ? m_Pivot : new Vector2(texture.width / 2f, texture.height / 2f);
+        // The sprite's area in its texture, in pixels (the whole texture).
+        public Rect rect => new Rect(0, 0, texture.width, texture.height);
     }
 }
