@@ -27,8 +27,6 @@ namespace UnityEngine
 
         static AssetStore() => FrameLoop.Resetting += s_Cache.Clear;
 
-        internal static string ProjectRoot => Path.GetDirectoryName(Path.GetFullPath(Application.dataPath));
-
         public static Object Load(string address, Type type)
         {
             if (string.IsNullOrEmpty(address)) throw new AssetLoadException("No asset address given.");
@@ -44,7 +42,7 @@ namespace UnityEngine
             if (!typeof(Object).IsAssignableFrom(type)) throw new AssetLoadException($"{type.Name} is not an asset type (address {address}).");
             bool needsFile = type == typeof(GameObject) || type == typeof(TextAsset);
             string file = needsFile ? FindFile(address, type) : null;
-            if (needsFile && file == null) throw new AssetLoadException($"No asset at address \"{address}\" ({Path.Combine(ProjectRoot, address)} not found).");
+            if (needsFile && file == null) throw new AssetLoadException($"No asset at address \"{address}\" ({Application.AssetFile(address)} not found).");
             if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(address) };
             if (type == typeof(GameObject))
             {
@@ -60,7 +58,7 @@ namespace UnityEngine
 
         static string FindFile(string address, Type type)
         {
-            string path = Path.Combine(ProjectRoot, address);
+            string path = Application.AssetFile(address);
             if (File.Exists(path)) return path;
             string dir = Path.GetDirectoryName(path);
             if (Path.HasExtension(address) || !Directory.Exists(dir)) return null;
