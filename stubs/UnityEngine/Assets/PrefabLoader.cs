@@ -7,7 +7,9 @@
 //   component= { "type": "TypeName", "member": value, ... }
 //              type: a full name (UnityEngine.UI.Image) or a plain name (Image, Player; global
 //              types first), searched in every loaded assembly. A member is a field (public or
-//              not) or a settable property of the component, e.g. "enabled": false.
+//              not) or a settable property of the component, e.g. "enabled": false, or a
+//              read-only property given an object, whose members are set in place (a particle
+//              system's "main": { "loop": false, "duration": 0.5, "startLifetime": 0.25 }).
 //              "Transform" and "RectTransform" entries set the object's own transform (a
 //              RectTransform entry turns it into one): localPosition, localEulerAngles,
 //              localScale, anchorMin, anchorMax, pivot, sizeDelta, anchoredPosition (give anchors
@@ -16,7 +18,8 @@
 //              number; Vector2/3/4, Vector2Int, Quaternion as [x, y(, z(, w))]; Color as
 //              [r, g, b(, a = 1)]; Color32 as [r, g, b, a] (0-255); Rect as [x, y, width, height];
 //              an array or List as [ value, ... ]; a [Serializable] class or struct as
-//              { "field": value, ... }.
+//              { "field": value, ... }; a number for a type with an implicit conversion from
+//              float (MinMaxCurve).
 //              For a UnityEngine.Object-typed member, a string is
 //                "Assets/..."            an asset by address (AssetStore.cs), e.g. a Sprite or a
 //                                        prefab (a Component-typed member gets the prefab's
@@ -110,9 +113,15 @@ namespace UnityEngine
                     return true;
                 }
                 PropertyInfo p = t.GetProperty(key, Members);
-                if (p != null && p.CanWrite && p.GetIndexParameters().Length == 0)
+                if (p == null || p.GetIndexParameters().Length != 0) continue;
+                if (p.CanWrite)
                 {
                     p.SetValue(target, Convert(value, p.PropertyType, p.CanRead ? p.GetValue(target) : null, root));
+                    return true;
+                }
+                if (value != null && value.IsObject)
+                {
+                    Fill(p.GetValue(target), value, root);
                     return true;
                 }
             }
@@ -141,6 +150,9 @@ namespace UnityEngine
                 foreach (JsonData item in Items(v)) list.Add(Convert(item, type.GetGenericArguments()[0], null, root));
                 return list;
             }
+            MethodInfo implicitFromFloat = type.GetMethod("op_Implicit", new[] { typeof(float) });
+            if (!v.IsArray && !v.IsObject && implicitFromFloat != null && implicitFromFloat.ReturnType == type)
+                return implicitFromFloat.Invoke(null, new object[] { (float)Number(v) });
             object boxed = current ?? Activator.CreateInstance(type, true);
             if (v.IsArray)
             {
