@@ -125,7 +125,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        private List<UnityAction> m_Calls;
+        [NonSerialized] private List<UnityAction> m_Calls;
 
         internal override Type[] EventTypes => Type.EmptyTypes;
 
@@ -145,7 +145,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        private List<UnityAction<T0>> m_Calls;
+        [NonSerialized] private List<UnityAction<T0>> m_Calls;
 
         internal override Type[] EventTypes => new[] { typeof(T0) };
 

@@ -5,12 +5,15 @@
 // left, Screen 1920x1080). A root canvas in another mode maps world positions to the screen through
 // its camera (WorldToScreenPoint) when it has one. A graphic's area on screen is the box around the
 // four corners of its RectTransform's rect. sortingOrder puts a canvas above those with a lower one.
+#pragma warning disable CS0649 // serialized fields: set from prefab data and copied by Instantiate
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         [SerializeField] private RenderMode m_RenderMode;
@@ -20,6 +23,12 @@ namespace UnityEngine
         public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
 
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+
+        internal override void OnEngineEnable()
+        {
+            EventSystem.Hook();
+            Drive();
+        }
 
         /// <summary>The nearest enabled Canvas at or above t.</summary>
         internal static Canvas Nearest(Transform t)
@@ -45,21 +54,23 @@ namespace UnityEngine
         /// <summary>Screen pixels covered by t's RectTransform rect, under its canvas's mapping.</summary>
         internal static Rect ScreenRect(Transform t)
         {
-            if (!(t is RectTransform rt)) return Rect.zero;
+            if (!(t is RectTransform rt)) return new Rect(0, 0, 0, 0);
             Canvas canvas = Nearest(t);
             Canvas root = canvas == null ? null : canvas.RootCanvas;
             Camera camera = root != null && root.m_RenderMode != RenderMode.ScreenSpaceOverlay ? root.m_Camera : null;
             Rect r = rt.rect;
             float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
-            foreach (Vector2 corner in new[] { r.min, r.max, new Vector2(r.xMin, r.yMax), new Vector2(r.xMax, r.yMin) })
+            foreach (Vector2 corner in new[] { new Vector2(r.x, r.y), new Vector2(r.x + r.width, r.y), new Vector2(r.x, r.y + r.height), new Vector2(r.x + r.width, r.y + r.height) })
             {
                 Vector3 p = rt.TransformPoint(corner);
                 if (camera != null) p = camera.WorldToScreenPoint(p);
                 xMin = Mathf.Min(xMin, p.x); xMax = Mathf.Max(xMax, p.x);
                 yMin = Mathf.Min(yMin, p.y); yMax = Mathf.Max(yMax, p.y);
             }
-            return Rect.MinMaxRect(xMin, yMin, xMax, yMax);
+            return new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
         }
+
+        internal static bool Contains(Rect r, Vector2 p) => p.x >= r.x && p.x <= r.x + r.width && p.y >= r.y && p.y <= r.y + r.height;
 
         /// <summary>Lays a root overlay canvas over the screen.</summary>
         internal void Drive()

@@ -1,10 +1,12 @@
 // Stands in for Unity's CanvasScaler: gives the root Canvas on its object a scale factor, fixed
 // (ConstantPixelSize; ConstantPhysicalSize counts as 1) or from the screen against the reference
 // resolution (ScaleWithScreenSize, matching width or height or between them in log space, as Unity).
+#pragma warning disable CS0649 // serialized fields: set from prefab data and copied by Instantiate
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
@@ -32,7 +34,6 @@ namespace UnityEngine.UI
         protected override void OnEnable()
         {
             base.OnEnable();
-            EventSystem.Hook();
             Canvas canvas = GetComponent<Canvas>();
             if (canvas != null) canvas.Drive();
         }

@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
@@ -16,12 +17,6 @@ namespace UnityEngine.UI
 
         /// <summary>Sizes the RectTransform to the graphic's own content; a plain Graphic has none.</summary>
         public virtual void SetNativeSize() { }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            EventSystem.Hook();
-        }
     }
 
     public abstract class MaskableGraphic : Graphic { }

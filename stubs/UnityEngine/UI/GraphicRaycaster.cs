@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : UIBehaviour
     {
         public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
@@ -18,19 +19,11 @@ namespace UnityEngine.UI
             {
                 Graphic g = graphics[i];
                 if (!g.raycastTarget || !g.isActiveAndEnabled || Canvas.Nearest(g.transform) != canvas) continue;
-                if (!Canvas.ScreenRect(g.transform).Contains(eventData.position)) continue;
+                if (!Canvas.Contains(Canvas.ScreenRect(g.transform), eventData.position)) continue;
                 hits.Add(new RaycastResult { gameObject = g.gameObject, depth = i, sortingOrder = canvas.sortingOrder });
             }
             hits.Reverse();
             resultAppendList.AddRange(hits);
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            EventSystem.Hook();
-            Canvas canvas = GetComponent<Canvas>();
-            if (canvas != null) canvas.Drive();
         }
     }
 }

@@ -2,10 +2,12 @@
 // scrollSensitivity (wheel up shows what is above), and the content is kept within reach as a scroll
 // view's content anchored at the viewport's top left is: y from 0 up to its overflow below the
 // viewport, x from minus its overflow to the right up to 0. Dragging and inertia are not stood in.
+#pragma warning disable CS0649 // serialized fields: set from prefab data and copied by Instantiate
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour, IScrollHandler
     {
         [SerializeField] private RectTransform m_Content;

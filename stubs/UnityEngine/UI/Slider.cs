@@ -1,6 +1,7 @@
 // Stands in for Unity's UI Slider (left to right): value is kept within minValue..maxValue (rounded
 // when wholeNumbers), and a change invokes onValueChanged. Pressing or dragging the left button over
 // it sets the value from where the pointer lies across its rect on screen.
+#pragma warning disable CS0649 // serialized fields: set from prefab data and copied by Instantiate
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -40,7 +41,7 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left || !Usable) return;
             Rect r = Canvas.ScreenRect(transform);
             if (r.width <= 0) return;
-            value = Mathf.Lerp(m_MinValue, m_MaxValue, Mathf.Clamp01((eventData.position.x - r.xMin) / r.width));
+            value = Mathf.Lerp(m_MinValue, m_MaxValue, Mathf.Clamp01((eventData.position.x - r.x) / r.width));
         }
     }
 }
