@@ -2,9 +2,10 @@
 // ScreenSpaceOverlay (the default) is laid over the screen as Unity drives it: its RectTransform sits
 // at the screen centre, scaled by its CanvasScaler's factor, sized to the screen divided by that
 // factor; so the world position of any RectTransform under it is in screen pixels (origin bottom
-// left, Screen 1920x1080). A root canvas in another mode maps world positions to the screen through
-// its camera (WorldToScreenPoint) when it has one. A graphic's area on screen is the box around the
-// four corners of its RectTransform's rect. sortingOrder puts a canvas above those with a lower one.
+// left, Screen 1920x1080). A root canvas in another mode is left where it is and maps world positions
+// to the screen through its camera (WorldToScreenPoint) when it has one, as is. A graphic's area on
+// screen is the box around the four corners of its RectTransform's rect. sortingOrder puts a canvas's
+// graphics above those of canvases with a lower one.
 #pragma warning disable CS0649 // serialized fields: set from prefab data and copied by Instantiate
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -51,18 +52,31 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The camera through which a root canvas not in overlay maps to the screen; null maps world to screen as is.</summary>
+        internal Camera ScreenCamera
+        {
+            get
+            {
+                Canvas root = RootCanvas;
+                return root.m_RenderMode != RenderMode.ScreenSpaceOverlay ? root.m_Camera : null;
+            }
+        }
+
         /// <summary>Screen pixels covered by t's RectTransform rect, under its canvas's mapping.</summary>
         internal static Rect ScreenRect(Transform t)
         {
             if (!(t is RectTransform rt)) return new Rect(0, 0, 0, 0);
             Canvas canvas = Nearest(t);
-            Canvas root = canvas == null ? null : canvas.RootCanvas;
-            Camera camera = root != null && root.m_RenderMode != RenderMode.ScreenSpaceOverlay ? root.m_Camera : null;
-            Rect r = rt.rect;
+            return ScreenBox(rt.rect, t.position, t.rotation, t.lossyScale, canvas == null ? null : canvas.ScreenCamera);
+        }
+
+        /// <summary>The screen box around the four corners of a rect placed in the world at position, rotation and scale.</summary>
+        internal static Rect ScreenBox(Rect r, Vector3 position, Quaternion rotation, Vector3 scale, Camera camera)
+        {
             float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
             foreach (Vector2 corner in new[] { new Vector2(r.x, r.y), new Vector2(r.x + r.width, r.y), new Vector2(r.x, r.y + r.height), new Vector2(r.x + r.width, r.y + r.height) })
             {
-                Vector3 p = rt.TransformPoint(corner);
+                Vector3 p = position + Transform.Rotate(rotation, Transform.Scale(corner, scale));
                 if (camera != null) p = camera.WorldToScreenPoint(p);
                 xMin = Mathf.Min(xMin, p.x); xMax = Mathf.Max(xMax, p.x);
                 yMin = Mathf.Min(yMin, p.y); yMax = Mathf.Max(yMax, p.y);
