@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -48,7 +49,8 @@ namespace UnityEngine.Events
             MethodInfo method = Find(target.GetType(), methodName, types);
             if (method == null)
                 throw new MissingMethodException(target.GetType().Name, methodName);
-            method.Invoke(target, args);
+            try { method.Invoke(target, args); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
         Type ArgumentType()
