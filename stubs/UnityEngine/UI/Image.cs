@@ -1,6 +1,5 @@
 // Stands in for Unity's UI Image: keeps its sprite and fill amount (0..1, as a filled image shows
-// it); SetNativeSize gives the RectTransform the sprite's size in pixels (its texture's size: the
-// sprites of the stand-in cover their whole texture).
+// it); SetNativeSize gives the RectTransform the size in pixels of the sprite's rect.
 namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
@@ -16,7 +15,7 @@ namespace UnityEngine.UI
         {
             if (m_Sprite == null || !(transform is RectTransform rt)) return;
             rt.anchorMax = rt.anchorMin;
-            rt.sizeDelta = new Vector2(m_Sprite.texture.width, m_Sprite.texture.height);
+            rt.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
         }
     }
 }
