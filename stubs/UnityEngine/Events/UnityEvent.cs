@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -48,7 +49,8 @@ namespace UnityEngine.Events
             MethodInfo method = Find(target.GetType(), methodName, types);
             if (method == null)
                 throw new MissingMethodException(target.GetType().Name, methodName);
-            method.Invoke(target, args);
+            try { method.Invoke(target, args); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
         Type ArgumentType()
@@ -125,7 +127,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        private List<UnityAction> m_Calls;
+        [NonSerialized] private List<UnityAction> m_Calls;
 
         internal override Type[] EventTypes => Type.EmptyTypes;
 
@@ -145,7 +147,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        private List<UnityAction<T0>> m_Calls;
+        [NonSerialized] private List<UnityAction<T0>> m_Calls;
 
         internal override Type[] EventTypes => new[] { typeof(T0) };
 
