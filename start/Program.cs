@@ -7,13 +7,16 @@
 //   hold KEY SECONDS    the key is held down for that long
 //   show [PATH]         print the active hierarchy (or the object at PATH) with texts and positions
 //   quit                end the run (so does the end of the input)
+// Game data is read from the nearest Assets folder above the working directory; saves go to the
+// folder given as the first argument, or "save" in the working directory.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     static int Main(string[] args)
     {
@@ -33,16 +36,11 @@ static class Program
             switch (words[0])
             {
                 case "wait":
-                    FrameLoop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                    FrameLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
                 case "press":
                 case "hold":
-                    KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
-                    Devices.SetKey(key, true);
-                    if (words[0] == "hold") FrameLoop.Run(float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
-                    else FrameLoop.Step();
-                    Devices.SetKey(key, false);
-                    FrameLoop.Step();
+                    Press(words[1], words[0] == "hold" ? float.Parse(words[2], CultureInfo.InvariantCulture) : 0f);
                     break;
                 case "show":
                     Show(words.Length > 1 ? string.Join(" ", words.Skip(1)) : null);
@@ -57,18 +55,40 @@ static class Program
         return 0;
     }
 
-    /// <summary>The objects of the first scene, as the scene would hold them.</summary>
-    static void CreateFirstScene()
+    /// <summary>
+    /// The objects of the first scene, as the scene would hold them. Scenes are not written (loading
+    /// one gives an empty scene), so the objects every scene of the game holds (the cameras and the
+    /// managers placed in scenes) are made once here and kept across scene loads.
+    /// </summary>
+    public static void CreateFirstScene()
     {
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
+        // MainMenuPanel plays the menu's "盖子…" states on it.
         camera.AddComponent<Animator>();
-        new GameObject("UICamera").AddComponent<Camera>();
-        new GameObject("AudioMgr").AddComponent<AudioMgr>();
-        new GameObject("AchievementMgr").AddComponent<AchievementMgr>();
+        var uiCamera = new GameObject("UICamera");
+        uiCamera.AddComponent<Camera>();
+        // AudioMgr's Awake registers the music event the menu raises; AchievementMgr is reached by no
+        // code, so it runs only when placed; SettingMgr sets its Instance in Awake.
+        var audio = new GameObject("AudioMgr");
+        audio.AddComponent<AudioMgr>();
+        var achievements = new GameObject("AchievementMgr");
+        achievements.AddComponent<AchievementMgr>();
         new GameObject("SettingMgr").AddComponent<SettingMgr>();
+        foreach (GameObject kept in new[] { camera, uiCamera, audio, achievements })
+            UnityEngine.Object.DontDestroyOnLoad(kept);
         new GameObject("GameManager").AddComponent<GameManager>().AutoStart = true;
+    }
+
+    static void Press(string name, float seconds)
+    {
+        KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+        Devices.SetKey(key, true);
+        if (seconds > 0) FrameLoop.Run(seconds);
+        else FrameLoop.Step();
+        Devices.SetKey(key, false);
+        FrameLoop.Step();
     }
 
     static void Show(string path)
@@ -81,11 +101,17 @@ static class Program
             Print(root, 0);
     }
 
+    // One line an object: its name, "its text", [the sprite its image shows], {its animator's state}
+    // and its position (anchored position for UI).
     static void Print(Transform t, int depth)
     {
         var line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
         string text = t.GetComponent<UnityEngine.UI.Text>()?.text ?? t.GetComponent<TMPro.TMP_Text>()?.text;
         if (!string.IsNullOrEmpty(text)) line.Append("  \"").Append(text.Replace("\n", "\\n")).Append('"');
+        Sprite sprite = t.GetComponent<UnityEngine.UI.Image>()?.sprite;
+        if (sprite != null) line.Append("  [").Append(sprite.name).Append(']');
+        AnimatorClipInfo[] state = t.GetComponent<Animator>()?.GetCurrentAnimatorClipInfo(0);
+        if (state != null && state.Length > 0) line.Append("  {").Append(state[0].clip.name).Append('}');
         line.Append("  ").Append(t is RectTransform r ? r.anchoredPosition.ToString() : t.position.ToString());
         Console.WriteLine(line);
         foreach (Transform child in t)
