@@ -16,7 +16,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 
-public static class Program
+static class Program
 {
     static int Main(string[] args)
     {
@@ -24,7 +24,7 @@ public static class Program
         Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
         Directory.CreateDirectory(Application.persistentDataPath);
 
-        CreateFirstScene();
+        FirstScene.Create();
         FrameLoop.Step();
 
         string line;
@@ -53,32 +53,6 @@ public static class Program
             }
         }
         return 0;
-    }
-
-    /// <summary>
-    /// The objects of the first scene, as the scene would hold them. Scenes are not written (loading
-    /// one gives an empty scene), so the objects every scene of the game holds (the cameras and the
-    /// managers placed in scenes) are made once here and kept across scene loads.
-    /// </summary>
-    public static void CreateFirstScene()
-    {
-        var camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        // MainMenuPanel plays the menu's "盖子…" states on it.
-        camera.AddComponent<Animator>();
-        var uiCamera = new GameObject("UICamera");
-        uiCamera.AddComponent<Camera>();
-        // AudioMgr's Awake registers the music event the menu raises; AchievementMgr is reached by no
-        // code, so it runs only when placed; SettingMgr sets its Instance in Awake.
-        var audio = new GameObject("AudioMgr");
-        audio.AddComponent<AudioMgr>();
-        var achievements = new GameObject("AchievementMgr");
-        achievements.AddComponent<AchievementMgr>();
-        new GameObject("SettingMgr").AddComponent<SettingMgr>();
-        foreach (GameObject kept in new[] { camera, uiCamera, audio, achievements })
-            UnityEngine.Object.DontDestroyOnLoad(kept);
-        new GameObject("GameManager").AddComponent<GameManager>().AutoStart = true;
     }
 
     static void Press(string name, float seconds)
