@@ -1,0 +1,24 @@
+// Stands in for DOTween's enums and callback delegate (DG.Tweening): Ease, LoopType, UpdateType,
+// RotateMode and TweenCallback, with DOTween's names and numbering.
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    public enum Ease
+    {
+        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
+        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
+        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
+        InBounce, OutBounce, InOutBounce, Flash, InFlash, OutFlash, InOutFlash
+    }
+
+    public enum LoopType { Restart, Yoyo, Incremental }
+
+    public enum UpdateType { Normal, Late, Fixed, Manual }
+
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+}
+
+// Namespaces of DOTween that src imports without using anything from them.
+namespace DG.Tweening.Core { }
+namespace DG.Tweening.Plugins.Options { }
