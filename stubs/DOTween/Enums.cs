@@ -19,6 +19,7 @@ namespace DG.Tweening
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 }
 
-// Namespaces of DOTween that src imports without using anything from them.
-namespace DG.Tweening.Core { }
-namespace DG.Tweening.Plugins.Options { }
+// Namespaces of DOTween that src imports without using anything from them. A namespace only exists in
+// a compiled library through a type, so each holds one internal marker type.
+namespace DG.Tweening.Core { internal static class NamespaceMarker { } }
+namespace DG.Tweening.Plugins.Options { internal static class NamespaceMarker { } }

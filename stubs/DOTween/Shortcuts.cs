@@ -96,7 +96,7 @@ namespace DG.Tweening
                 float f = Mathf.Clamp01(a) * count;
                 int i = Math.Min((int)f, count - 1);
                 Vector3 v = start + TweenManager.Lerp(offsets[i], offsets[i + 1], f - i);
-                if (snapping) v = new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z));
+                if (snapping) v = new Vector3(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y), Mathf.RoundToInt(v.z));
                 setter(v);
             }, 1, duration, TweenManager.Lerp, target, () => start = getter());
             return tween.SetEase(Ease.Linear);
