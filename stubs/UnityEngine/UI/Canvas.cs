@@ -76,7 +76,7 @@ namespace UnityEngine
             float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
             foreach (Vector2 corner in new[] { new Vector2(r.x, r.y), new Vector2(r.x + r.width, r.y), new Vector2(r.x, r.y + r.height), new Vector2(r.x + r.width, r.y + r.height) })
             {
-                Vector3 p = position + Transform.Rotate(rotation, Transform.Scale(corner, scale));
+                Vector3 p = position + rotation * Vector3.Scale(corner, scale);
                 if (camera != null) p = camera.WorldToScreenPoint(p);
                 xMin = Mathf.Min(xMin, p.x); xMax = Mathf.Max(xMax, p.x);
                 yMin = Mathf.Min(yMin, p.y); yMax = Mathf.Max(yMax, p.y);

@@ -40,8 +40,8 @@ namespace UnityEngine.UI
                 }
             foreach (Transform child in t)
                 if (child.gameObject.activeSelf)
-                    Visit(child, position + Transform.Rotate(rotation, Transform.Scale(child.localPosition, scale)),
-                        Transform.Mul(rotation, child.localRotation), Transform.Scale(scale, child.localScale), false,
+                    Visit(child, position + rotation * Vector3.Scale(child.localPosition, scale),
+                        rotation * child.localRotation, Vector3.Scale(scale, child.localScale), false,
                         canvas, camera, point, hits, ref depth);
         }
     }
