@@ -1,13 +1,15 @@
 // Stands in for spine-unity's SkeletonAnimation: the world-space skeleton component. It builds its
 // skeleton and AnimationState from its SkeletonDataAsset on Awake (or on first use, or again with
 // Initialize(true)), advances the state each frame by Time.deltaTime × timeScale, and AnimationName
-// names the animation of track 0 (setting it starts that animation looping on track 0).
+// names the animation of track 0 (setting it starts that animation looping on track 0). Like the
+// runtime's it requires a MeshRenderer, which draws nothing here.
 using System;
 using Spine;
 using UnityEngine;
 
 namespace Spine.Unity
 {
+    [RequireComponent(typeof(MeshRenderer))]
     public class SkeletonAnimation : MonoBehaviour, SkeletonUpdater.IAnimated
     {
         public SkeletonDataAsset skeletonDataAsset;
