@@ -28,4 +28,29 @@ public class PluginTests
         FrameLoop.Run(1f);
         Assert.Equal(2f, go.transform.position.magnitude, 3);
     }
+
+    [Fact]
+    public void FlashFadesThroughItsYoyoLoopsThenRestoresAlphaAndHides()
+    {
+        FrameLoop.Reset();
+        var go = new GameObject("flash");
+        go.SetActive(false);
+        var flash = go.AddComponent<ShanBai>();
+        flash.Renderer = go.AddComponent<SpriteRenderer>();
+        flash.TargetAlpha = 0;
+        flash.StartAlpha = 0.5f;
+        flash.DurationTime = 0.5f;
+        flash.LoopTimes = 3;
+        flash.LoopType = LoopType.Yoyo;
+        go.SetActive(true);
+
+        // Out to alpha 0 and back to 1 after two loops; the third ends at 0, then the callback
+        // sets StartAlpha and hides the object.
+        FrameLoop.Run(1f);
+        Assert.True(go.activeSelf);
+        Assert.InRange(flash.Renderer.color.a, 0.95f, 1f);
+        FrameLoop.Run(0.6f);
+        Assert.False(go.activeSelf);
+        Assert.Equal(0.5f, flash.Renderer.color.a);
+    }
 }
