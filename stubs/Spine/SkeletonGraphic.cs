@@ -21,7 +21,11 @@ namespace Spine.Unity
             }
         }
 
-        void Awake() => Initialize();
+        protected override void Awake()
+        {
+            base.Awake();
+            Initialize();
+        }
 
         void Initialize()
         {
