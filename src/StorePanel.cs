@@ -1,0 +1,44 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// 商店界面（由"打开界面"事件的"商店"打开）
+/// </summary>
+public class StorePanel : PanelBase
+{
+    public static StorePanel Instance;
+
+    public override void Init()
+    {
+        base.Init();
+        Instance = this;
+        gameObject.SetActive(false);
+        InputMgr.StartD += Back;
+        InputMgr.EastD += Back;
+        InputMgr.Mouse1D += Back;
+    }
+
+    protected override void DelayShow(Action hideEvent = null)
+    {
+        base.DelayShow(hideEvent);
+        FadeIn(Time.timeScale == 0);
+    }
+
+    protected override void DelayHide()
+    {
+        base.DelayHide();
+        FadeOut(Time.timeScale == 0, null, null, false, true);
+        // Opening the store put the player in the static state, so closing frees the player.
+        EventMgr.ExecuteEvent(EventName.PlayerFree);
+    }
+
+    public void Back(float obj)
+    {
+        if (UIMgr.NeedReturn(gameObject, 5, true))
+        {
+            return;
+        }
+        AudioMgr.PlaySound(BackClip);
+        Hide();
+    }
+}
