@@ -55,4 +55,9 @@ public class PanelFade : MonoBehaviour
         m_Tween = DOTween.To(() => group.alpha, a => group.alpha = a, alpha, time < 0 ? Duration : time).SetUpdate(unscaled);
         m_Tween.onComplete += () => onComplete?.Invoke();
     }
+
+    private void OnDestroy()
+    {
+        m_Tween?.Kill();
+    }
 }
