@@ -111,6 +111,7 @@ public class InputMgr : MonoSingleton<InputMgr>
         { "enter", KeyCode.Return }, { "numpadEnter", KeyCode.KeypadEnter }, { "leftCtrl", KeyCode.LeftControl }, { "rightCtrl", KeyCode.RightControl }
     };
     private static readonly KeyCode[] JoystickButtons = new KeyCode[20];
+    private static readonly KeyCode[] AllKeys = (KeyCode[])Enum.GetValues(typeof(KeyCode));
     private static readonly Dictionary<string, Control> Controls = new Dictionary<string, Control>();
 
     private static Snapshot s_Now = new Snapshot();
@@ -223,7 +224,7 @@ public class InputMgr : MonoSingleton<InputMgr>
         foreach (var key in JoystickButtons) joystickDown |= Input.GetKeyDown(key);
         foreach (var axis in Axes)
         {
-            float value = Mathf.Abs(Input.GetAxisRaw(axis));
+            float value = Mathf.Abs(Input.GetAxis(axis));
             axisMoved |= value > DeadZone;
             if (value < PressPoint) now.AxesHeld.Remove(axis);
             else if (now.AxesHeld.Add(axis)) axisDown = true;
@@ -232,7 +233,9 @@ public class InputMgr : MonoSingleton<InputMgr>
         now.MousePosition = Input.mousePosition;
         now.AnyButtonDown = Input.anyKeyDown;
         now.AnyDown = now.AnyButtonDown || axisDown;
-        now.IdleTime = Input.anyKey || axisMoved || mouseMoved ? 0 : now.IdleTime + Time.unscaledDeltaTime;
+        bool anyKey = false;
+        foreach (var key in AllKeys) anyKey |= Input.GetKey(key);
+        now.IdleTime = anyKey || axisMoved || mouseMoved ? 0 : now.IdleTime + Time.unscaledDeltaTime;
         bool wasKeyboard = now.IsKeyboard;
         if (Input.anyKeyDown && !joystickDown || mouseMoved) now.IsKeyboard = true;
         else if (joystickDown || axisDown) now.IsKeyboard = false;
@@ -284,7 +287,7 @@ public class InputMgr : MonoSingleton<InputMgr>
         if (control.Key != null) return Input.GetKey(control.Key.Value) ? 1 : 0;
         if (control.Mouse >= 0) return Input.GetMouseButton(control.Mouse) ? 1 : 0;
         if (control.Y != null) return ReadVector(path).magnitude;
-        if (control.X != null) return Mathf.Clamp01(Input.GetAxisRaw(control.X));
+        if (control.X != null) return Mathf.Clamp01(Input.GetAxis(control.X));
         return 0;
     }
 
@@ -295,7 +298,7 @@ public class InputMgr : MonoSingleton<InputMgr>
     {
         var control = Parse(path);
         if (control.Y == null) return Vector2.zero;
-        var value = Vector2.ClampMagnitude(new Vector2(Input.GetAxisRaw(control.X), Input.GetAxisRaw(control.Y)), 1);
+        var value = Vector2.ClampMagnitude(new Vector2(Input.GetAxis(control.X), Input.GetAxis(control.Y)), 1);
         return value.magnitude < DeadZone ? Vector2.zero : value;
     }
 
@@ -365,7 +368,7 @@ public class InputMgr : MonoSingleton<InputMgr>
         }
         else if (!cancel)
         {
-            foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)))
+            foreach (var key in AllKeys)
             {
                 string name = key.ToString();
                 if (name != "None" && !name.StartsWith("Mouse") && !name.StartsWith("Joystick") && Input.GetKeyDown(key))
