@@ -11,6 +11,9 @@ public class BootTests
     public void TheStartBootsThroughLogoAndIntroToTheMainMenuWhereAnyKeyOpensItsButtons()
     {
         FrameLoop.Reset();
+        // The game keeps its timer for the process while its TimeManager object lives one scene
+        // set; a test after another needs the object that ticks that timer made again.
+        _ = TimeManager.Instance;
         Application.dataPath = Path.Combine(RepoRoot(), "Assets");
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "BootTests-" + System.Guid.NewGuid());
         FirstScene.Create();
