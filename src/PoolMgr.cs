@@ -2,17 +2,13 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 按池名取出、回收对象。池名是特效枚举名（EnumEffect）或资源名（DataMgr.AssetPathDic的key），也可以直接是资源地址
+/// 按池名取出、回收对象：池名是特效枚举名（ToolFun.ShowEffect）时取特效的资源地址，否则池名就是资源地址
 /// </summary>
 public static class PoolMgr
 {
     private static string ToAddress(string poolName)
     {
-        if (Enum.TryParse(poolName, out EnumEffect effect) && DataMgr.EffectPathDic.TryGetValue(effect, out var effectPath))
-        {
-            return effectPath;
-        }
-        return DataMgr.AssetPathDic.TryGetValue(poolName, out var path) ? path : poolName;
+        return Enum.TryParse(poolName, out EnumEffect effect) ? DataMgr.EffectPathDic[effect] : poolName;
     }
 
     public static GameObject Spawn(string poolName)

@@ -17,7 +17,10 @@ public class FlowTests
     {
         FrameLoop.Reset();
         Application.dataPath = Path.Combine(DataRoot(), "Assets");
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("flow").FullName;
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "FlowTests");
+        if (Directory.Exists(Application.persistentDataPath))
+            Directory.Delete(Application.persistentDataPath, true);
+        Directory.CreateDirectory(Application.persistentDataPath);
         // The game's timers run on TimeManager, made on first use (an earlier test may have made it).
         _ = TimeManager.Instance;
         var gameManager = new GameObject("GameManager").AddComponent<GameManager>();
