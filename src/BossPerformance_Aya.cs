@@ -688,7 +688,7 @@ public class BossPerformance_Aya : BossPerformanceBase
                     // The dash runs past the player by DashDistance, with MinDistance as a lower
                     // bound. For example, a distance of 3 plus 2 gives 5, which a MinDistance of 6
                     // raises to 6.
-                    vector2 = Boss.Instance.中心点.position + Mathf.Clamp(Vector2.Distance(Boss.Instance.中心点.position, playerPos) + m_CurDashSlashData.DashDistance, MinDistance, 9999) * normalizedVector;
+                    vector2 = (Vector2)Boss.Instance.中心点.position + Mathf.Clamp(Vector2.Distance(Boss.Instance.中心点.position, playerPos) + m_CurDashSlashData.DashDistance, MinDistance, 9999) * normalizedVector;
                 }
                 else
                 {
@@ -705,7 +705,7 @@ public class BossPerformance_Aya : BossPerformanceBase
                     }
                     // Degrees to radians, to rebuild a unit direction from the snapped angle.
                     v123 = new Vector3(Mathf.Cos(v234 * Mathf.PI / 180), Mathf.Sin(v234 * Mathf.PI / 180));
-                    vector2 = Boss.Instance.中心点.position + Mathf.Clamp(Vector2.Distance(Boss.Instance.中心点.position, playerPos) + m_CurDashSlashData.DashDistance,MinDistance,9999) * v123;
+                    vector2 = (Vector2)Boss.Instance.中心点.position + Mathf.Clamp(Vector2.Distance(Boss.Instance.中心点.position, playerPos) + m_CurDashSlashData.DashDistance,MinDistance,9999) * v123;
                 }
                 
             }

@@ -411,7 +411,7 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                     // The dash length is the distance to the player plus DashDistance, clamped to
                     // [MinDistance, 9999]. With a distance of 3, a DashDistance of 2 and a
                     // MinDistance of 6, the dash covers 6.
-                    endPoint = (Vector2)Summon.中心点.position + Mathf.Clamp(Vector2.Distance(Summon.中心点.position, playerPos) + m_CurDashSlashData.DashDistance, MinDistance, 9999) * playerDir;
+                    endPoint = (Vector2)Summon.中心点.position + Mathf.Clamp(Vector2.Distance(Summon.中心点.position, playerPos) + m_CurDashSlashData.DashDistance, MinDistance, 9999) * (Vector2)playerDir;
                 }
                 else
                 {
@@ -426,7 +426,7 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                     // The clamped angle is rebuilt into a unit direction, so the dash leaves
                     // toward the range end while keeping the length measured to the player.
                     playerDir = new Vector2(Mathf.Cos(angle * Mathf.PI / 180), Mathf.Sin(angle * Mathf.PI / 180));
-                    endPoint = (Vector2)Summon.中心点.position + Mathf.Clamp(Vector2.Distance(Summon.中心点.position, playerPos) + m_CurDashSlashData.DashDistance, MinDistance, 9999) * playerDir;
+                    endPoint = (Vector2)Summon.中心点.position + Mathf.Clamp(Vector2.Distance(Summon.中心点.position, playerPos) + m_CurDashSlashData.DashDistance, MinDistance, 9999) * (Vector2)playerDir;
                 }
             }
             else
@@ -1007,7 +1007,7 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                         // index1 takes one per task as it fires.
                         for (int j = 0; j < time / inter + 10; j++)
                         {
-                            point.Add(startPos + j * unitDir * data.DistanceInterval);
+                            point.Add(startPos + j * (Vector2)unitDir * data.DistanceInterval);
                         }
                         int index1 = 0;
                         for (int j = 0; j < time / inter; j++)

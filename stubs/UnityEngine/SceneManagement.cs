@@ -16,6 +16,8 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene { m_BuildIndex = s_Active };
         public static void LoadScene(int sceneBuildIndex) => s_Pending = sceneBuildIndex;
+        /// <summary>By name or path: such a scene is in no build list here, so its build index is -1.</summary>
+        public static void LoadScene(string sceneName) => s_Pending = -1;
 
         internal static void ApplyPending()
         {

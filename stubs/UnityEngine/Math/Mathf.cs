@@ -14,6 +14,20 @@ namespace UnityEngine
         public static int Abs(int value) => Math.Abs(value);
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
+        public static float Max(params float[] values)
+        {
+            float m = values.Length > 0 ? values[0] : 0f;
+            foreach (float v in values) if (v > m) m = v;
+            return m;
+        }
+        /// <summary>Like Lerp, but takes the shorter way round 360 degrees.</summary>
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float delta = (b - a) % 360f;
+            if (delta < 0f) delta += 360f;
+            if (delta > 180f) delta -= 360f;
+            return a + delta * Clamp01(t);
+        }
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;

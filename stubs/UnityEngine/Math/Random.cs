@@ -29,6 +29,16 @@ namespace UnityEngine
         // A float in [0, 1], both ends included.
         public static float value => (Next() & 0x7FFFFFu) / 8388607f;
 
+        /// <summary>A point in the circle of radius 1, evenly spread over its area.</summary>
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                float angle = value * 2f * Mathf.PI, r = (float)System.Math.Sqrt(value);
+                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
+            }
+        }
+
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
 
         // min <= result < max; with min > max the result lies in (max, min]; equal bounds give min.

@@ -17,6 +17,9 @@ namespace UnityEngine.UI
 
         /// <summary>Sizes the RectTransform to the graphic's own content; a plain Graphic has none.</summary>
         public virtual void SetNativeSize() { }
+
+        /// <summary>Asks for the material to be rebuilt before the next draw; nothing is drawn here.</summary>
+        public virtual void SetMaterialDirty() { }
     }
 
     public abstract class MaskableGraphic : Graphic { }
