@@ -8,13 +8,21 @@ public class EventManagerEx : BaseSingleTon<EventManagerEx>
 {
     private readonly Dictionary<EventId, Delegate> m_Events = new();
 
-    public void AddListener<T1, T2>(EventId eventId, Action<T1, T2> handler)
+    public void AddListener(EventId eventId, Action handler) => Add(eventId, handler);
+    public void AddListener<T1>(EventId eventId, Action<T1> handler) => Add(eventId, handler);
+    public void AddListener<T1, T2>(EventId eventId, Action<T1, T2> handler) => Add(eventId, handler);
+
+    public void RemoveListener(EventId eventId, Action handler) => Remove(eventId, handler);
+    public void RemoveListener<T1>(EventId eventId, Action<T1> handler) => Remove(eventId, handler);
+    public void RemoveListener<T1, T2>(EventId eventId, Action<T1, T2> handler) => Remove(eventId, handler);
+
+    private void Add(EventId eventId, Delegate handler)
     {
         m_Events.TryGetValue(eventId, out Delegate old);
         m_Events[eventId] = Delegate.Combine(old, handler);
     }
 
-    public void RemoveListener<T1, T2>(EventId eventId, Action<T1, T2> handler)
+    private void Remove(EventId eventId, Delegate handler)
     {
         if (m_Events.TryGetValue(eventId, out Delegate old))
             m_Events[eventId] = Delegate.Remove(old, handler);

@@ -10,10 +10,10 @@ public static class ImageEx
     /// <summary>
     /// 异步加载图片并设置给Image
     /// </summary>
-    /// <param name="name">图片名（DataMgr.AssetPathDic的键），isPath为true时是资源路径</param>
-    public static async void SetSpriteAsync(this Image image, string name, bool isPath = false, AssetLoadType type = AssetLoadType.Temp)
+    /// <param name="name">图片名（DataMgr.AssetPathDic的键），mipMap为true时是资源路径（如“大0”等尺寸变体的路径）</param>
+    public static async void SetSpriteAsync(this Image image, string name, bool mipMap = false, AssetLoadType type = AssetLoadType.Temp)
     {
-        string path = ToolFun.Get1K2K4KPath(isPath ? name : DataMgr.AssetPathDic[name]);
+        string path = ToolFun.Get1K2K4KPath(mipMap ? name : DataMgr.AssetPathDic[name]);
         s_Requests.Remove(image);
         s_Requests.Add(image, path);
         Sprite sprite = await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<Sprite>(path, type);

@@ -7,8 +7,16 @@ namespace DG.Tweening
 {
     public static partial class ShortcutExtensions
     {
-        public static Tween DOMove(this Transform target, Vector3 endValue, float duration) =>
-            new Tweener<Vector3>(() => target.position, v => target.position = v, endValue, duration, TweenManager.Lerp, target);
+        /// <summary>With snapping, every position it sets is rounded to whole units.</summary>
+        public static Tween DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
+            new Tweener<Vector3>(() => target.position, v => target.position = v, endValue, duration,
+                snapping ? SnappedLerp : TweenManager.Lerp, target);
+
+        static Vector3 SnappedLerp(Vector3 a, Vector3 b, float t)
+        {
+            Vector3 v = TweenManager.Lerp(a, b, t);
+            return new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z));
+        }
 
         public static Tween DOMoveX(this Transform target, float endValue, float duration) =>
             new Tweener<float>(() => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z),
