@@ -32,7 +32,7 @@ public class CameraShake : MonoBehaviour
         m_Offset = Vector3.zero;
         if (m_Time <= 0) return;
         m_Time -= Time.deltaTime;
-        m_Offset = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * Strength;
+        m_Offset = Random.insideUnitCircle * Strength;
         transform.position += m_Offset;
     }
 

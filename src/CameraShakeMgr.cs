@@ -54,7 +54,7 @@ public class CameraShakeMgr : MonoSingleton<CameraShakeMgr>
                 continue;
             }
             float strength = task.Duration > 0 ? task.Strength * (1 - task.Time / task.Duration) : task.Strength;
-            m_Offset += new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * strength;
+            m_Offset += (Vector3)(Random.insideUnitCircle * strength);
         }
         m_Camera.position += m_Offset;
     }

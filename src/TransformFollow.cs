@@ -55,9 +55,7 @@ public class TransformFollow : MonoBehaviour
         {
             Vector3 angles = transform.eulerAngles;
             t = Rotation.Smooth <= 0 ? 1 : deltaTime / Rotation.Smooth;
-            // Turns the short way round: the difference is brought into -180..180 first.
-            float delta = ((Target.eulerAngles.z - angles.z) % 360 + 540) % 360 - 180;
-            angles.z = Mathf.Lerp(angles.z, angles.z + delta, t);
+            angles.z = Mathf.LerpAngle(angles.z, Target.eulerAngles.z, t);
             transform.eulerAngles = angles;
         }
     }
