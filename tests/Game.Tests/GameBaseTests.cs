@@ -24,4 +24,56 @@ public class GameBaseTests
         FrameLoop.Run(0.3f);
         Assert.Equal(1, scaled);
     }
+
+    [Fact]
+    public void EventScriptReachesEveryHandlerOfItsNameAtOnceOrAfterItsDelay()
+    {
+        FrameLoop.Reset();
+        _ = TimeManager.Instance;
+        var got = new List<string>();
+        Func<object[], object> a = arg => { got.Add("a" + arg[1]); return null; };
+        Func<object[], object> b = arg => { got.Add("b" + arg[1]); return null; };
+        EventMgr.RegisterEvent("测试事件", a);
+        EventMgr.RegisterEvent("测试事件", b);
+
+        ToolFun.ExecuteEvents("【测试事件，1】。【测试事件-0.5，2】");
+        Assert.Equal(new[] { "a1", "b1" }, got);
+        FrameLoop.Run(0.6f);
+        Assert.Equal(new[] { "a1", "b1", "a2", "b2" }, got);
+
+        EventMgr.UnRegisterEvent("测试事件", a);
+        EventMgr.UnRegisterEvent("测试事件", b);
+    }
+
+    [Fact]
+    public void CloseOtherFadesOutTheShownPanelThenRunsItsHideEventAndLeavesHiddenOnesAlone()
+    {
+        FrameLoop.Reset();
+        var ui = new GameObject("UI");
+        ui.SetActive(false);
+        UIMgr.Instance = ui.AddComponent<UIMgr>();
+        // The black mask raised for a transition is faded away by the next panel that fades in.
+        var mask = new GameObject("PanelFadeMask").AddComponent<Image>();
+        UIMgr.Instance.PanelFadeMask = mask;
+        var shown = new GameObject("Award").AddComponent<AwardPanel>();
+        var hidden = new GameObject("Award2").AddComponent<AwardPanel>();
+        UIMgr.Instance.Panels = new List<PanelBase> { shown, hidden };
+        shown.Init();
+        hidden.Init();
+        hidden.Queue = true;
+
+        bool hideEvent = false;
+        shown.Show(() => hideEvent = true);
+        Assert.True(shown.gameObject.activeSelf && shown.ShowDuration);
+        FrameLoop.Run(0.5f);
+        Assert.Equal((false, 1f, false), (shown.ShowDuration, shown.GetComponent<CanvasGroup>().alpha, mask.gameObject.activeSelf));
+
+        int queueIndex = ToolFun.QueueIndex;
+        shown.Queue = true;
+        UIMgr.Instance.CloseOther(null);
+        Assert.True(shown.HideDuration && !hideEvent);
+        FrameLoop.Run(0.5f);
+        Assert.Equal((false, true), (shown.gameObject.activeSelf, hideEvent));
+        Assert.Equal((queueIndex + 1, true), (ToolFun.QueueIndex, hidden.Queue));
+    }
 }
