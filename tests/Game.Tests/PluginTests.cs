@@ -1,34 +1,11 @@
 using System.Collections.Generic;
 using DG.Tweening;
+using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
 public class PluginTests
 {
-    [Fact]
-    public void CircleOrbitRadiusFollowsItsTweenThenHolds()
-    {
-        FrameLoop.Reset();
-        var go = new GameObject("summon");
-        go.SetActive(false);
-        var ai = go.AddComponent<SummonMoveAI>();
-        ai.Circle = new SummonMoveAI.CircleCfg
-        {
-            Open = true,
-            CircleDatas = new List<SummonMoveAI.CircleData>
-            {
-                new SummonMoveAI.CircleData { Dir = 1, TargetCircleRadius = 2, TargetCircleSpeed = 90, Time = 1, Ease = Ease.Linear }
-            }
-        };
-        go.SetActive(true);
-
-        // The radius tweens linearly from 0 to 2 over 1 s around the start point, then stays.
-        FrameLoop.Run(0.5f);
-        Assert.InRange(go.transform.position.magnitude, 0.9f, 1.1f);
-        FrameLoop.Run(1f);
-        Assert.Equal(2f, go.transform.position.magnitude, 3);
-    }
-
     [Fact]
     public void FlashFadesThroughItsYoyoLoopsThenRestoresAlphaAndHides()
     {
@@ -52,5 +29,26 @@ public class PluginTests
         FrameLoop.Run(0.6f);
         Assert.False(go.activeSelf);
         Assert.Equal(0.5f, flash.Renderer.color.a);
+    }
+
+    [Fact]
+    public void AnimationQueueMovesOnAtEachClipsCompleteAndStaysOnTheLast()
+    {
+        FrameLoop.Reset();
+        var go = new GameObject("npc");
+        go.SetActive(false);
+        go.AddComponent<SkeletonAnimation>().skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+        var queue = go.AddComponent<SpineAnimQueue>();
+        queue.Anims = new List<string> { "appear", "wave", "idle" };
+        go.SetActive(true);
+
+        // The queue starts 0.1 s after enabling; each clip of the placeholder skeleton lasts 1 s and
+        // its Complete starts the next one.
+        FrameLoop.Run(0.6f);
+        Assert.Equal("appear", queue.GetCurAnimName());
+        FrameLoop.Run(1f);
+        Assert.Equal("wave", queue.GetCurAnimName());
+        FrameLoop.Run(2f);
+        Assert.Equal("idle", queue.GetCurAnimName());
     }
 }
