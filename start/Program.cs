@@ -5,7 +5,8 @@
 //   wait SECONDS        run the game for that long
 //   press KEY           the key (a KeyCode name, or Mouse0/Mouse1) is down for one frame
 //   hold KEY SECONDS    the key is held down for that long
-//   show [PATH]         print the active hierarchy (or the object at PATH) with texts and positions
+//   show [PATH]         print the active hierarchy (or the object at PATH): names, texts, sprites,
+//                       animator states and positions
 //   quit                end the run (so does the end of the input)
 // Game data is read from the nearest Assets folder above the working directory; saves go to the
 // folder given as the first argument, or "save" in the working directory.
