@@ -25,22 +25,22 @@ public class DynamicPanel : PanelBase
         InputMgr.SouthD += (a) =>
         {
             // BtnClickCD is set to 99999 or 100000 while a dialog is open and drops by 0.02 per
-            // frame, so this threshold lets confirm through only for a dialog opened within the
-            // last few frames or once it is closed. Under a second open dialog the gamepad input
-            // is ignored.
-            if (BtnClickCD > 99998.9999f)
+            // frame, so this threshold keeps the press that opened a confirm dialog (99999) from
+            // also answering it, and holds a tip frame (100000) for about 50 frames. The threshold
+            // must stay below 99999 as a float: 99998.9999f rounds to 99999 itself.
+            if (BtnClickCD > 99998.99f)
                 return;
             A?.Invoke();
         };
         InputMgr.EastD += (a) =>
         {
-            if (BtnClickCD > 99998.99999f)
+            if (BtnClickCD > 99998.99f)
                 return;
             B?.Invoke();
         };
         InputMgr.StartD += (a) =>
         {
-            if (BtnClickCD > 99998.99999f)
+            if (BtnClickCD > 99998.99f)
                 return;
             B?.Invoke();
         };
@@ -362,8 +362,8 @@ public class DynamicPanel : PanelBase
         if (BtnClickCD > 0)
             return;
         ClearTasks();
-        // 99999 rather than 100000 lets the SouthD threshold pass only after about 50 frames (0.98
-        // of 0.02 steps).
+        // 99999 rather than 100000 lets the SouthD threshold pass from the next frame on, where a
+        // tip frame's 100000 holds it for about 50 frames.
         BtnClickCD = 99999;
         ExistFrame = true;
         if (pause)
