@@ -6,7 +6,7 @@
 //   press KEY           the key (a KeyCode name, or Mouse0/Mouse1) is down for one frame
 //   hold KEY SECONDS    the key is held down for that long
 //   show [PATH]         print the active hierarchy (or the object at PATH): names, texts, sprites,
-//                       animator states and positions
+//                       animator states, playing sounds and positions
 //   quit                end the run (so does the end of the input)
 // Game data is read from the nearest Assets folder above the working directory; saves go to the
 // folder given as the first argument, or "save" in the working directory.
@@ -76,8 +76,8 @@ static class Program
             Print(root, 0);
     }
 
-    // One line an object: its name, "its text", [the sprite its image shows], {its animator's state}
-    // and its position (anchored position for UI).
+    // One line an object: its name, "its text", [the sprite its image shows], {its animator's state},
+    // <each clip its audio sources play> and its position (anchored position for UI).
     static void Print(Transform t, int depth)
     {
         var line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
@@ -87,6 +87,8 @@ static class Program
         if (sprite != null) line.Append("  [").Append(sprite.name).Append(']');
         AnimatorClipInfo[] state = t.GetComponent<Animator>()?.GetCurrentAnimatorClipInfo(0);
         if (state != null && state.Length > 0) line.Append("  {").Append(state[0].clip.name).Append('}');
+        foreach (AudioSource audio in t.GetComponents<AudioSource>())
+            if (audio.isPlaying && audio.clip != null) line.Append("  <").Append(audio.clip.name).Append('>');
         line.Append("  ").Append(t is RectTransform r ? r.anchoredPosition.ToString() : t.position.ToString());
         Console.WriteLine(line);
         foreach (Transform child in t)

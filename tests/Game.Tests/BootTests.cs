@@ -62,6 +62,8 @@ public class BootTests
         Assert.True(FrameLoop.RunUntil(() => IntroducePanel.Instance.gameObject.activeSelf, 10f));
         Assert.True(FrameLoop.RunUntil(() => MainMenuPanel.Instance.gameObject.activeSelf, 10f));
         Assert.False(LogoPanel.Instance.gameObject.activeSelf);
+        // The menu's music: its BGM prefab's animation events start the clips.
+        Assert.True(FrameLoop.RunUntil(() => GameManager.Instance.GetComponentsInChildren<AudioSource>().Any(a => a.isPlaying), 2f));
         Assert.Equal("盖子0", Camera.main.GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name);
         // With no save the menu hides Continue; its other buttons make up the list a key opens.
         Assert.False(MainMenuPanel.Instance.MainBtnList2[0].gameObject.activeSelf);

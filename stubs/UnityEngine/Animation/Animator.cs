@@ -5,6 +5,10 @@
 // state, entered whenever the animator is enabled. A played state's clip is the controller's clip
 // of that name; a state that is not among them has no motion (no clip info). With no controller,
 // or one listing no clips, every played state has a clip named after it.
+// A controller's "timings" give a clip its length, whether it loops or else which state follows it
+// when it ends (an exit-time transition), and its animation events: the playing state's time runs
+// on the frame loop (times speed, scaled or unscaled by updateMode), and each event whose time it
+// passes calls its function on the animator's object, as Unity's do.
 using System;
 using System.Collections.Generic;
 
@@ -14,9 +18,36 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        float m_Length = 1f;
+        internal float m_Length = 1f;
+        internal bool m_Loop;
+        internal string m_Next;
+        internal AnimationEvent[] m_Events = new AnimationEvent[0];
 
         public float length => m_Length;
+    }
+
+    /// <summary>A call at a time of a clip: its function gets the string, else the int, else the float.</summary>
+    [Serializable]
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public string stringParameter;
+        public int intParameter;
+        public float floatParameter;
+
+        internal object Argument => stringParameter ?? (intParameter != 0 ? intParameter : (object)floatParameter);
+    }
+
+    /// <summary>A clip's length, looping or next state, and events in a controller (not Unity API: the clip's data).</summary>
+    [Serializable]
+    internal class ClipTiming
+    {
+        public string clip;
+        public float length = 1f;
+        public bool loop;
+        public string next;
+        public AnimationEvent[] events = new AnimationEvent[0];
     }
 
     public struct AnimatorClipInfo
@@ -29,6 +60,7 @@ namespace UnityEngine
     {
         string[] clips = new string[0];
         string defaultState = null;
+        ClipTiming[] timings = new ClipTiming[0];
         [NonSerialized] AnimationClip[] m_Clips;
 
         public AnimationClip[] animationClips
@@ -38,7 +70,18 @@ namespace UnityEngine
                 if (m_Clips == null)
                 {
                     m_Clips = new AnimationClip[clips.Length];
-                    for (int i = 0; i < clips.Length; i++) m_Clips[i] = new AnimationClip { name = clips[i] };
+                    for (int i = 0; i < clips.Length; i++)
+                    {
+                        m_Clips[i] = new AnimationClip { name = clips[i] };
+                        foreach (ClipTiming t in timings)
+                            if (t.clip == clips[i])
+                            {
+                                m_Clips[i].m_Length = t.length;
+                                m_Clips[i].m_Loop = t.loop;
+                                m_Clips[i].m_Next = t.next;
+                                m_Clips[i].m_Events = t.events;
+                            }
+                    }
                 }
                 return (AnimationClip[])m_Clips.Clone();
             }
@@ -55,13 +98,14 @@ namespace UnityEngine
         }
     }
 
-    public class Animator : Behaviour
+    public class Animator : Behaviour, IMediaTicking
     {
         RuntimeAnimatorController m_Controller;
         float m_Speed = 1f;
         AnimatorUpdateMode m_UpdateMode;
         [NonSerialized] readonly Dictionary<int, AnimationClip> m_StateClips = new Dictionary<int, AnimationClip>();
         [NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
+        [NonSerialized] readonly Dictionary<int, float> m_StateTimes = new Dictionary<int, float>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
         public float speed { get => m_Speed; set => m_Speed = value; }
@@ -74,6 +118,42 @@ namespace UnityEngine
             if (clip == null && (m_Controller == null || m_Controller.animationClips.Length == 0))
                 clip = new AnimationClip { name = stateName };
             m_StateClips[layer < 0 ? 0 : layer] = clip;
+            m_StateTimes[layer < 0 ? 0 : layer] = 0f;
+            if (clip != null && (clip.m_Events.Length > 0 || clip.m_Next != null))
+            {
+                Fire(clip, -1f, 0f);
+                MediaLoop.Add(this);
+            }
+        }
+
+        bool IMediaTicking.Tick(float deltaTime, float unscaledDeltaTime)
+        {
+            if (!isActiveAndEnabled) return true;
+            float dt = (m_UpdateMode == AnimatorUpdateMode.UnscaledTime ? unscaledDeltaTime : deltaTime) * m_Speed;
+            foreach (var state in new List<KeyValuePair<int, AnimationClip>>(m_StateClips))
+            {
+                AnimationClip clip = state.Value;
+                if (clip == null || (clip.m_Events.Length == 0 && clip.m_Next == null)) continue;
+                float from = m_StateTimes[state.Key], to = from + dt;
+                if (clip.m_Loop && to >= clip.m_Length && clip.m_Length > 0f)
+                {
+                    Fire(clip, from, clip.m_Length);
+                    to -= clip.m_Length;
+                    from = -1f;
+                }
+                else if (!clip.m_Loop) to = Mathf.Min(to, clip.m_Length);
+                m_StateTimes[state.Key] = to;
+                Fire(clip, from, to);
+                if (!clip.m_Loop && clip.m_Next != null && to >= clip.m_Length) Play(clip.m_Next, state.Key);
+            }
+            return true;
+        }
+
+        // Calls the events whose time lies in (from, to].
+        void Fire(AnimationClip clip, float from, float to)
+        {
+            foreach (AnimationEvent e in clip.m_Events)
+                if (e.time > from && e.time <= to) gameObject.SendMessageToAll(e.functionName, e.Argument);
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
