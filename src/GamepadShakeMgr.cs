@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.InputSystem;
 
 /// <summary>
 /// 手柄震动：按震动配置（cfgShakeData的param：[0]低频马达，[1]高频马达，0到1，[2]时长秒）震动，
-/// 同时有多个震动时每个马达取最大值
+/// 同时有多个震动时每个马达取最大值，交给当前手柄的马达
 /// </summary>
 public class GamepadShakeMgr : MonoSingleton<GamepadShakeMgr>
 {
@@ -55,5 +56,6 @@ public class GamepadShakeMgr : MonoSingleton<GamepadShakeMgr>
             LowSpeed = Mathf.Max(LowSpeed, a.Low);
             HighSpeed = Mathf.Max(HighSpeed, a.High);
         });
+        Gamepad.current?.SetMotorSpeeds(LowSpeed, HighSpeed);
     }
 }

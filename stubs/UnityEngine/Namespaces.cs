@@ -5,7 +5,6 @@ namespace UnityEngine.Rendering { internal static class NamespaceMarker { } }
 namespace UnityEngine.Rendering.Universal { internal static class NamespaceMarker { } }
 namespace UnityEngine.Experimental.Rendering { internal static class NamespaceMarker { } }
 namespace UnityEngine.Experimental.Rendering.Universal { internal static class NamespaceMarker { } }
-namespace UnityEngine.InputSystem { internal static class NamespaceMarker { } }
 namespace UnityEngine.InputSystem.Utilities { internal static class NamespaceMarker { } }
 namespace UnityEngine.Animations { internal static class NamespaceMarker { } }
 namespace UnityEngine.UIElements { internal static class NamespaceMarker { } }
