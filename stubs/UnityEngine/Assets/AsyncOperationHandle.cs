@@ -20,7 +20,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public bool IsDone => m_Op != null && m_Op.Status != AsyncOperationStatus.None;
         public AsyncOperationStatus Status => m_Op?.Status ?? AsyncOperationStatus.None;
         public TObject Result => m_Op != null ? m_Op.Result : default;
-        public Exception OperationException => m_Op?.Exception;
         public Task<TObject> Task => m_Op.Task;
 
         public event Action<AsyncOperationHandle<TObject>> Completed

@@ -1,7 +1,4 @@
-// Stands in for Unity's TextAsset: a text file loaded as an asset (its text, and its bytes as
-// UTF-8).
-using System.Text;
-
+// Stands in for Unity's TextAsset: a text file loaded as an asset.
 namespace UnityEngine
 {
     public class TextAsset : Object
@@ -12,7 +9,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Text = text ?? ""; }
 
         public string text => m_Text;
-        public byte[] bytes => Encoding.UTF8.GetBytes(m_Text);
         public override string ToString() => m_Text;
     }
 }
