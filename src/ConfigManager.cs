@@ -49,6 +49,7 @@ public class ConfigManager : BaseSingleTon<ConfigManager>
     public CfgLevel cfgLevel => Table<CfgLevel>(t => t.Load());
     public CfgMusicAppreciate cfgMusicAppreciate => Table<CfgMusicAppreciate>(t => t.Load());
     public CfgPerformances cfgPerformances => Table<CfgPerformances>(t => t.Load());
+    public CfgPatrol cfgPatrol => Table<CfgPatrol>(t => t.Load());
     public CfgPrefab cfgPrefab => Table<CfgPrefab>(t => t.Load());
     public CfgProperty cfgProperty => Table<CfgProperty>(t => t.Load());
     public CfgProps cfgProps => Table<CfgProps>(t => t.Load());

@@ -13,7 +13,7 @@ namespace Dranelor
     {
         public EnumInteractableObject enumInteractableObject;
         /// <summary>
-        /// 正在巡逻（巡逻时播放移动动画）
+        /// 正在巡逻，置为false时巡逻在当前这一步停下
         /// </summary>
         public bool m_Patroling;
         /// <summary>
@@ -30,6 +30,9 @@ namespace Dranelor
         private List<string> m_PrepareAnims;
         private List<string> m_InteractAnims;
         private bool m_Selected;
+        private bool m_Moving;
+        private Coroutine m_PatrolCoroutine;
+        private List<int> m_PatrolGroupIds;
         private bool m_Interacting;
         private bool m_Show = true;
         private bool m_PatchActive = true;
@@ -80,6 +83,7 @@ namespace Dranelor
             eventManager.AddListener<int>(EventId.OnInteractableObjectTipUpdate, OnTipUpdate);
             eventManager.AddListener<int>(EventId.OnInteractableObjectLogicParamUpdate, OnLogicParamUpdate);
             eventManager.AddListener<int>(EventId.OnInteractableObjectActiveUpdate, OnActiveUpdate);
+            eventManager.AddListener<int>(EventId.OnInteractableObjectPatrolAIUpdate, OnPatrolAIUpdate);
             // 等一帧，动画组件先完成初始化
             yield return null;
             m_Spine = GetComponentInChildren<SpineBase>();
@@ -91,10 +95,22 @@ namespace Dranelor
             BaseSingleTon<InteractStateController>.Instance.Bind(this);
             BaseSingleTon<InteractTipController>.Instance.Bind(this);
             PlayAnims();
+            StartPatrol(cfg.patrolGroupIds);
             InitFinish = true;
             // 图标界面创建后的1秒内保持隐藏，之后再通知状态
             yield return new WaitForSeconds(1.1f);
             DispatchState();
+        }
+
+        /// <summary>
+        /// 隐藏时协程停止，再显示时重新巡逻
+        /// </summary>
+        private void OnEnable()
+        {
+            if (InitFinish)
+            {
+                StartPatrol(m_PatrolGroupIds);
+            }
         }
 
         private void OnDestroy()
@@ -105,6 +121,7 @@ namespace Dranelor
             eventManager.RemoveListener<int>(EventId.OnInteractableObjectTipUpdate, OnTipUpdate);
             eventManager.RemoveListener<int>(EventId.OnInteractableObjectLogicParamUpdate, OnLogicParamUpdate);
             eventManager.RemoveListener<int>(EventId.OnInteractableObjectActiveUpdate, OnActiveUpdate);
+            eventManager.RemoveListener<int>(EventId.OnInteractableObjectPatrolAIUpdate, OnPatrolAIUpdate);
             BaseSingleTon<InteractStateController>.Instance.Remove(this);
             BaseSingleTon<InteractTipController>.Instance.Remove(this);
         }
@@ -194,6 +211,86 @@ namespace Dranelor
             gameObject.SetActive(m_Show && m_PatchActive);
         }
 
+        private void OnPatrolAIUpdate(int id)
+        {
+            if (id == Id)
+            {
+                StartPatrol(this.GetPatrolGroupIds());
+            }
+        }
+
+        /// <summary>
+        /// 按巡逻组巡逻（巡逻表cfgPatrol）：每轮随机取一组，按顺序执行组内各步。
+        /// 每步先朝向defaultDir（1右，-1左）；logicType为"移动"时以customParams[0]的速度走到c_R（朝右）或c_L（朝左）的x，
+        /// 其它为停留customParams[0]秒。被选中或交互时原地等待
+        /// </summary>
+        private void StartPatrol(List<int> groupIds)
+        {
+            if (m_PatrolCoroutine != null)
+            {
+                StopCoroutine(m_PatrolCoroutine);
+            }
+            m_Moving = false;
+            m_PatrolGroupIds = groupIds;
+            m_Patroling = groupIds != null && groupIds.Count > 0;
+            if (m_Patroling)
+            {
+                m_PatrolCoroutine = StartCoroutine(Patrol(groupIds));
+            }
+        }
+
+        private IEnumerator Patrol(List<int> groupIds)
+        {
+            while (m_Patroling)
+            {
+                var rows = BaseSingleTon<ConfigManager>.Instance.cfgPatrol.GetListByGroupId(groupIds[Random.Range(0, groupIds.Count)]);
+                foreach (var row in rows)
+                {
+                    if (row.defaultDir != 0)
+                    {
+                        var scale = transform.localScale;
+                        transform.localScale = new Vector3(Mathf.Abs(scale.x) * row.defaultDir, scale.y, scale.z);
+                    }
+                    float value = float.Parse(row.customParams[0]);
+                    if (row.logicType == "移动")
+                    {
+                        float targetX = (row.defaultDir < 0 ? row.c_L : row.c_R)[0];
+                        while (m_Patroling && transform.position.x != targetX)
+                        {
+                            SetMoving(!m_Selected && !m_Interacting);
+                            if (m_Moving)
+                            {
+                                var position = transform.position;
+                                float step = value * Time.deltaTime;
+                                float x = Mathf.Abs(targetX - position.x) <= step ? targetX : position.x + Mathf.Sign(targetX - position.x) * step;
+                                transform.position = new Vector3(x, position.y, position.z);
+                            }
+                            yield return null;
+                        }
+                    }
+                    else
+                    {
+                        SetMoving(false);
+                        yield return new WaitForSeconds(value);
+                    }
+                    if (!m_Patroling)
+                    {
+                        break;
+                    }
+                }
+            }
+            m_Moving = false;
+        }
+
+        private void SetMoving(bool moving)
+        {
+            if (m_Moving != moving)
+            {
+                m_Moving = moving;
+                PlayAnims();
+            }
+        }
+
         /// <summary>
         /// 幕间界面打开时隐藏，关闭时显示（补丁隐藏的仍然隐藏）
         /// </summary>
@@ -250,7 +347,7 @@ namespace Dranelor
             {
                 return;
             }
-            var anims = m_Interacting ? m_InteractAnims : m_Selected ? m_PrepareAnims : m_Patroling ? m_MoveAnims : m_IdleAnims;
+            var anims = m_Interacting ? m_InteractAnims : m_Selected ? m_PrepareAnims : m_Moving ? m_MoveAnims : m_IdleAnims;
             if (anims == null || anims.Count == 0)
             {
                 anims = m_IdleAnims;

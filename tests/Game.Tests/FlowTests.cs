@@ -79,14 +79,22 @@ public class FlowTests
         Assert.False(ActionManager.Instance.Playing);
     }
 
-    [Fact]
-    public void AnAnimationPatchSpawnsTheNpcAndReplacesItsIdleAnimation()
+    // The hub an earlier test entered is left as the game leaves it; then the HUD roots the NPCs'
+    // state icons and tips go under.
+    static void StartHub()
     {
         StartGame();
+        InteractPatchManager.Instance.OnExitReadyScene();
+        IntermissionManager.Instance.OnExit();
         var hud = new GameObject("动态界面");
         new GameObject("InteractStateHudRoot").transform.SetParent(hud.transform);
         new GameObject("InteractTipHudRoot").transform.SetParent(hud.transform);
+    }
 
+    [Fact]
+    public void AnAnimationPatchSpawnsTheNpcAndReplacesItsIdleAnimation()
+    {
+        StartHub();
         // Patch 1 (layer 2) sets the idle animation of object 2, which is not in the scene yet.
         InteractPatchManager.Instance.AddPatch(1);
         var npc = IntermissionManager.Instance.FindInteractableObject(2);
@@ -95,5 +103,19 @@ public class FlowTests
         Assert.True(FrameLoop.RunUntil(() => spine.AnimationName == "挥手", 1f));
         // Reading a layer 2 patch uses it up.
         Assert.Contains(1, IntermissionManager.Instance.HistroyPatchs);
+    }
+
+    [Fact]
+    public void APatrolPatchWalksTheNpcToItsPointThenItStands()
+    {
+        StartHub();
+        // Patch 2 gives object 2 patrol group 1: walk right to x 3 at speed 6, then stand.
+        InteractPatchManager.Instance.AddPatch(2);
+        var npc = IntermissionManager.Instance.FindInteractableObject(2);
+        var spine = npc.GetComponentInChildren<SkeletonAnimation>();
+        Assert.True(FrameLoop.RunUntil(() => spine.AnimationName == "走", 1.5f));
+        Assert.True(FrameLoop.RunUntil(() => npc.transform.position.x == 3f, 1f));
+        Assert.True(FrameLoop.RunUntil(() => spine.AnimationName == "待机", 0.2f));
+        Assert.True(npc.GetComponent<InteractableObject>().m_Patroling);
     }
 }
