@@ -1,6 +1,8 @@
 // The objects of the game's first scene, as the scene would hold them (the start and the boot test
 // make them).
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 
 public static class FirstScene
 {
@@ -16,6 +18,8 @@ public static class FirstScene
         camera.AddComponent<Camera>();
         // MainMenuPanel plays the menu's "盖子…" states on it.
         camera.AddComponent<Animator>();
+        // The levels' camera: the player's Free hands it back to following.
+        camera.AddComponent<CameraFollow>();
         var uiCamera = new GameObject("UICamera");
         uiCamera.AddComponent<Camera>();
         // AudioMgr's Awake registers the music event the menu raises; AchievementMgr is reached by no
@@ -24,9 +28,27 @@ public static class FirstScene
         audio.AddComponent<AudioMgr>();
         var achievements = new GameObject("AchievementMgr");
         achievements.AddComponent<AchievementMgr>();
-        new GameObject("SettingMgr").AddComponent<SettingMgr>();
-        foreach (GameObject kept in new[] { camera, uiCamera, audio, achievements })
+        // The arena walls a level's performance raises (event 创建临时空气墙) are SettingMgr's prefab.
+        new GameObject("SettingMgr").AddComponent<SettingMgr>().AirWallPrefabs =
+            Addressables.LoadAssetAsync<GameObject>("Assets/AddressableAssets/Mix/Prefab/空气墙.prefab").WaitForCompletion();
+        // Every level's conveyor manager: the player's ground speed adds its belt speed, and leaving a
+        // level stops its belts.
+        var conveyors = new GameObject("ConveyorManager");
+        conveyors.AddComponent<ConveyorManager>();
+        foreach (GameObject kept in new[] { camera, uiCamera, audio, achievements, conveyors })
             UnityEngine.Object.DontDestroyOnLoad(kept);
-        new GameObject("GameManager").AddComponent<GameManager>().AutoStart = true;
+        var game = new GameObject("GameManager").AddComponent<GameManager>();
+        game.AutoStart = true;
+        // A new game's player data (NewGame copies it into the save): HP, energy, level, two empty
+        // spell-card and two empty prop slots (-1), no starting cards or props.
+        PlayerData data = game.InitData = ScriptableObject.CreateInstance<PlayerData>();
+        data.MaxHPMain = data.MaxHPHero = 9;
+        data.InitialHPMain = data.InitialHPHero = 3;
+        data.MaxEnergyMain = data.MaxEnergyHero = 100;
+        data.EnergyRecoverSpeedMain = data.EnergyRecoverSpeedHero = 20;
+        data.InitialPropsAndSpellCardsMain = new List<int>();
+        data.InitialPropsAndSpellCardsHero = new List<int>();
+        foreach (var slots in new[] { data.CurEquipSpellCardsMain, data.CurEquipPropsMain, data.CurEquipSpellCardsHero, data.CurEquipPropsHero })
+            slots.AddRange(new[] { new Prop(-1, 0), new Prop(-1, 0) });
     }
 }
