@@ -26,6 +26,8 @@ public static class GameState
                     foreach (object key in new ArrayList(events.Keys)) events[key] = Live((Delegate)events[key]);
         foreach (FieldInfo handlers in typeof(InputMgr).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
             if (typeof(Delegate).IsAssignableFrom(handlers.FieldType)) handlers.SetValue(null, Live((Delegate)handlers.GetValue(null)));
+        // The hub's interactable objects by id (IntermissionManager): a later hub makes its own only for ids not kept.
+        Dranelor.IntermissionManager.Instance._interactableObjectDict.Clear();
     }
 
     static Delegate Live(Delegate handlers) => handlers == null ? null
