@@ -28,6 +28,16 @@ public static class GameState
             if (typeof(Delegate).IsAssignableFrom(handlers.FieldType)) handlers.SetValue(null, Live((Delegate)handlers.GetValue(null)));
     }
 
+    // Slot 0 of a player who has passed the first levels (Progress 3), with a new game's player data:
+    // Continue from the menu takes it to the hub.
+    public static void WriteProgress3Save(string saves)
+    {
+        SerializeTool.Class2Xml(typeof(Save1), new Save1 { Save1Datas = { new Save1Data { Progress = 3, Data = UnityEngine.Object.Instantiate(GameManager.Instance.InitData) } } }, Path.Combine(saves, "Save1.xml"));
+        SerializeTool.Class2Xml(typeof(Save2), new Save2 { CurIndex = 0, Save2Datas = { new Save2Data { Index = 0 } } }, Path.Combine(saves, "Save2.xml"));
+        SerializeTool.Class2Xml(typeof(Save3), new Save3 { Save3Datas = { new Save3Data { Index = 0 } } }, Path.Combine(saves, "Save3.xml"));
+        SerializeTool.Class2Xml(typeof(Save4), new Save4 { Save4Datas = { new Save4Data { Index = 0 } } }, Path.Combine(saves, "Save4.xml"));
+    }
+
     static Delegate Live(Delegate handlers) => handlers == null ? null
         : Delegate.Combine(handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o && o == null)).ToArray());
 }

@@ -3,7 +3,6 @@ using System.IO;
 using Dranelor;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 public class HubTests
 {
@@ -31,11 +30,7 @@ public class HubTests
         Application.dataPath = Path.Combine(GameState.RepoRoot(), "Assets");
         string saves = Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "HubTests-" + Guid.NewGuid());
         FirstScene.Create();
-        // Slot 0 of a player who has passed the first levels (Progress 3), with a new game's player data.
-        SerializeTool.Class2Xml(typeof(Save1), new Save1 { Save1Datas = { new Save1Data { Progress = 3, Data = Object.Instantiate(GameManager.Instance.InitData) } } }, Path.Combine(saves, "Save1.xml"));
-        SerializeTool.Class2Xml(typeof(Save2), new Save2 { CurIndex = 0, Save2Datas = { new Save2Data { Index = 0 } } }, Path.Combine(saves, "Save2.xml"));
-        SerializeTool.Class2Xml(typeof(Save3), new Save3 { Save3Datas = { new Save3Data { Index = 0 } } }, Path.Combine(saves, "Save3.xml"));
-        SerializeTool.Class2Xml(typeof(Save4), new Save4 { Save4Datas = { new Save4Data { Index = 0 } } }, Path.Combine(saves, "Save4.xml"));
+        GameState.WriteProgress3Save(saves);
         Assert.True(FrameLoop.RunUntil(() => MainMenuPanel.Instance != null && MainMenuPanel.Instance.gameObject.activeSelf, 20f));
         FrameLoop.Run(1f);
         Press(KeyCode.Space);
