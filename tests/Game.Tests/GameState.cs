@@ -13,7 +13,8 @@ public static class GameState
 
     // The game keeps some state for the process rather than the scene: the config tables it has read
     // (ConfigManager, DataMgr) and the handlers its objects gave the script, id and input events
-    // (OldEventManager, EventManager, InputMgr). Other tests read other data and make other objects,
+    // (OldEventManager, EventManager, InputMgr), and the hub's objects (IntermissionManager, which
+    // makes none it already holds). Other tests read other data and make other objects,
     // so the boot starts with none of the tables and no handler of a destroyed object, and leaves so.
     public static void Forget()
     {
@@ -24,6 +25,7 @@ public static class GameState
             foreach (FieldInfo field in keeper.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
                 if (field.GetValue(keeper) is IDictionary events)
                     foreach (object key in new ArrayList(events.Keys)) events[key] = Live((Delegate)events[key]);
+        Dranelor.IntermissionManager.Instance._interactableObjectDict.Clear();
         foreach (FieldInfo handlers in typeof(InputMgr).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
             if (typeof(Delegate).IsAssignableFrom(handlers.FieldType)) handlers.SetValue(null, Live((Delegate)handlers.GetValue(null)));
     }
