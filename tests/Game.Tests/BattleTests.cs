@@ -1,39 +1,13 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class BattleTests
 {
     [Fact]
-    public void FromANewGameShootingTheBossesOfLevels0And1EndsTask1AtTheHubOfTheNextIntermission()
+    public void FromANewGameShootingTheBossesOfLevels0And1EndsTask1AtTheHubOfTheNextIntermission() => GameState.Play(() =>
     {
-        FrameLoop.Reset();
-        GameState.Forget();
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { Play(); }
-        finally
-        {
-            Console.SetOut(console);
-            FrameLoop.Reset();
-            GameState.Forget();
-        }
-        Assert.DoesNotContain("[Exception]", log.ToString());
-    }
-
-    static void Play()
-    {
-        _ = TimeManager.Instance;
-        Application.dataPath = Path.Combine(GameState.RepoRoot(), "Assets");
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "BattleTests-" + Guid.NewGuid());
-        FirstScene.Create();
-        Assert.True(FrameLoop.RunUntil(() => MainMenuPanel.Instance != null && MainMenuPanel.Instance.gameObject.activeSelf, 20f));
-        FrameLoop.Run(1f);
-        Press(KeyCode.Space);
-        FrameLoop.Run(0.5f);
-        Press(KeyCode.Return);
+        GameState.OpenMenu();
+        GameState.Press(KeyCode.Return);
         // The prologue's free walk ends; level 0 and then level 1, task 1's last, each spawn their boss,
         // and the battle's start opens its stage. The player aims at the boss with the mouse and holds
         // the shoot button: its HP falls to 0, and the defeat banner's end ends the level's performance.
@@ -51,12 +25,5 @@ public class BattleTests
         Assert.Equal(2, SaveManager.Instance.CurSave1Data.CurrentIntermission);
         // Task 1 is recorded as cleared without a hit (state 2).
         Assert.Equal(2, SaveManager.Instance.CurSave1Data.TaskStateDic[1].State);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Devices.SetKey(key, true);
-        FrameLoop.Step();
-        Devices.SetKey(key, false);
-    }
+    });
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,32 +5,8 @@ using Xunit;
 public class BootTests
 {
     [Fact]
-    public void TheStartBootsThroughLogoAndIntroToTheMainMenuWhereAnyKeyOpensItsButtons()
+    public void TheStartBootsThroughLogoAndIntroToTheMainMenuWhereAnyKeyOpensItsButtons() => GameState.Play(() =>
     {
-        FrameLoop.Reset();
-        GameState.Forget();
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { Boot(); }
-        finally
-        {
-            Console.SetOut(console);
-            FrameLoop.Reset();
-            GameState.Forget();
-        }
-        Assert.DoesNotContain("[Exception]", log.ToString());
-    }
-
-    static void Boot()
-    {
-        // TimeManager keeps the game's timer in a static field but is made only with it, so after an
-        // earlier test's Reset the object that ticks it is made again here.
-        _ = TimeManager.Instance;
-        Application.dataPath = Path.Combine(GameState.RepoRoot(), "Assets");
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "BootTests-" + Guid.NewGuid());
-        FirstScene.Create();
-
         Assert.True(FrameLoop.RunUntil(() => LogoPanel.Instance != null && LogoPanel.Instance.gameObject.activeSelf, 2f));
         Assert.True(FrameLoop.RunUntil(() => IntroducePanel.Instance.gameObject.activeSelf, 10f));
         Assert.True(FrameLoop.RunUntil(() => MainMenuPanel.Instance.gameObject.activeSelf, 10f));
@@ -45,13 +19,11 @@ public class BootTests
         FrameLoop.Run(1f);
         Assert.Equal(0, MainMenuPanel.Instance.m_Step);
 
-        Devices.SetKey(KeyCode.Space, true);
-        FrameLoop.Step();
-        Devices.SetKey(KeyCode.Space, false);
+        GameState.Press(KeyCode.Space);
         FrameLoop.Run(0.5f);
         Assert.Equal(1, MainMenuPanel.Instance.m_Step);
         Assert.Same(MainMenuPanel.Instance.MainBtnList1, MainMenuPanel.Instance.m_CurBtnListY);
         Assert.Equal("开始新游戏鼠标悬浮", MainMenuPanel.Instance.MainBtnList1[0].Image.sprite.name);
         Assert.Equal("盖子0-1", Camera.main.GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name);
-    }
+    });
 }

@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
 
 // What the tests that run the start's first scene share: the repository's root and the game's
 // process-wide state to forget before and after.
@@ -30,16 +33,63 @@ public static class GameState
         Dranelor.IntermissionManager.Instance._interactableObjectDict.Clear();
     }
 
+    // Runs a test of the start's first scene: the game's process-wide state forgotten before and
+    // after, the repository's data, an empty save folder, the scene made; play may write saves first
+    // (the saves are read on the first frame). The log must hold no exception.
+    public static void Play(Action play)
+    {
+        FrameLoop.Reset();
+        Forget();
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            // TimeManager keeps the game's timer in a static field but is made only with it, so after
+            // an earlier test's Reset the object that ticks it is made again here.
+            _ = TimeManager.Instance;
+            Application.dataPath = Path.Combine(RepoRoot(), "Assets");
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests-" + Guid.NewGuid());
+            FirstScene.Create();
+            play();
+        }
+        finally
+        {
+            Console.SetOut(console);
+            FrameLoop.Reset();
+            Forget();
+        }
+        Assert.DoesNotContain("[Exception]", log.ToString());
+    }
+
+    // The main menu shown and a key pressed at "press any key": its buttons are open, the first one
+    // (Continue with a save, else New Game) chosen.
+    public static void OpenMenu()
+    {
+        Assert.True(FrameLoop.RunUntil(() => MainMenuPanel.Instance != null && MainMenuPanel.Instance.gameObject.activeSelf, 20f));
+        FrameLoop.Run(1f);
+        Press(KeyCode.Space);
+        FrameLoop.Run(0.5f);
+    }
+
+    public static void Press(KeyCode key)
+    {
+        Devices.SetKey(key, true);
+        FrameLoop.Step();
+        Devices.SetKey(key, false);
+    }
+
     // Slot 0 of a player who has passed the first levels (Progress 3), with a new game's player data:
     // Continue from the menu takes it to the hub.
-    public static void WriteProgress3Save(string saves)
+    public static void WriteProgress3Save()
     {
-        SerializeTool.Class2Xml(typeof(Save1), new Save1 { Save1Datas = { new Save1Data { Progress = 3, Data = UnityEngine.Object.Instantiate(GameManager.Instance.InitData) } } }, Path.Combine(saves, "Save1.xml"));
+        string saves = Application.persistentDataPath;
+        SerializeTool.Class2Xml(typeof(Save1), new Save1 { Save1Datas = { new Save1Data { Progress = 3, Data = Object.Instantiate(GameManager.Instance.InitData) } } }, Path.Combine(saves, "Save1.xml"));
         SerializeTool.Class2Xml(typeof(Save2), new Save2 { CurIndex = 0, Save2Datas = { new Save2Data { Index = 0 } } }, Path.Combine(saves, "Save2.xml"));
         SerializeTool.Class2Xml(typeof(Save3), new Save3 { Save3Datas = { new Save3Data { Index = 0 } } }, Path.Combine(saves, "Save3.xml"));
         SerializeTool.Class2Xml(typeof(Save4), new Save4 { Save4Datas = { new Save4Data { Index = 0 } } }, Path.Combine(saves, "Save4.xml"));
     }
 
     static Delegate Live(Delegate handlers) => handlers == null ? null
-        : Delegate.Combine(handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o && o == null)).ToArray());
+        : Delegate.Combine(handlers.GetInvocationList().Where(h => !(h.Target is Object o && o == null)).ToArray());
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Dranelor;
 using UnityEngine;
@@ -11,7 +10,7 @@ public class HubPanelTests
     public void TheHubNpcsPortraitDialogueShowsItsLinesOneByOneAndItsEndFreesThePlayer() => InHub(() =>
     {
         WalkTo(7, KeyCode.RightArrow);
-        Press(KeyCode.UpArrow);
+        GameState.Press(KeyCode.UpArrow);
         Assert.True(Player.InTheInteraction);
         foreach (string line in new[] { "你也来幕间歇脚吗？", "罗盘就在左边，想出发就去看看。", "路上小心。" })
         {
@@ -19,7 +18,7 @@ public class HubPanelTests
             Assert.True(FrameLoop.RunUntil(() => DialogueText() == line, 5f), DialogueText());
             Assert.True(DialoguePanel.Instance.gameObject.activeSelf);
             FrameLoop.Run(0.2f);
-            Press(KeyCode.Return);
+            GameState.Press(KeyCode.Return);
         }
         Assert.True(FrameLoop.RunUntil(() => !Player.InTheInteraction && Player.CurrentState == Player.StateDic[State.Normal], 2f));
         Assert.True(BattleManager.Instance.IsIntermission);
@@ -30,15 +29,15 @@ public class HubPanelTests
     public void TheCompassListsItsTaskAndChoosingItLoadsTheTasksFirstLevel() => InHub(() =>
     {
         WalkTo(4, KeyCode.LeftArrow);
-        Press(KeyCode.UpArrow);
+        GameState.Press(KeyCode.UpArrow);
         Assert.True(FrameLoop.RunUntil(() => CompassPanel.Instance.ReviewTaskBtn.Count == 1 && CompassPanel.Instance.TaskPage.gameObject.activeSelf, 2f));
         Assert.Equal("冰屋", CompassPanel.Instance.ReviewTaskList.GetComponentsInChildren<TransText>().Single().text);
         FrameLoop.Run(0.5f);
         // South opens the chosen task's depart page, a second South sets out.
-        Press(KeyCode.Return);
+        GameState.Press(KeyCode.Return);
         Assert.Equal("再走一遍序章。", CompassPanel.Instance.Main_Review_TeachTaskDepartPage.Find("介绍文本").GetComponent<TransText>().text);
         FrameLoop.Run(0.2f);
-        Press(KeyCode.Return);
+        GameState.Press(KeyCode.Return);
         Assert.True(FrameLoop.RunUntil(() => !BattleManager.Instance.IsIntermission && Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal], 10f));
         Assert.Equal(300, GameManager.Instance.CurTaskId);
         Assert.Equal(-4, BattleManager.Instance._currentLevelId);
@@ -47,37 +46,15 @@ public class HubPanelTests
     static string DialogueText() => DialogueMgr.Instance.DialogueFrame?.transform.Find("对话框/Text").GetComponent<TransMeshPro>().text;
 
     // A Progress 3 save continued from the menu: the hub, its objects made.
-    static void InHub(Action play)
+    static void InHub(Action play) => GameState.Play(() =>
     {
-        FrameLoop.Reset();
-        GameState.Forget();
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            _ = TimeManager.Instance;
-            Application.dataPath = Path.Combine(GameState.RepoRoot(), "Assets");
-            string saves = Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "HubPanelTests-" + Guid.NewGuid());
-            FirstScene.Create();
-            GameState.WriteProgress3Save(saves);
-            Assert.True(FrameLoop.RunUntil(() => MainMenuPanel.Instance != null && MainMenuPanel.Instance.gameObject.activeSelf, 20f));
-            FrameLoop.Run(1f);
-            Press(KeyCode.Space);
-            FrameLoop.Run(0.5f);
-            Press(KeyCode.Return);
-            Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal] && IntermissionManager.Instance._interactableObjectDict.Count == 3
-                && IntermissionManager.Instance._interactableObjectDict.Values.All(o => o.InitFinish), 10f));
-            play();
-        }
-        finally
-        {
-            Console.SetOut(console);
-            FrameLoop.Reset();
-            GameState.Forget();
-        }
-        Assert.DoesNotContain("[Exception]", log.ToString());
-    }
+        GameState.WriteProgress3Save();
+        GameState.OpenMenu();
+        GameState.Press(KeyCode.Return);
+        Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal] && IntermissionManager.Instance._interactableObjectDict.Count == 3
+            && IntermissionManager.Instance._interactableObjectDict.Values.All(o => o.InitFinish), 10f));
+        play();
+    });
 
     static void WalkTo(int id, KeyCode key)
     {
@@ -86,12 +63,5 @@ public class HubPanelTests
         Assert.True(FrameLoop.RunUntil(() => Math.Abs(Player.Instance.transform.position.x - x) < 0.4f, 3f));
         Devices.SetKey(key, false);
         Assert.True(FrameLoop.RunUntil(() => IntermissionManager.Instance._selectedObjId == id, 1f));
-    }
-
-    static void Press(KeyCode key)
-    {
-        Devices.SetKey(key, true);
-        FrameLoop.Step();
-        Devices.SetKey(key, false);
     }
 }
