@@ -28,9 +28,11 @@ public static class FirstScene
         audio.AddComponent<AudioMgr>();
         var achievements = new GameObject("AchievementMgr");
         achievements.AddComponent<AchievementMgr>();
-        // The arena walls a level's performance raises (event 创建临时空气墙) are SettingMgr's prefab.
-        new GameObject("SettingMgr").AddComponent<SettingMgr>().AirWallPrefabs =
-            Addressables.LoadAssetAsync<GameObject>("Assets/AddressableAssets/Mix/Prefab/空气墙.prefab").WaitForCompletion();
+        // The arena walls a level's performance raises (event 创建临时空气墙) and the hit flash are
+        // SettingMgr's prefabs.
+        var settings = new GameObject("SettingMgr").AddComponent<SettingMgr>();
+        settings.AirWallPrefabs = Addressables.LoadAssetAsync<GameObject>("Assets/AddressableAssets/Mix/Prefab/空气墙.prefab").WaitForCompletion();
+        settings.HitShanBai = Addressables.LoadAssetAsync<GameObject>("Assets/AddressableAssets/Mix/Prefab/受伤闪白.prefab").WaitForCompletion();
         // Every level's conveyor manager: the player's ground speed adds its belt speed, and leaving a
         // level stops its belts.
         var conveyors = new GameObject("ConveyorManager");
@@ -39,6 +41,9 @@ public static class FirstScene
             UnityEngine.Object.DontDestroyOnLoad(kept);
         var game = new GameObject("GameManager").AddComponent<GameManager>();
         game.AutoStart = true;
+        // The flash a hit shows (GameManager.ShanBai) is SettingMgr's prefab made under the main
+        // camera: its first child, which a hit and a death show.
+        game.ShanBai = UnityEngine.Object.Instantiate(settings.HitShanBai, camera.transform);
         // A new game's player data (NewGame copies it into the save): HP, energy, level, two empty
         // spell-card and two empty prop slots (-1), no starting cards or props.
         PlayerData data = game.InitData = ScriptableObject.CreateInstance<PlayerData>();

@@ -26,4 +26,24 @@ public class BattleTests
         // Task 1 is recorded as cleared without a hit (state 2).
         Assert.Equal(2, SaveManager.Instance.CurSave1Data.TaskStateDic[1].State);
     });
+
+    [Fact]
+    public void InLevel0ThePlayerLeftStandingIsShotDownAndTheBattleRestarts() => GameState.Play(() =>
+    {
+        GameState.OpenMenu();
+        GameState.Press(KeyCode.Return);
+        // The boss's skill fans its bullets at the player, who loses 1 HP a hit until none is left.
+        Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance._currentLevelId == 0 && Boss.Instance != null && Boss.Instance.StageDuration, 30f));
+        Player player = Player.Instance;
+        Assert.True(FrameLoop.RunUntil(() => player.CurHP == 2, 10f));
+        Assert.True(FrameLoop.RunUntil(() => player.Die, 20f));
+        // The defeat plays, then player and boss are made again at the level's restart positions and
+        // the battle starts again: the boss's stage at full HP, the player alive, one death counted.
+        Assert.True(FrameLoop.RunUntil(() => Player.Instance != player && Boss.Instance.StageDuration && !BattleManager.Instance.ReStarting, 15f));
+        Assert.Equal(Boss.Instance.MaxHP, Boss.Instance.CurHP);
+        Assert.Equal(new Vector3(-6, -4.3f, 0), Boss.Instance.transform.position);
+        Assert.False(Player.Instance.Die);
+        Assert.Equal(3, Player.Instance.CurHP);
+        Assert.Equal("1", SaveManager.Instance.CurSave3Data.Dic["0"]);
+    });
 }
