@@ -41,6 +41,10 @@ public static class FirstScene
             UnityEngine.Object.DontDestroyOnLoad(kept);
         var game = new GameObject("GameManager").AddComponent<GameManager>();
         game.AutoStart = true;
+        // Help mode's further steps (CapLevel2, CapLevel3): deaths in a battle after it is open that
+        // offer its stronger levels (placeholders a designer tunes; 0 would offer them at once).
+        game.CapLevel2 = 6;
+        game.CapLevel3 = 9;
         // The flash a hit shows (GameManager.ShanBai) is SettingMgr's prefab made under the main
         // camera: its first child, which a hit and a death show.
         game.ShanBai = UnityEngine.Object.Instantiate(settings.HitShanBai, camera.transform);

@@ -46,4 +46,27 @@ public class BattleTests
         Assert.Equal(3, Player.Instance.CurHP);
         Assert.Equal("1", SaveManager.Instance.CurSave3Data.Dic["0"]);
     });
+
+    [Fact]
+    public void InLevel0TheThirdDeathOffersHelpModeAndAcceptingOpensIt() => GameState.Play(() =>
+    {
+        GameState.OpenMenu();
+        GameState.Press(KeyCode.Return);
+        // Left standing, the player dies three times in level 0: the third restart shows the help
+        // mode's popup and its first question; yes asks the second, and yes opens help mode.
+        Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance._currentLevelId == 0 && Boss.Instance != null, 30f));
+        GameObject confirm = DynamicPanel.Instance.Comfirm;
+        Assert.True(FrameLoop.RunUntil(() => confirm.activeSelf, 120f));
+        Assert.Equal("3", SaveManager.Instance.CurSave3Data.Dic["0"]);
+        Assert.NotNull(DynamicPanel.Instance.GetComponentInChildren<TC>());
+        FrameLoop.Run(0.5f);
+        GameState.Press(KeyCode.Return);
+        Assert.True(FrameLoop.RunUntil(() => confirm.activeSelf && BattleManager.Instance.CapDelay && DynamicPanel.Instance.GetComponentInChildren<TC>() == null, 3f));
+        FrameLoop.Run(0.5f);
+        GameState.Press(KeyCode.Return);
+        Assert.True(SaveManager.Instance.CurSave3Data.OpenCap);
+        // The battle goes on: player and boss made again, the player wearing help mode's look.
+        Assert.True(FrameLoop.RunUntil(() => !BattleManager.Instance.ReStarting && Boss.Instance.StageDuration, 15f));
+        Assert.False(Player.Instance.Die);
+    });
 }
