@@ -52,21 +52,22 @@ public class BattleTests
     {
         GameState.OpenMenu();
         GameState.Press(KeyCode.Return);
-        // Left standing, the player dies three times in level 0: the third restart shows the help
-        // mode's popup and its first question; yes asks the second, and yes opens help mode.
-        Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance._currentLevelId == 0 && Boss.Instance != null, 30f));
-        GameObject confirm = DynamicPanel.Instance.Comfirm;
-        Assert.True(FrameLoop.RunUntil(() => confirm.activeSelf, 120f));
+        // Left standing, the player dies three times in level 0: the third restart pauses on help
+        // mode's popup; closing it asks the first question, yes the second, and yes opens help mode.
+        Assert.True(FrameLoop.RunUntil(() => DynamicPanel.Instance != null && DynamicPanel.Instance.GetComponentInChildren<TC>() != null, 150f));
         Assert.Equal("3", SaveManager.Instance.CurSave3Data.Dic["0"]);
-        Assert.NotNull(DynamicPanel.Instance.GetComponentInChildren<TC>());
-        FrameLoop.Run(0.5f);
-        GameState.Press(KeyCode.Return);
-        Assert.True(FrameLoop.RunUntil(() => confirm.activeSelf && BattleManager.Instance.CapDelay && DynamicPanel.Instance.GetComponentInChildren<TC>() == null, 3f));
-        FrameLoop.Run(0.5f);
+        GameObject confirm = DynamicPanel.Instance.Comfirm;
+        foreach (int question in new[] { 100200, 100201 })
+        {
+            FrameLoop.Run(1f);
+            GameState.Press(KeyCode.Return);
+            Assert.True(FrameLoop.RunUntil(() => confirm.activeSelf && confirm.transform.localScale.x == 1, 3f));
+            Assert.Equal(question, DynamicPanel.Instance.ComfirmTip.transId);
+        }
         GameState.Press(KeyCode.Return);
         Assert.True(SaveManager.Instance.CurSave3Data.OpenCap);
-        // The battle goes on: player and boss made again, the player wearing help mode's look.
+        // The battle goes on: player and boss made again, the player with help mode's one more HP.
         Assert.True(FrameLoop.RunUntil(() => !BattleManager.Instance.ReStarting && Boss.Instance.StageDuration, 15f));
-        Assert.False(Player.Instance.Die);
+        Assert.Equal(4, Player.Instance.CurHP);
     });
 }
