@@ -39,16 +39,21 @@ public static class FirstScene
             UnityEngine.Object.DontDestroyOnLoad(kept);
         var game = new GameObject("GameManager").AddComponent<GameManager>();
         game.AutoStart = true;
-        // A new game's player data (NewGame copies it into the save): HP, energy, level, two empty
-        // spell-card and two empty prop slots (-1), no starting cards or props.
+        // A new game's player data (NewGame copies it into the save): HP, energy, power level 1, two
+        // spell-card and two prop slots (-1 empty). It owns spell cards 1 and 2 (its knapsack) and
+        // has card 1 in the E slot (the second); the Q slot and the prop slots are empty.
         PlayerData data = game.InitData = ScriptableObject.CreateInstance<PlayerData>();
         data.MaxHPMain = data.MaxHPHero = 9;
         data.InitialHPMain = data.InitialHPHero = 3;
         data.MaxEnergyMain = data.MaxEnergyHero = 100;
         data.EnergyRecoverSpeedMain = data.EnergyRecoverSpeedHero = 20;
-        data.InitialPropsAndSpellCardsMain = new List<int>();
-        data.InitialPropsAndSpellCardsHero = new List<int>();
+        data.InitialLevelMain = data.InitialLevelHero = 1;
+        data.InitialPropsAndSpellCardsMain = new List<int> { 1, 2 };
+        data.InitialPropsAndSpellCardsHero = new List<int> { 1, 2 };
+        data.m_Knapsack = new List<int> { 1, 2 };
         foreach (var slots in new[] { data.CurEquipSpellCardsMain, data.CurEquipPropsMain, data.CurEquipSpellCardsHero, data.CurEquipPropsHero })
             slots.AddRange(new[] { new Prop(-1, 0), new Prop(-1, 0) });
+        data.CurEquipSpellCardsMain[1] = new Prop(1, 0);
+        data.CurEquipSpellCardsHero[1] = new Prop(1, 0);
     }
 }
