@@ -40,20 +40,27 @@ public static class FirstScene
         var game = new GameObject("GameManager").AddComponent<GameManager>();
         game.AutoStart = true;
         // A new game's player data (NewGame copies it into the save): HP, energy, power level 1, two
-        // spell-card and two prop slots (-1 empty). It owns spell cards 1 and 2 (its knapsack) and
-        // has card 1 in the E slot (the second); the Q slot and the prop slots are empty.
+        // spell-card and two prop slots (-1 empty). It owns spell cards 1 and 2 and prop 100 (its
+        // knapsack, which the loadout lists) and has them all equipped: card 2 in the Q slot, card 1
+        // in the E slot, prop 100 in the first prop slot (items owned but not equipped at the start
+        // would be handed out again as new items at task 1's end).
         PlayerData data = game.InitData = ScriptableObject.CreateInstance<PlayerData>();
         data.MaxHPMain = data.MaxHPHero = 9;
         data.InitialHPMain = data.InitialHPHero = 3;
         data.MaxEnergyMain = data.MaxEnergyHero = 100;
         data.EnergyRecoverSpeedMain = data.EnergyRecoverSpeedHero = 20;
         data.InitialLevelMain = data.InitialLevelHero = 1;
-        data.InitialPropsAndSpellCardsMain = new List<int> { 1, 2 };
-        data.InitialPropsAndSpellCardsHero = new List<int> { 1, 2 };
-        data.m_Knapsack = new List<int> { 1, 2 };
+        data.InitialPropsAndSpellCardsMain = new List<int> { 1, 2, 100 };
+        data.InitialPropsAndSpellCardsHero = new List<int> { 1, 2, 100 };
+        data.m_Knapsack = new List<int> { 1, 2, 100 };
         foreach (var slots in new[] { data.CurEquipSpellCardsMain, data.CurEquipPropsMain, data.CurEquipSpellCardsHero, data.CurEquipPropsHero })
             slots.AddRange(new[] { new Prop(-1, 0), new Prop(-1, 0) });
-        data.CurEquipSpellCardsMain[1] = new Prop(1, 0);
-        data.CurEquipSpellCardsHero[1] = new Prop(1, 0);
+        foreach (var cards in new[] { data.CurEquipSpellCardsMain, data.CurEquipSpellCardsHero })
+        {
+            cards[0] = new Prop(2, 0);
+            cards[1] = new Prop(1, 0);
+        }
+        data.CurEquipPropsMain[0] = new Prop(100, 0);
+        data.CurEquipPropsHero[0] = new Prop(100, 0);
     }
 }

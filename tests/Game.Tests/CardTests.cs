@@ -26,4 +26,38 @@ public class CardTests
         Assert.True(FrameLoop.RunUntil(() => normal.FukaCdE < 10f, 1f));
         Assert.Equal("10", BattlePanel.Instance.UniqueSkillCountDown.text);
     });
+
+    [Fact]
+    public void InLevel0PauseThenEOpensTheLoadoutWhereUnequippingTheQCardEmptiesTheQSlotAfterTheRestart() => GameState.Play(() =>
+    {
+        GameState.OpenMenu();
+        GameState.Press(KeyCode.Return);
+        Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance._currentLevelId == 0 && Boss.Instance != null && Boss.Instance.StageDuration, 30f));
+        Assert.Equal((2, 1), (Player.Data.Q, Player.Data.E));
+        // A player who has cleared task 1 (the pause menu offers the loadout from then on) and seen
+        // the loadout's tutorial.
+        SaveManager.Instance.CurSave1Data.TaskStateDic[1] = new Save1Data.KV(1, 1, 0);
+        SaveManager.Instance.CurSave2Data.FukaJiaoXue = true;
+        GameState.Press(KeyCode.Escape);
+        FrameLoop.Run(1f);
+        GameState.Press(KeyCode.E);
+        FrameLoop.Run(1f);
+        Assert.True(FuKaDaoJuPanel.Instance.gameObject.activeSelf);
+        Transform cards = FuKaDaoJuPanel.Instance.transform.Find("Right/SpellCard/View/Items");
+        Assert.Equal(new[] { "1", "2" }, new[] { cards.GetChild(0).name, cards.GetChild(1).name });
+        // From the prop page's first item: left to the prop slots, up to the card slots, left to the
+        // Q slot, and the unload button (the gamepad's north button) takes its card off.
+        foreach (KeyCode key in new[] { KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.LeftArrow, KeyCode.JoystickButton3 })
+        {
+            GameState.Press(key);
+            FrameLoop.Run(0.2f);
+        }
+        Assert.Equal(-1, SaveManager.Instance.CurSave1Data.Data.CurEquipSpellCards[0].ID);
+        // Closing it while paused asks to restart the battle with the changed loadout.
+        GameState.Press(KeyCode.Escape);
+        FrameLoop.Run(1f);
+        GameState.Press(KeyCode.Return);
+        Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.Data.Q == -1, 20f));
+        Assert.Equal(1, Player.Data.E);
+    });
 }
