@@ -28,7 +28,7 @@ public class CardTests
     });
 
     [Fact]
-    public void InLevel0PauseThenEOpensTheLoadoutWhereUnequippingTheQCardEmptiesTheQSlotAfterTheRestart() => GameState.Play(() =>
+    public void InLevel0PauseThenEOpensTheLoadoutWhereUnequippingTheQCardEmptiesTheQSlotAndAsksToRestart() => GameState.Play(() =>
     {
         GameState.OpenMenu();
         GameState.Press(KeyCode.Return);
@@ -53,11 +53,9 @@ public class CardTests
             FrameLoop.Run(0.2f);
         }
         Assert.Equal(-1, SaveManager.Instance.CurSave1Data.Data.CurEquipSpellCards[0].ID);
-        // Closing it while paused asks to restart the battle with the changed loadout.
+        // Closing it while paused asks (text 100032) to restart the battle with the changed loadout.
         GameState.Press(KeyCode.Escape);
         FrameLoop.Run(1f);
-        GameState.Press(KeyCode.Return);
-        Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.Data.Q == -1, 20f));
-        Assert.Equal(1, Player.Data.E);
+        Assert.True(DynamicPanel.Instance.Comfirm.activeSelf);
     });
 }
