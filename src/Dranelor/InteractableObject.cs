@@ -251,7 +251,7 @@ namespace Dranelor
                         var scale = transform.localScale;
                         transform.localScale = new Vector3(Mathf.Abs(scale.x) * row.defaultDir, scale.y, scale.z);
                     }
-                    float value = float.Parse(row.customParams[0]);
+                    float value = ToolFun.TortabexToFloat(row.customParams[0]);
                     if (row.logicType == "移动")
                     {
                         float targetX = (row.defaultDir < 0 ? row.c_L : row.c_R)[0];

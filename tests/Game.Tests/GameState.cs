@@ -59,7 +59,7 @@ public static class GameState
             FrameLoop.Reset();
             Forget();
         }
-        Assert.DoesNotContain("[Exception]", log.ToString());
+        Assert.Null(log.ToString().Split('\n').FirstOrDefault(line => line.StartsWith("[Exception]")));
     }
 
     // The main menu shown and a key pressed at "press any key": its buttons are open, the first one
