@@ -433,6 +433,8 @@ public class DynamicPanel : PanelBase
     {
         if (BtnClickCD > 0)
             return;
+        // 游戏已暂停（暂停界面中）时按真实时间开合，否则关闭动画停住，确认框一直挡住输入
+        pause |= Time.timeScale == 0;
         ClearTasks();
         BtnClickCD = 99999;
         ExistFrame = true;

@@ -39,7 +39,10 @@ public class InputMgr : MonoSingleton<InputMgr>
     public static float East => Read().East.Value;
     public static float Mouse0 => Read().Mouse0.Value;
     public static float Mouse1 => Read().Mouse1.Value;
-    public static float Startt => Read().Start.Value;
+    // The Start press as the player reads it: only in the frame it is pressed (a press is seen
+    // once), and not when it goes to the UI that holds the game (the pause menu, a question), whose
+    // StartD handlers take it first.
+    public static float Startt => Read().Start.Down && !s_Now.StartToUi ? s_Now.Start.Value : 0;
     public static float Sprint => Read().Sprint.Value;
     public static float ChangeSkill => Read().ChangeSkill.Value;
     public static float PlayerLeft => Read().PlayerLeftKey.Value;
@@ -240,6 +243,8 @@ public class InputMgr : MonoSingleton<InputMgr>
         if (Input.anyKeyDown && !joystickDown || mouseMoved) now.IsKeyboard = true;
         else if (joystickDown || axisDown) now.IsKeyboard = false;
 
+        // A Start press while the game is paused or a question of DynamicPanel is open is the UI's.
+        now.StartToUi = Time.timeScale == 0 || DynamicPanel.Instance != null && DynamicPanel.Instance.ExistFrame;
         // The events come last, so their handlers read this frame's whole state.
         if (now.IsKeyboard != wasKeyboard) Raise(ControllerChange, now.IsKeyboard);
         Press(now.South, SouthD, SouthU);
@@ -484,7 +489,7 @@ public class InputMgr : MonoSingleton<InputMgr>
         public readonly HashSet<string> AxesHeld = new HashSet<string>();
         public Vector2 PlayerMoveStick, PlayerMoveDpad, ShootGamepad;
         public Vector3 MousePosition;
-        public bool AnyDown, AnyButtonDown, IsKeyboard = true;
+        public bool AnyDown, AnyButtonDown, IsKeyboard = true, StartToUi;
         public float IdleTime;
     }
 }

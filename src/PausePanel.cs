@@ -168,7 +168,7 @@ public class PausePanel : PanelBase
         base.Hide();
         if ( Player.Instance != null &&
             Player.CurrentState.State == State.Static)
-            if (!DialogueMgr.Instance.gameObject.activeInHierarchy
+            if (!DialoguePanel.Instance.gameObject.activeInHierarchy
                 && !Player.IsPerformancing)
             {
                 Player.StateDic[State.Normal].OnEnter();
@@ -493,7 +493,7 @@ public class PausePanel : PanelBase
             (Boss.Instance == null && Player.Instance != null) ||
             (Boss.Instance != null && Boss.Instance.InCombat && Player.Instance.BattleStart))
         {
-            if (!DialogueMgr.Instance.gameObject.activeInHierarchy &&
+            if (!DialoguePanel.Instance.gameObject.activeInHierarchy &&
                 !CameraFollow.Instance.Performance &&
                 !BattleManager.Instance.ReStarting)
             {

@@ -1,6 +1,10 @@
 // The objects of the game's first scene, as the scene would hold them (the start and the boot test
 // make them).
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 
@@ -11,7 +15,7 @@ public static class FirstScene
     /// not written (loading one gives an empty scene), so the objects every scene of the game holds
     /// (the cameras and the managers placed in scenes) are made once here and kept across loads.
     /// </summary>
-    public static void Create()
+    public static void Create(IEnumerable<string> sceneSettings = null)
     {
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
@@ -71,5 +75,26 @@ public static class FirstScene
         }
         data.CurEquipPropsMain[0] = new Prop(100, 0);
         data.CurEquipPropsHero[0] = new Prop(100, 0);
+        foreach (string setting in sceneSettings ?? new string[0])
+            Set(game, setting);
+    }
+
+    /// <summary>
+    /// "NAME=VALUE": the GameManager field (or property) of that name, as the scene's inspector
+    /// sets it: a bool, number, text, enum name or a comma-separated list of numbers.
+    /// </summary>
+    static void Set(GameManager game, string setting)
+    {
+        int eq = setting.IndexOf('=');
+        string name = setting.Substring(0, eq), text = setting.Substring(eq + 1);
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        FieldInfo field = typeof(GameManager).GetField(name, flags);
+        PropertyInfo property = field == null ? typeof(GameManager).GetProperty(name, flags) : null;
+        Type type = field?.FieldType ?? property?.PropertyType ?? throw new ArgumentException("GameManager has no field " + name);
+        object value = type == typeof(List<int>) ? text.Split(',').Select(n => int.Parse(n, CultureInfo.InvariantCulture)).ToList()
+            : type.IsEnum ? Enum.Parse(type, text)
+            : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        if (field != null) field.SetValue(game, value);
+        else property.SetValue(game, value);
     }
 }

@@ -9,7 +9,9 @@
 //                       animator states, playing sounds and positions
 //   quit                end the run (so does the end of the input)
 // Game data is read from the nearest Assets folder above the working directory; saves go to the
-// folder given as the first argument, or "save" in the working directory.
+// folder given as an argument, or "save" in the working directory. `--set NAME=VALUE` sets a field
+// of the first scene's GameManager as a designer sets it on the scene (TestMode=true, TaskID=2,
+// TargetLevelIDs=0,1), before the first frame.
 using System;
 using System.Globalization;
 using System.IO;
@@ -22,10 +24,14 @@ static class Program
     static int Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
-        Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
+        // --set NAME=VALUE (repeatable) sets a field of the first scene's GameManager; the other
+        // argument is the save folder.
+        var settings = args.Where((a, i) => i > 0 && args[i - 1] == "--set").ToList();
+        string saves = args.Where((a, i) => a != "--set" && (i == 0 || args[i - 1] != "--set")).FirstOrDefault();
+        Application.persistentDataPath = Path.GetFullPath(saves ?? "save");
         Directory.CreateDirectory(Application.persistentDataPath);
 
-        FirstScene.Create();
+        FirstScene.Create(settings);
         FrameLoop.Step();
 
         string line;

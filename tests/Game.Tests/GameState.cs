@@ -59,7 +59,8 @@ public static class GameState
             FrameLoop.Reset();
             Forget();
         }
-        Assert.Null(log.ToString().Split('\n').FirstOrDefault(line => line.StartsWith("[Exception]")));
+        string exception = log.ToString().Split('\n').FirstOrDefault(line => line.StartsWith("[Exception]"));
+        Assert.True(exception == null, exception);
     }
 
     // The main menu shown and a key pressed at "press any key": its buttons are open, the first one
@@ -79,12 +80,12 @@ public static class GameState
         Devices.SetKey(key, false);
     }
 
-    // Slot 0 of a player who has passed the first levels (Progress 3), with a new game's player data:
-    // Continue from the menu takes it to the hub.
-    public static void WriteProgress3Save()
+    // Slot 0 at a progress of task 1, with a new game's player data: Continue from the menu takes
+    // Progress 1 to level 0, 3 (past the first levels) to the hub.
+    public static void WriteSave(int progress)
     {
         string saves = Application.persistentDataPath;
-        SerializeTool.Class2Xml(typeof(Save1), new Save1 { Save1Datas = { new Save1Data { Progress = 3, Data = Object.Instantiate(GameManager.Instance.InitData) } } }, Path.Combine(saves, "Save1.xml"));
+        SerializeTool.Class2Xml(typeof(Save1), new Save1 { Save1Datas = { new Save1Data { Progress = progress, Data = Object.Instantiate(GameManager.Instance.InitData) } } }, Path.Combine(saves, "Save1.xml"));
         SerializeTool.Class2Xml(typeof(Save2), new Save2 { CurIndex = 0, Save2Datas = { new Save2Data { Index = 0 } } }, Path.Combine(saves, "Save2.xml"));
         SerializeTool.Class2Xml(typeof(Save3), new Save3 { Save3Datas = { new Save3Data { Index = 0 } } }, Path.Combine(saves, "Save3.xml"));
         SerializeTool.Class2Xml(typeof(Save4), new Save4 { Save4Datas = { new Save4Data { Index = 0 } } }, Path.Combine(saves, "Save4.xml"));

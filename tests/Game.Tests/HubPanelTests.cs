@@ -48,7 +48,7 @@ public class HubPanelTests
     // A Progress 3 save continued from the menu: the hub, its objects made.
     static void InHub(Action play) => GameState.Play(() =>
     {
-        GameState.WriteProgress3Save();
+        GameState.WriteSave(3);
         GameState.OpenMenu();
         GameState.Press(KeyCode.Return);
         Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal] && IntermissionManager.Instance._interactableObjectDict.Count == 3

@@ -7,7 +7,7 @@ public class HubTests
     [Fact]
     public void ContinuingASaveAtProgress3ReachesTheHubWhereTheInteractKeyByItsNpcRunsTheNpcsScript() => GameState.Play(() =>
     {
-        GameState.WriteProgress3Save();
+        GameState.WriteSave(3);
         GameState.OpenMenu();
         // With a save the first button is Continue.
         GameState.Press(KeyCode.Return);
