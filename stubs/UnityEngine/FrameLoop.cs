@@ -29,7 +29,7 @@ namespace UnityEngine
     public static class FrameLoop
     {
         internal static event Action FixedStep, UpdateStep, Resetting;
-        static readonly LoopContext s_Context = new LoopContext();
+        static LoopContext s_Context = new LoopContext();
         static readonly Stopwatch s_Clock = Stopwatch.StartNew();
         static double s_AnchorReal, s_AnchorGame;
         static bool s_QuitSent;
@@ -101,12 +101,15 @@ namespace UnityEngine
         /// posted continuations, input, time, screen and scene state.</summary>
         public static void Reset()
         {
+            // Async work of the objects being destroyed resumes on the old context, which is
+            // abandoned: a later run never sees it.
+            s_Context.Abandon();
+            s_Context = new LoopContext();
             SynchronizationContext.SetSynchronizationContext(s_Context);
             Lifecycle.DestroyScene(true);
             Coroutine.Clear();
             MonoBehaviour.ClearInvokes();
             Lifecycle.Clear();
-            s_Context.Clear();
             Input.Reset();
             Time.Reset();
             Screen.Reset();
@@ -136,7 +139,9 @@ namespace UnityEngine
         {
             readonly Queue<(SendOrPostCallback d, object state)> m_Queue = new Queue<(SendOrPostCallback, object)>();
 
-            public override void Post(SendOrPostCallback d, object state) { lock (m_Queue) m_Queue.Enqueue((d, state)); }
+            bool m_Abandoned;
+
+            public override void Post(SendOrPostCallback d, object state) { lock (m_Queue) if (!m_Abandoned) m_Queue.Enqueue((d, state)); }
             public override void Send(SendOrPostCallback d, object state) => d(state);
             public override SynchronizationContext CreateCopy() => this;
 
@@ -153,7 +158,7 @@ namespace UnityEngine
                 }
             }
 
-            internal void Clear() { lock (m_Queue) m_Queue.Clear(); }
+            internal void Abandon() { lock (m_Queue) { m_Abandoned = true; m_Queue.Clear(); } }
         }
     }
 }

@@ -15,9 +15,10 @@ public static class GameState
     public static string RepoRoot([CallerFilePath] string file = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 
     // The game keeps some state for the process rather than the scene: the config tables it has read
-    // (ConfigManager, DataMgr) and the handlers its objects gave the script, id and input events
-    // (OldEventManager, EventManager, InputMgr). Other tests read other data and make other objects,
-    // so the boot starts with none of the tables and no handler of a destroyed object, and leaves so.
+    // (ConfigManager, DataMgr), the handlers its objects gave the script, id and input events
+    // (OldEventManager, EventManager, InputMgr) and its timer's tasks (TimeManager). Other tests read
+    // other data and make other objects, so the boot starts with none of the tables, no handler of a
+    // destroyed object and no earlier run's time task, and leaves so.
     public static void Forget()
     {
         ((IDictionary)typeof(ConfigManager).GetField("_tables", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ConfigManager.Instance)).Clear();
@@ -31,6 +32,9 @@ public static class GameState
             if (typeof(Delegate).IsAssignableFrom(handlers.FieldType)) handlers.SetValue(null, Live((Delegate)handlers.GetValue(null)));
         // The hub's interactable objects by id (IntermissionManager): a later hub makes its own only for ids not kept.
         Dranelor.IntermissionManager.Instance._interactableObjectDict.Clear();
+        // The game's timer (TimeManager's static PETimer) with its time tasks, such as a performance's
+        // next step: a later run makes a new one.
+        typeof(TimeManager).GetField("m_Timer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     // Runs a test of the start's first scene: the game's process-wide state forgotten before and
