@@ -84,6 +84,16 @@ public class ChangeScenePrucedure : BaseGamePrucedure
             }
         }
 
+        // 关卡的漫画在Loading遮住画面时预加载
+        foreach (var comicId in levelCfg.comicIdList)
+        {
+            await MangaPanel.Instance.Cache(comicId);
+        }
+        if (version != m_Version)
+        {
+            return;
+        }
+
         BaseSingleTon<BattleManager>.Instance.OnInit(levelId, prucedure == typeof(IntermissionPrucedure));
         loadingPanel.Hide();
         // 关闭Loading后等待ChangeSceneDelay2秒再进入关卡流程
@@ -93,6 +103,19 @@ public class ChangeScenePrucedure : BaseGamePrucedure
             return;
         }
         BaseSingleTon<FsmManager>.Instance.GetFsm<GamePrucedureController>(FsmDef.GamePrucedure).ChangeState(prucedure, false);
+        PlayComics(levelCfg.comicIdList, 0);
+    }
+
+    /// <summary>
+    /// 关卡流程开始时依次播放关卡的漫画（comicIdList），一本关闭后播放下一本；
+    /// 每本漫画结束时发出“执行下一个演出事件”，关卡演出用不执行事件、时长为0的演出等它
+    /// </summary>
+    private static void PlayComics(List<int> comicIds, int index)
+    {
+        if (index < comicIds.Count)
+        {
+            MangaPanel.Instance.InitComic(comicIds[index], () => PlayComics(comicIds, index + 1));
+        }
     }
 
     /// <summary>

@@ -1498,6 +1498,14 @@ public class GameManager : BaseMonoSingleTon<GameManager>
     {
         bool queue = arg.IsQueue();
         Player.CanOpenPause = true;
+        // 幕间NPC的气泡对话：记下相机大小，按SettingMgr缩放、聚焦相机；对话结束后的“自由行动”发出气泡对话结束，相机回来
+        if (BattleManager.Instance.IsIntermission)
+        {
+            DialogueMgr.Instance.NPCDialogue = true;
+            OldCameraSize = SettingMgr.Instance.Size;
+            ToolFun.ExecuteEvents(SettingMgr.Instance.BubbleDialogueCameraSizeEventStr);
+            ToolFun.ExecuteEvents($"【镜头移动，{CameraFollow.Instance.transform.position.x}，{SettingMgr.Instance.BubbleDialogueCameraY}，{SettingMgr.Instance.BubbleDialogueCameraMoveTime}，{SettingMgr.Instance.BubbleDialogueCameraMoveEase}】");
+        }
         DialogueMgr.Instance.InitDialogue(int.Parse(arg[UnityEngine.Random.Range(1, arg.Length - 1)].ToString()), bubble: true, queue: queue);
         return null;
     }
@@ -1720,7 +1728,7 @@ public class GameManager : BaseMonoSingleTon<GameManager>
             ToolFun.QueueIndex += 1;
         // The save happens on every call, while the patch refresh runs only when no arguments
         // follow the event name.
-        SaveManager.Instance.SavePlayerData(false);
+        SaveManager.Instance.SavePlayerData(false, true);
         print(6666);
         if (arg.Length <= 1)
         {

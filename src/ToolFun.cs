@@ -1125,6 +1125,7 @@ public class ToolFun : MonoBehaviour
                     }
                 }
             }
+            return false;
         }
         else if (args[1 + containOwner].ToString() == "不包含")
         {
@@ -1167,6 +1168,7 @@ public class ToolFun : MonoBehaviour
                     sign2.Result = 1;
                 }
             }
+            return true;
         }
         else if (args[1 + containOwner].ToString() == "元素")
         {
