@@ -6,8 +6,9 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// 切换关卡流程。参数为关卡配置RowCfgLevel，或{场景路径, 目标流程类型, 关卡id}。
-/// 显示Loading（LoadingPanel.Type），进入动画结束后清理旧关卡、加载场景、按preloadGroupId预加载、生成Boss，
-/// 然后初始化BattleManager，关闭Loading，再进入关卡对应的流程：-2主界面，-1幕间，5555小游戏，其它为普通关卡
+/// 显示Loading（LoadingPanel.Type），进入动画结束后清理旧关卡、加载场景、按preloadGroupId预加载、生成Boss、预加载关卡漫画，
+/// 然后初始化BattleManager，关闭Loading，再进入关卡对应的流程：-2主界面，-1幕间，5555小游戏，其它为普通关卡；
+/// 进入流程时依次播放关卡的漫画（comicIdList）
 /// </summary>
 public class ChangeScenePrucedure : BaseGamePrucedure
 {

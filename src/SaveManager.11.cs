@@ -646,7 +646,7 @@ public class Save2Data
 
 	public float TotalTime;
 
-	private List<KV1> m_DicList = new List<KV1> { new KV1("fdfdsfdsf", "dfdfdfds") };
+	public List<KV1> m_DicList = new List<KV1> { new KV1("fdfdsfdsf", "dfdfdfds") };
 
 	[XmlIgnore]
 	public Dictionary<string, string> m_Dic;

@@ -111,9 +111,9 @@ public class StoryTests
     [Fact]
     public void TheStoryLevelPlaysItsComicStepsTutorialRadioTalkAndVideoThenReturnsToTheHub() => GameState.Play(() =>
     {
-        GameState.WriteSave(3);
-        GameManager.Instance.BossMake = true;
-        GameManager.Instance.TaskID = 310;
+        // From the hub, as the compass sets out for review task 310.
+        EnterHub();
+        EventMgr.ExecuteEvent(EventName.GotoTargetTask, 310);
         // The level's comic: its pages by time, the caption per line, the id in the history.
         Assert.True(FrameLoop.RunUntil(() => MangaPanel.Instance != null && MangaPanel.Instance.gameObject.activeSelf, 10f));
         var caption = MangaPanel.Instance.ContentTextMesh;
@@ -168,6 +168,9 @@ public class StoryTests
         Assert.True(FrameLoop.RunUntil(() => !GameManager.Instance.Video, 3f));
         Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal], 1f));
         Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance.IsIntermission && Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal], 12f));
+        // The four dictionaries were saved.
+        foreach (string save in new[] { "Save1.xml", "Save2.xml", "Save3.xml", "Save4.xml" })
+            Assert.Contains("<Key>剧情关</Key>", SaveFile(save));
     });
 
     [Fact]
