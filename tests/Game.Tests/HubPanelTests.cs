@@ -30,8 +30,8 @@ public class HubPanelTests
     {
         WalkTo(4, KeyCode.LeftArrow);
         GameState.Press(KeyCode.UpArrow);
-        Assert.True(FrameLoop.RunUntil(() => CompassPanel.Instance.ReviewTaskBtn.Count == 1 && CompassPanel.Instance.TaskPage.gameObject.activeSelf, 2f));
-        Assert.Equal("冰屋", CompassPanel.Instance.ReviewTaskList.GetComponentsInChildren<TransText>().Single().text);
+        Assert.True(FrameLoop.RunUntil(() => CompassPanel.Instance.ReviewTaskBtn.Count == ConfigManager.Instance.cfgTask.AllConfigs.Count(a => a.id >= 300 && a.id < 400) && CompassPanel.Instance.TaskPage.gameObject.activeSelf, 2f));
+        Assert.Equal("冰屋", CompassPanel.Instance.ReviewTaskList.GetComponentsInChildren<TransText>().First().text);
         FrameLoop.Run(0.5f);
         // South opens the chosen task's depart page, a second South sets out.
         GameState.Press(KeyCode.Return);
@@ -51,7 +51,7 @@ public class HubPanelTests
         GameState.WriteSave(3);
         GameState.OpenMenu();
         GameState.Press(KeyCode.Return);
-        Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal] && IntermissionManager.Instance._interactableObjectDict.Count == 3
+        Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal] && IntermissionManager.Instance._interactableObjectDict.Count == ConfigManager.Instance.cfgIntermission[SaveManager.Instance.CurSave1Data.CurrentIntermission].defaultInteractableObjectIdList.Count
             && IntermissionManager.Instance._interactableObjectDict.Values.All(o => o.InitFinish), 10f));
         play();
     });
