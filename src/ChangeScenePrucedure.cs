@@ -6,8 +6,9 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// 切换关卡流程。参数为关卡配置RowCfgLevel，或{场景路径, 目标流程类型, 关卡id}。
-/// 显示Loading（LoadingPanel.Type），进入动画结束后清理旧关卡、加载场景、按preloadGroupId预加载、生成Boss，
-/// 然后初始化BattleManager，关闭Loading，再进入关卡对应的流程：-2主界面，-1幕间，5555小游戏，其它为普通关卡
+/// 显示Loading（LoadingPanel.Type），进入动画结束后清理旧关卡、加载场景、按preloadGroupId预加载、生成Boss、预加载关卡漫画，
+/// 然后初始化BattleManager，关闭Loading，再进入关卡对应的流程：-2主界面，-1幕间，5555小游戏，其它为普通关卡；
+/// 进入流程时依次播放关卡的漫画（comicIdList）
 /// </summary>
 public class ChangeScenePrucedure : BaseGamePrucedure
 {
@@ -84,6 +85,16 @@ public class ChangeScenePrucedure : BaseGamePrucedure
             }
         }
 
+        // 关卡的漫画在Loading遮住画面时预加载
+        foreach (var comicId in levelCfg.comicIdList)
+        {
+            await MangaPanel.Instance.Cache(comicId);
+        }
+        if (version != m_Version)
+        {
+            return;
+        }
+
         BaseSingleTon<BattleManager>.Instance.OnInit(levelId, prucedure == typeof(IntermissionPrucedure));
         loadingPanel.Hide();
         // 关闭Loading后等待ChangeSceneDelay2秒再进入关卡流程
@@ -93,6 +104,19 @@ public class ChangeScenePrucedure : BaseGamePrucedure
             return;
         }
         BaseSingleTon<FsmManager>.Instance.GetFsm<GamePrucedureController>(FsmDef.GamePrucedure).ChangeState(prucedure, false);
+        PlayComics(levelCfg.comicIdList, 0);
+    }
+
+    /// <summary>
+    /// 关卡流程开始时依次播放关卡的漫画（comicIdList），一本关闭后播放下一本；
+    /// 每本漫画结束时发出“执行下一个演出事件”，关卡演出用不执行事件、时长为0的演出等它
+    /// </summary>
+    private static void PlayComics(List<int> comicIds, int index)
+    {
+        if (index < comicIds.Count)
+        {
+            MangaPanel.Instance.InitComic(comicIds[index], () => PlayComics(comicIds, index + 1));
+        }
     }
 
     /// <summary>
