@@ -724,7 +724,7 @@ public class RocketPanel : PanelBase
                 AudioMgr.PlaySound(GameManagerRocket.Instance.Config.Selected);
                 CurSelectedIndexStartPage = fi;
 
-                if (a == CallMode.Other)
+                if (a == CallMode.Mouse)
                 {
                     MoveV(0);
                 }
@@ -778,7 +778,7 @@ public class RocketPanel : PanelBase
                 AudioMgr.PlaySound(GameManagerRocket.Instance.Config.Selected);
                 CurSelectedIndexGamePage = fi;
 
-                if (a == CallMode.Other)
+                if (a == CallMode.Mouse)
                 {
                     MoveV(0);
                 }
@@ -841,7 +841,7 @@ public class RocketPanel : PanelBase
             ScienceItem[fi].EnterAction = a =>
             {
                 CurSelectedIndexSciencePage = fi;
-                if (a == CallMode.Other)
+                if (a == CallMode.Mouse)
                 {
                     MoveV(0);
                 }
@@ -876,7 +876,7 @@ public class RocketPanel : PanelBase
             AudioMgr.PlaySound(GameManagerRocket.Instance.Config.Selected);
             CurSelectedIndex_X_OverPage = 0;
             CurSelectedIndex_Y_OverPage = 0;
-            if (a == CallMode.Other)
+            if (a == CallMode.Mouse)
             {
                 MoveH(0);
             }
@@ -886,7 +886,7 @@ public class RocketPanel : PanelBase
             AudioMgr.PlaySound(GameManagerRocket.Instance.Config.Selected);
             CurSelectedIndex_X_OverPage = 0;
             CurSelectedIndex_Y_OverPage = 1;
-            if (a == CallMode.Other)
+            if (a == CallMode.Mouse)
             {
                 MoveH(0);
             }
@@ -896,7 +896,7 @@ public class RocketPanel : PanelBase
             AudioMgr.PlaySound(GameManagerRocket.Instance.Config.Selected);
             CurSelectedIndex_X_OverPage = 1;
             CurSelectedIndex_Y_OverPage = 1;
-            if (a == CallMode.Other)
+            if (a == CallMode.Mouse)
             {
                 MoveH(0);
             }
@@ -906,7 +906,7 @@ public class RocketPanel : PanelBase
             AudioMgr.PlaySound(GameManagerRocket.Instance.Config.Selected);
             CurSelectedIndex_X_OverPage = 0;
             CurSelectedIndex_Y_OverPage = 2;
-            if (a == CallMode.Other)
+            if (a == CallMode.Mouse)
             {
                 MoveH(0);
             }

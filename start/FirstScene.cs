@@ -77,6 +77,14 @@ public static class FirstScene
         data.CurEquipPropsHero[0] = new Prop(100, 0);
         foreach (string setting in sceneSettings ?? new string[0])
             Set(game, setting);
+        // The rocket mini-game's scene (level 5555) holds its own camera and objects (RocketScene);
+        // while it is loaded this scene's camera stands aside.
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            bool rocket = scene.path == RocketScene.Path;
+            camera.SetActive(!rocket);
+            if (rocket) RocketScene.Create();
+        };
     }
 
     /// <summary>

@@ -13,6 +13,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>What a persistent call passes to its method: the event's own arguments, nothing, or a fixed value.</summary>
     public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
