@@ -51,7 +51,8 @@ public class HubPanelTests
         GameState.WriteSave(3);
         GameState.OpenMenu();
         GameState.Press(KeyCode.Return);
-        Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal] && IntermissionManager.Instance._interactableObjectDict.Count == 3
+        Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal] && IntermissionManager.Instance._interactableObjectDict.Count
+            == ConfigManager.Instance.cfgIntermission[SaveManager.Instance.CurSave1Data.CurrentIntermission].defaultInteractableObjectIdList.Count
             && IntermissionManager.Instance._interactableObjectDict.Values.All(o => o.InitFinish), 10f));
         play();
     });
