@@ -95,7 +95,7 @@ public static class RocketScene
         c.StartInterval = 0.3f; c.MinInterval = 0.1f; c.IntervalDownSpeed = 0.1f;
         c.Plane = Prefab("Assets/AddressableAssets/Mix/Prefab/Rocket/侦察机.prefab");
         c.AddSocre = Prefab("Assets/AddressableAssets/Mix/UI/Rocket/加分.prefab");
-        c.WormholeGroupId = c.BlackGroupId = 1;
+        c.WormholeGroupId = c.BlackGroupId = 23000;
         c.OCost = 0.5f;
         c.IntervalWormholeBlack = 100; c.MinYWormholeBlack = 1000000; c.WormholeBlackBaseRate = 0.05f;
         c.DistanceRate = 0.001f; c.MaxWormholeBlackRate = 0.3f; c.WormholeRate = 0.5f;
