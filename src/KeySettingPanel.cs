@@ -129,7 +129,7 @@ public class KeySettingPanel : PanelBase
 		{
 			a.Items.ForEach(delegate(GameObject b)
 			{
-				b.transform.GetTInChildren<TargetItem>().GetComponent<Image>().color = Color.white;
+				b.transform.GetTInChildren<TargetItem>(true).GetComponent<Image>().color = Color.white;
 			});
 		});
 		this.m_CurItems[this.m_Y].Items[this.m_X].transform.GetTInChildren<TargetItem>().GetComponent<Image>().color = this.SelectedColor;
@@ -185,10 +185,10 @@ public class KeySettingPanel : PanelBase
 		{
 			a.Items.ForEach(delegate(GameObject b)
 			{
-				b.transform.GetTInChildren<TargetItem>().gameObject.SetActive(false);
+				b.transform.GetTInChildren<TargetItem>(true).gameObject.SetActive(false);
 			});
 		});
-		this.m_CurItems[this.m_Y].Items[this.m_X].transform.GetTInChildren<TargetItem>().gameObject.SetActive(true);
+		this.m_CurItems[this.m_Y].Items[this.m_X].transform.GetTInChildren<TargetItem>(true).gameObject.SetActive(true);
 		if (this.IsKeyboard)
 		{
 			return;
@@ -321,7 +321,7 @@ public class KeySettingPanel : PanelBase
 			{
 				b.Items.ForEach(delegate(GameObject c)
 				{
-					c.transform.GetTInChildren<TargetItem>().GetComponent<Image>().color = Color.white;
+					c.transform.GetTInChildren<TargetItem>(true).GetComponent<Image>().color = Color.white;
 				});
 			});
 		}

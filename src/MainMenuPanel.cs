@@ -666,6 +666,7 @@ public class MainMenuPanel : PanelBase
             m_CurIndex_Y = 0;
             DynamicPanel.Instance.EnterCD = 0.5f;
         }
+        MoveV(0);
         m_MainPanelUIAnim.Play("主界面1-3");
         m_MainPanelBGAnim.Play("盖子1-3");
         Brightness.value = SaveManager.Instance.SettingData.Current.Brightness;

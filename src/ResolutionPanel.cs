@@ -104,10 +104,10 @@ public class ResolutionPanel : PanelBase
                 {
                     // Clears every highlight first so exactly one TargetItem is shown after the
                     // next line.
-                    b.transform.GetTInChildren<TargetItem>().gameObject.SetActive(false);
+                    b.transform.GetTInChildren<TargetItem>(true).gameObject.SetActive(false);
                 });
             });
-        Items[m_Y].Items[m_X].transform.GetTInChildren<TargetItem>().gameObject.SetActive(true);
+        Items[m_Y].Items[m_X].transform.GetTInChildren<TargetItem>(true).gameObject.SetActive(true);
         UpdateSelected1();
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 启动流程：配置表在第一次用到时才加载，这里不用预先加载。
+/// 启动流程：配置表在第一次用到时才加载，这里不用预先加载。先应用上次保存的设置（亮度、音量、分辨率）。
 /// 制作用的便捷通道（小游戏制作、制作幕间、制作Boss）用当前存档直接进入目标；
 /// 否则需要时先选语言，再显示Logo，Logo之后的介绍界面会自己切换到主界面关卡(-2)
 /// </summary>
@@ -15,6 +15,7 @@ public class StartPrucedure : BaseGamePrucedure
     public override void OnEnter(params object[] args)
     {
         base.OnEnter(args);
+        ApplySetting();
         var gameManager = BaseMonoSingleTon<GameManager>.Instance;
         if ((gameManager.MiniGame || gameManager.IntermisiionMake || gameManager.BossMake) && EnterShortcut(gameManager))
         {
@@ -44,6 +45,19 @@ public class StartPrucedure : BaseGamePrucedure
     {
         base.OnExit();
         m_WaitLanguage = false;
+    }
+
+    /// <summary>
+    /// 应用存档里的设置：亮度遮罩（同设置界面的算法）、音效和音乐音量，再用分辨率界面应用分辨率、全屏和垂直同步
+    /// </summary>
+    private void ApplySetting()
+    {
+        var setting = BaseSingleTon<SaveManager>.Instance.SettingData.Current;
+        var range = PausePanel.Instance.Range;
+        UIMgr.Instance.BrightnessMask.color = new Color(0, 0, 0, range.y - (range.y - range.x) * setting.Brightness);
+        AudioMgr.SoundVolume = setting.SoundVolume;
+        AudioMgr.MusicVolume = setting.BGMVolume;
+        MainMenuPanel.Instance.ResolutionPanel.SetData();
     }
 
     /// <summary>

@@ -5,13 +5,15 @@
 //   wait SECONDS        run the game for that long
 //   press KEY           the key (a KeyCode name, or Mouse0/Mouse1) is down for one frame
 //   hold KEY SECONDS    the key is held down for that long
-//   show [PATH]         print the active hierarchy (or the object at PATH): names, texts, sprites,
-//                       animator states, playing sounds and positions
+//   show [PATH]         print the active hierarchy (or the object at PATH): names, texts, sprites
+//                       (or the colour of an image without one), animator states, playing sounds
+//                       with their volumes, and positions
 //   quit                end the run (so does the end of the input)
 // Game data is read from the nearest Assets folder above the working directory; saves go to the
 // folder given as an argument, or "save" in the working directory. `--set NAME=VALUE` sets a field
 // of the first scene's GameManager as a designer sets it on the scene (TestMode=true, TaskID=2,
-// TargetLevelIDs=0,1), before the first frame.
+// TargetLevelIDs=0,1), before the first frame. The stand-in for Windows Explorer (stubs/Explorer) goes
+// first on PATH, where the game's Process.Start("explorer.exe", ...) finds it.
 using System;
 using System.Globalization;
 using System.IO;
@@ -30,6 +32,8 @@ static class Program
         string saves = args.Where((a, i) => a != "--set" && (i == 0 || args[i - 1] != "--set")).FirstOrDefault();
         Application.persistentDataPath = Path.GetFullPath(saves ?? "save");
         Directory.CreateDirectory(Application.persistentDataPath);
+        string explorer = Path.Combine(Path.GetDirectoryName(Application.dataPath), "stubs", "Explorer");
+        Environment.SetEnvironmentVariable("PATH", explorer + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
 
         FirstScene.Create(settings);
         FrameLoop.Step();
@@ -82,19 +86,22 @@ static class Program
             Print(root, 0);
     }
 
-    // One line an object: its name, "its text", [the sprite its image shows], {its animator's state},
-    // <each clip its audio sources play> and its position (anchored position for UI).
+    // One line an object: its name, "its text", [the sprite its image shows] (or the image's colour,
+    // RGBA(...), if it has no sprite and is not white), {its animator's state}, <each clip its audio
+    // sources play and its volume> and its position (anchored position for UI).
     static void Print(Transform t, int depth)
     {
         var line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
         string text = t.GetComponent<UnityEngine.UI.Text>()?.text ?? t.GetComponent<TMPro.TMP_Text>()?.text;
         if (!string.IsNullOrEmpty(text)) line.Append("  \"").Append(text.Replace("\n", "\\n")).Append('"');
-        Sprite sprite = t.GetComponent<UnityEngine.UI.Image>()?.sprite;
-        if (sprite != null) line.Append("  [").Append(sprite.name).Append(']');
+        var image = t.GetComponent<UnityEngine.UI.Image>();
+        if (image != null && image.sprite != null) line.Append("  [").Append(image.sprite.name).Append(']');
+        else if (image != null && image.color != Color.white) line.Append("  ").Append(image.color);
         AnimatorClipInfo[] state = t.GetComponent<Animator>()?.GetCurrentAnimatorClipInfo(0);
         if (state != null && state.Length > 0) line.Append("  {").Append(state[0].clip.name).Append('}');
         foreach (AudioSource audio in t.GetComponents<AudioSource>())
-            if (audio.isPlaying && audio.clip != null) line.Append("  <").Append(audio.clip.name).Append('>');
+            if (audio.isPlaying && audio.clip != null) line.Append("  <").Append(audio.clip.name).Append(' ')
+                    .Append(audio.volume.ToString("0.00", CultureInfo.InvariantCulture)).Append('>');
         line.Append("  ").Append(t is RectTransform r ? r.anchoredPosition.ToString() : t.position.ToString());
         Console.WriteLine(line);
         foreach (Transform child in t)

@@ -2,7 +2,9 @@
 // Paths are settable (the start and the tests point them at this machine): dataPath defaults to the
 // nearest Assets folder walking up from the current directory; persistentDataPath to a "Game" folder in
 // the user's local application data, created when read. Quit ends the frame loop (FrameLoop.QuitRequested).
-// There is no window: the application stays focused. The screen is 1920x1080 until SetResolution.
+// There is no window: the application stays focused. The screen is 1920x1080 in a full-screen window
+// until SetResolution, which keeps the size and mode it is given; each change of the screen or of the
+// vSync setting is logged.
 using System;
 using System.IO;
 
@@ -51,23 +53,41 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
+        public static FullScreenMode fullScreenMode { get; private set; } = FullScreenMode.FullScreenWindow;
 
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
         {
+            if (width == Screen.width && height == Screen.height && fullscreenMode == fullScreenMode) return;
             Screen.width = width;
             Screen.height = height;
+            fullScreenMode = fullscreenMode;
+            Debug.Log("Screen.SetResolution " + width + "x" + height + " " + fullscreenMode);
         }
 
         internal static void Reset()
         {
             width = 1920;
             height = 1080;
-            QualitySettings.vSyncCount = 1;
+            fullScreenMode = FullScreenMode.FullScreenWindow;
+            QualitySettings.Reset();
         }
     }
 
     public static class QualitySettings
     {
-        public static int vSyncCount { get; set; } = 1;
+        static int s_VSyncCount = 1;
+
+        public static int vSyncCount
+        {
+            get => s_VSyncCount;
+            set
+            {
+                if (value == s_VSyncCount) return;
+                s_VSyncCount = value;
+                Debug.Log("QualitySettings.vSyncCount " + value);
+            }
+        }
+
+        internal static void Reset() => s_VSyncCount = 1;
     }
 }
