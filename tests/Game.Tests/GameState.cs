@@ -16,9 +16,10 @@ public static class GameState
 
     // The game keeps some state for the process rather than the scene: the config tables it has read
     // (ConfigManager, DataMgr), the handlers its objects gave the script, id and input events
-    // (OldEventManager, EventManager, InputMgr) and its timer's tasks (TimeManager). Other tests read
-    // other data and make other objects, so the boot starts with none of the tables, no handler of a
-    // destroyed object and no earlier run's time task, and leaves so.
+    // (OldEventManager, EventManager, InputMgr), its timer's tasks (TimeManager) and the hub's state
+    // (IntermissionManager, InteractPatchManager). Other tests read other data and make other
+    // objects, so the boot starts with none of the tables, no handler of a destroyed object, no
+    // earlier run's time task and no hub, and leaves so.
     public static void Forget()
     {
         ((IDictionary)typeof(ConfigManager).GetField("_tables", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ConfigManager.Instance)).Clear();
@@ -30,8 +31,14 @@ public static class GameState
                     foreach (object key in new ArrayList(events.Keys)) events[key] = Live((Delegate)events[key]);
         foreach (FieldInfo handlers in typeof(InputMgr).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
             if (typeof(Delegate).IsAssignableFrom(handlers.FieldType)) handlers.SetValue(null, Live((Delegate)handlers.GetValue(null)));
-        // The hub's interactable objects by id (IntermissionManager): a later hub makes its own only for ids not kept.
-        Dranelor.IntermissionManager.Instance._interactableObjectDict.Clear();
+        // The hub's state (IntermissionManager: its objects by id, the selected one; InteractPatchManager:
+        // the patches in force): a later hub starts from none.
+        foreach (object keeper in new object[] { Dranelor.IntermissionManager.Instance, Dranelor.InteractPatchManager.Instance })
+        {
+            object fresh = Activator.CreateInstance(keeper.GetType());
+            foreach (FieldInfo field in keeper.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+                field.SetValue(keeper, field.GetValue(fresh));
+        }
         // The game's timer (TimeManager's static PETimer) with its time tasks, such as a performance's
         // next step: a later run makes a new one.
         typeof(TimeManager).GetField("m_Timer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
