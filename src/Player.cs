@@ -1083,6 +1083,7 @@ public class Player : MonoBehaviour, IBuffOwner
     /// </summary>
     private void RegisterEvent()
     {
+        EventRegister();
         EventMgr.RegisterEvent("急冻气泡",FreezeBubbleEvent);
         EventMgr.RegisterEvent("阶段数单数",StageIndexOddEvent);
         EventMgr.RegisterEvent("最终阶段",FinalStageEvent);
@@ -1309,6 +1310,7 @@ public class Player : MonoBehaviour, IBuffOwner
     //销毁事件
     private void UnRegisterEvent()
     {
+        EventUnRegister();
         EventMgr.UnRegisterEvent("急冻气泡",FreezeBubbleEvent);
         EventMgr.UnRegisterEvent("阶段数单数",StageIndexOddEvent);
         EventMgr.UnRegisterEvent("最终阶段",FinalStageEvent);

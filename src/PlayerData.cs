@@ -416,7 +416,7 @@ public class PlayerData : ScriptableObject
     {
         get
         {
-            if (CurEquipSpellCards[0].ID == -1)
+            if (Q == -1)
             {
                 return new List<int>();
             }
@@ -431,7 +431,7 @@ public class PlayerData : ScriptableObject
     {
         get
         {
-            if (CurEquipSpellCards[0].ID == -1)
+            if (Q == -1)
             {
                 return new List<float>();
             }
@@ -446,7 +446,7 @@ public class PlayerData : ScriptableObject
     {
         get
         {
-            if (CurEquipSpellCards[0].ID == -1)
+            if (Q == -1)
             {
                 return new List<float>();
             }
@@ -461,7 +461,7 @@ public class PlayerData : ScriptableObject
     {
         get
         {
-            if (CurEquipSpellCards[1].ID == -1)
+            if (E == -1)
             {
                 return new List<int>();
             }
@@ -476,7 +476,7 @@ public class PlayerData : ScriptableObject
     {
         get
         {
-            if (CurEquipSpellCards[1].ID == -1)
+            if (E == -1)
             {
                 return new List<float>();
             }
@@ -491,7 +491,7 @@ public class PlayerData : ScriptableObject
     {
         get
         {
-            if (CurEquipSpellCards[1].ID == -1)
+            if (E == -1)
             {
                 return new List<float>();
             }

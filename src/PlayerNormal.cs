@@ -62,8 +62,8 @@ public class PlayerNormal : PlayerStateBase
         set
         {
             m_FukaCdE = value;
-            // Both slots write the same countdown text, so whichever setter ran last in a frame is
-            // what is shown.
+            // Both slots write the same countdown text and Update sets E after Q, so E's countdown
+            // shows while it runs and an idle E leaves Q's in place.
             if (m_FukaCdE > 0)
             {
                 string str = Mathf.CeilToInt(m_FukaCdE).ToString();
@@ -76,7 +76,7 @@ public class PlayerNormal : PlayerStateBase
                     BattlePanel.Instance.UniqueSkillCountDown.text = str;
                 }
             }
-            else
+            else if (m_FukaCdQ <= 0)
                 BattlePanel.Instance.UniqueSkillCountDown.text = "";
         }
     }

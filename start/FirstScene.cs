@@ -37,6 +37,11 @@ public static class FirstScene
         var settings = new GameObject("SettingMgr").AddComponent<SettingMgr>();
         settings.AirWallPrefabs = Addressables.LoadAssetAsync<GameObject>("Assets/AddressableAssets/Mix/Prefab/空气墙.prefab").WaitForCompletion();
         settings.HitShanBai = Addressables.LoadAssetAsync<GameObject>("Assets/AddressableAssets/Mix/Prefab/受伤闪白.prefab").WaitForCompletion();
+        // Its aux-item table (AuxItemCfg, SettingMgr.AuxItemDic), read by the player's event AuxItem_P:
+        // the moon, a special item made at the player's spot of that name.
+        settings.AuxItemCfg = ScriptableObject.CreateInstance<AuxItemCfg>();
+        settings.AuxItemCfg.Items = new List<AuxItemData> { new AuxItemData { Type = AuxItemId.月亮,
+            Prefab = Addressables.LoadAssetAsync<GameObject>("Assets/AddressableAssets/Mix/Prefab/Aux/月亮.prefab").WaitForCompletion() } };
         // Every level's conveyor manager: the player's ground speed adds its belt speed, and leaving a
         // level stops its belts.
         var conveyors = new GameObject("ConveyorManager");
