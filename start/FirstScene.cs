@@ -45,7 +45,11 @@ public static class FirstScene
         // Every level's conveyor manager: the player's ground speed adds its belt speed, and leaving a
         // level stops its belts.
         var conveyors = new GameObject("ConveyorManager");
-        conveyors.AddComponent<ConveyorManager>();
+        // Its accelerations (placeholders a designer tunes): a change of speed at 3 a second, a
+        // stop at 10 (an event's own acceleration, its third argument, overrides the first).
+        var conveyorManager = conveyors.AddComponent<ConveyorManager>();
+        conveyorManager.DefaultAcce = 3;
+        conveyorManager.StopAcce = 10;
         foreach (GameObject kept in new[] { camera, uiCamera, audio, achievements, conveyors })
             UnityEngine.Object.DontDestroyOnLoad(kept);
         var game = new GameObject("GameManager").AddComponent<GameManager>();
