@@ -34,6 +34,9 @@ public class PropTests
         Assert.True(FrameLoop.RunUntil(() => ring.childCount == 1 && Player.Instance.CurHP == 4, 2f));
         Assert.Equal(1.5f, Player.Instance.DamageRate);
         Assert.True(FrameLoop.RunUntil(() => Boss.Instance.StageDuration, 10f));
+        // The battle's start records level 1 as seen (Save2's BattleStartLevels, which the skip of a
+        // battle seen before reads).
+        Assert.Contains(1, SaveManager.Instance.CurSave2Data.BattleStartLevels);
         // Shown at the battle's start, it shoots at the boss by itself: 1.5 a hit.
         Assert.True(FrameLoop.RunUntil(() => Boss.Instance.CurHP < Boss.Instance.MaxHP, 3f));
         Assert.Equal(0f, (Boss.Instance.MaxHP - Boss.Instance.CurHP) % 1.5f);
