@@ -2,7 +2,8 @@
 // WaitForSecondsRealtime (unscaled), WaitForFixedUpdate, and the scheduler that resumes them in the frame
 // loop. `yield return null` (or any other object) waits for the next frame; a nested IEnumerator runs at
 // once and its parent goes on when it ends; `yield return coroutine` waits until it ends (a stopped
-// coroutine never wakes its waiters, as in Unity). A coroutine stops when its MonoBehaviour's GameObject
+// coroutine never wakes its waiters, as in Unity; one that stops its own MonoBehaviour's coroutines and
+// then runs to its end has ended, and wakes them). A coroutine stops when its MonoBehaviour's GameObject
 // is deactivated or destroyed; an exception is logged and ends it.
 using System;
 using System.Collections;
@@ -58,7 +59,11 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); Stop(); return; }
-                if (m_Done) return;
+                if (m_Done)
+                {
+                    if (!more && m_Stack.Count == 1) Finish();
+                    return;
+                }
                 if (!more)
                 {
                     m_Stack.Pop();
