@@ -53,6 +53,7 @@ public class ConfigManager : BaseSingleTon<ConfigManager>
     public CfgPrefab cfgPrefab => Table<CfgPrefab>(t => t.Load());
     public CfgProperty cfgProperty => Table<CfgProperty>(t => t.Load());
     public CfgProps cfgProps => Table<CfgProps>(t => t.Load());
+    public CfgRecall cfgRecall => Table<CfgRecall>(t => t.Load());
     public CfgRecallGroup cfgRecallGroup => Table<CfgRecallGroup>(t => t.Load());
     public CfgReward cfgReward => Table<CfgReward>(t => t.Load());
     public CfgRocketComboSetting cfgRocketComboSetting => Table<CfgRocketComboSetting>(t => t.Load());

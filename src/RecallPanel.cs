@@ -83,6 +83,12 @@ public class RecallPanel : PanelBase
 		InputMgr.VActionLong += MoveV;
 		InputMgr.LBD += MoveLBottom;
 		InputMgr.RBD += MoveRBottom;
+		// 两个分页的格子按子物体顺序排（每行3个）
+		for (int i = 0; i < 6; i++)
+		{
+			m_JuQing[i % 3, i / 3] = JuQingItemParent.GetChild(i).GetComponent<TortabexButton>();
+			m_GuoChang[i % 3, i / 3] = GuoChangItemParent.GetChild(i).GetComponentInChildren<TortabexButton>();
+		}
 	}
 
 	public void Back(float obj)
@@ -159,6 +165,13 @@ public class RecallPanel : PanelBase
 	{
 		base.DelayShow(hideEvent);
 		FadeIn();
+		// 剧情（type 0）和过场（type 1）的回忆组，从剧情分页的第一页开始
+		m_JuQingIds = BaseSingleTon<ConfigManager>.Instance.cfgRecallGroup.AllConfigs.FindAll(a => a.type == 0).ConvertAll(a => a.id);
+		m_GuoChangIds = BaseSingleTon<ConfigManager>.Instance.cfgRecallGroup.AllConfigs.FindAll(a => a.type == 1).ConvertAll(a => a.id);
+		CurIndexTop = 0;
+		m_CurTotalPageCount = Mathf.Max(1, Mathf.CeilToInt(m_JuQingIds.Count / 6f));
+		CommonReset(m_CurTotalPageCount);
+		ChangePage(0);
 	}
 
 	protected override void DelayHide()

@@ -68,6 +68,9 @@ public class RecallPanel1 : PanelBase
 	{
 		base.DelayShow(hideEvent);
 		FadeIn();
+		// 每个回忆配置一个按钮
+		m_CfgRecalls = BaseSingleTon<ConfigManager>.Instance.cfgRecall.AllConfigs;
+		CreateAllItems();
 	}
 
 	protected override void DelayHide()

@@ -20,6 +20,8 @@ public class StorePanel : PanelBase
 
     protected override void DelayShow(Action hideEvent = null)
     {
+        // While the store is open, Start only closes it (freeing the player lets it pause again).
+        Player.CanOpenPause = false;
         base.DelayShow(hideEvent);
         FadeIn(Time.timeScale == 0);
     }
@@ -27,9 +29,9 @@ public class StorePanel : PanelBase
     protected override void DelayHide()
     {
         base.DelayHide();
-        FadeOut(Time.timeScale == 0, null, null, false, true);
-        // Opening the store put the player in the static state, so closing frees the player.
-        EventMgr.ExecuteEvent(EventName.PlayerFree);
+        // Opening the store put the player in the static state, so closing frees the player, once
+        // faded out (as the compass and the music panel do), so the closing press opens no pause.
+        FadeOut(Time.timeScale == 0, () => EventMgr.ExecuteEvent(EventName.PlayerFree), null, false, true);
     }
 
     public void Back(float obj)

@@ -181,6 +181,17 @@ public class UIMgr : MonoBehaviour
             case "商店":
                 StorePanel.Instance.Show();
                 break;
+            case "回忆":
+                Player.CanOpenPause = false;
+                RecallPanel.Instance.Show();
+                break;
+            case "回忆1":
+                Player.CanOpenPause = false;
+                RecallPanel1.Instance.Show();
+                break;
+            case "幕间界面":
+                MuJianPanel.Instance.Show();
+                break;
             case "时空罗盘":
                 Player.CanOpenPause = false;
                 CompassPanel.Instance.Queue = IsQueue;

@@ -5,6 +5,7 @@
 //   wait SECONDS        run the game for that long
 //   press KEY           the key (a KeyCode name, or Mouse0/Mouse1) is down for one frame
 //   hold KEY SECONDS    the key is held down for that long
+//   mouse X Y           the mouse moves to that screen position (pixels from the bottom-left)
 //   show [PATH]         print the active hierarchy (or the object at PATH): names, texts, sprites,
 //                       animator states, playing sounds and positions
 //   quit                end the run (so does the end of the input)
@@ -48,6 +49,10 @@ static class Program
                 case "press":
                 case "hold":
                     Press(words[1], words[0] == "hold" ? float.Parse(words[2], CultureInfo.InvariantCulture) : 0f);
+                    break;
+                case "mouse":
+                    Devices.MousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f);
+                    FrameLoop.Step();
                     break;
                 case "show":
                     Show(words.Length > 1 ? string.Join(" ", words.Skip(1)) : null);

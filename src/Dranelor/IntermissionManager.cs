@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Reflection;
+using DG.Tweening;
+using MyGame;
 using UnityEngine;
 
 namespace Dranelor
@@ -48,6 +51,22 @@ namespace Dranelor
         /// Key：交互物id
         /// </summary>
         public Dictionary<int, InteractableObject> _interactableObjectDict = new Dictionary<int, InteractableObject>();
+        /// <summary>
+        /// 遮罩淡入淡出用时
+        /// </summary>
+        public float MaskFadeTime = 0.4f;
+        /// <summary>
+        /// Key：遮罩类型，遮罩（预制体名为遮罩类型的EnumName，第一次淡入时生成）和它淡入后的透明度
+        /// </summary>
+        private readonly Dictionary<MaskType, (SpriteRenderer mask, float alpha)> m_Masks = new Dictionary<MaskType, (SpriteRenderer, float)>();
+        /// <summary>
+        /// Key：遮罩类型，正在进行的淡入或淡出
+        /// </summary>
+        private readonly Dictionary<MaskType, Tween> m_MaskTweens = new Dictionary<MaskType, Tween>();
+        /// <summary>
+        /// Key：升级了层级的交互物id，它的渲染器和原来的层级
+        /// </summary>
+        private readonly Dictionary<int, Dictionary<Renderer, int>> m_LayerUpObjs = new Dictionary<int, Dictionary<Renderer, int>>();
 
         /// <summary>
         /// 进入幕间：显示图标和提示，监听主角位置和交互键
@@ -58,6 +77,12 @@ namespace Dranelor
             _selectedObjId = -1;
             BaseSingleTon<EventManagerEx>.Instance.AddListener(EventId.OnPlayerPositionChanged, UpdateSelected);
             InputMgr.PlayerUpD += OnInteractKey;
+            // 家具、NPC的界面打开时淡入遮罩，并把它们的交互物升到遮罩之上
+            m_Masks.Clear();
+            m_MaskTweens.Clear();
+            m_LayerUpObjs.Clear();
+            RegisterMaskEvents(false);
+            RegisterMaskEvents(true);
         }
 
         /// <summary>
@@ -67,6 +92,14 @@ namespace Dranelor
         {
             BaseSingleTon<EventManagerEx>.Instance.RemoveListener(EventId.OnPlayerPositionChanged, UpdateSelected);
             InputMgr.PlayerUpD -= OnInteractKey;
+            RegisterMaskEvents(false);
+            foreach (var pair in m_Masks.Values)
+            {
+                if (pair.mask != null)
+                {
+                    Object.Destroy(pair.mask.gameObject);
+                }
+            }
             BaseSingleTon<InteractStateController>.Instance.RemoveAll();
             BaseSingleTon<InteractTipController>.Instance.RemoveAll();
             foreach (var interactableObject in _interactableObjectDict.Values)
@@ -118,7 +151,8 @@ namespace Dranelor
         {
             foreach (var interactableObject in _interactableObjectDict.Values)
             {
-                if (interactableObject != null &&
+                // 升到遮罩之上的交互物（打开着界面的家具）不隐藏
+                if (interactableObject != null && !m_LayerUpObjs.ContainsKey(interactableObject.enumInteractableObject.GetHashCode()) &&
                     (all || BaseSingleTon<ConfigManager>.Instance.cfgInteractableObject[interactableObject.enumInteractableObject].needHideInBigPerformance == 1))
                 {
                     interactableObject.SetShow(hideOrShow == HideOrShow.Show);
@@ -199,6 +233,123 @@ namespace Dranelor
                 return;
             }
             _interactableObjectDict[_selectedObjId].Interact();
+        }
+
+        /// <summary>
+        /// 注册或注销遮罩和层级的事件（先注销再注册，不会重复注册）
+        /// </summary>
+        private void RegisterMaskEvents(bool register)
+        {
+            if (register)
+            {
+                EventMgr.RegisterEvent(EventName.FadeInMask, FadeInMaskEvent);
+                EventMgr.RegisterEvent(EventName.FadeOutMask, FadeOutMaskEvent);
+                EventMgr.RegisterEvent(EventName.LayerUp, LayerUpEvent);
+                EventMgr.RegisterEvent(EventName.LayerReset, LayerResetEvent);
+            }
+            else
+            {
+                EventMgr.UnRegisterEvent(EventName.FadeInMask, FadeInMaskEvent);
+                EventMgr.UnRegisterEvent(EventName.FadeOutMask, FadeOutMaskEvent);
+                EventMgr.UnRegisterEvent(EventName.LayerUp, LayerUpEvent);
+                EventMgr.UnRegisterEvent(EventName.LayerReset, LayerResetEvent);
+            }
+        }
+
+        /// <summary>
+        /// 这种遮罩，没有时生成（预制体透明度为淡入后的透明度），隐藏着
+        /// </summary>
+        private SpriteRenderer GetMask(MaskType type)
+        {
+            if (m_Masks.TryGetValue(type, out var pair) && pair.mask != null)
+            {
+                return pair.mask;
+            }
+            string name = typeof(MaskType).GetField(type.ToString()).GetCustomAttribute<EnumNameAttribute>().Name;
+            var mask = Object.Instantiate(BaseSingleTon<AssetManager>.Instance.LoadAssetSync<GameObject>(DataMgr.AssetPathDic[name], AssetLoadType.Temp)).GetComponent<SpriteRenderer>();
+            mask.name = name;
+            m_Masks[type] = (mask, mask.color.a);
+            mask.color = new Color(mask.color.r, mask.color.g, mask.color.b, 0);
+            mask.gameObject.SetActive(false);
+            return mask;
+        }
+
+        /// <summary>
+        /// 【淡入遮罩，遮罩类型】
+        /// </summary>
+        private object FadeInMaskEvent(object[] arg)
+        {
+            var type = (MaskType)arg[0];
+            var mask = GetMask(type);
+            mask.gameObject.SetActive(true);
+            FadeMask(type, mask.DOFade(m_Masks[type].alpha, MaskFadeTime));
+            return null;
+        }
+
+        /// <summary>
+        /// 【淡出遮罩，遮罩类型】，淡出后隐藏
+        /// </summary>
+        private object FadeOutMaskEvent(object[] arg)
+        {
+            var type = (MaskType)arg[0];
+            var mask = GetMask(type);
+            FadeMask(type, mask.DOFade(0, MaskFadeTime).OnComplete(() => mask.gameObject.SetActive(false)));
+            return null;
+        }
+
+        /// <summary>
+        /// 新的淡入淡出代替正在进行的，暂停时按真实时间
+        /// </summary>
+        private void FadeMask(MaskType type, Tween tween)
+        {
+            if (m_MaskTweens.TryGetValue(type, out var old))
+            {
+                old.Kill();
+            }
+            m_MaskTweens[type] = tween.SetUpdate(Time.timeScale == 0);
+        }
+
+        /// <summary>
+        /// 【升级层级，交互物】：交互物的渲染器画到遮罩之上（层级加上遮罩的层级+1）
+        /// </summary>
+        private object LayerUpEvent(object[] arg)
+        {
+            int id = ((EnumInteractableObject)arg[0]).GetHashCode();
+            var go = FindInteractableObject(id);
+            if (go == null || m_LayerUpObjs.ContainsKey(id))
+            {
+                return null;
+            }
+            int offset = GetMask(MaskType.FurnitureMask).sortingOrder + 1;
+            var orders = new Dictionary<Renderer, int>();
+            foreach (var renderer in go.GetComponentsInChildren<Renderer>(true))
+            {
+                orders.Add(renderer, renderer.sortingOrder);
+                renderer.sortingOrder += offset;
+            }
+            m_LayerUpObjs.Add(id, orders);
+            return null;
+        }
+
+        /// <summary>
+        /// 【重置层级，交互物】：渲染器回到原来的层级
+        /// </summary>
+        private object LayerResetEvent(object[] arg)
+        {
+            int id = ((EnumInteractableObject)arg[0]).GetHashCode();
+            if (!m_LayerUpObjs.TryGetValue(id, out var orders))
+            {
+                return null;
+            }
+            foreach (var pair in orders)
+            {
+                if (pair.Key != null)
+                {
+                    pair.Key.sortingOrder = pair.Value;
+                }
+            }
+            m_LayerUpObjs.Remove(id);
+            return null;
         }
     }
 }

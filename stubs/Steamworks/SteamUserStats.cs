@@ -1,7 +1,8 @@
 // Stands in for Steamworks.NET's Steam client API (namespace Steamworks): a running, signed-in
 // Steam client that keeps this run's stats and achievements in memory. Requests are answered at
-// once; the global stats are what this client has set; the store overlay only logs what it would
-// open. Resetting the frame loop forgets the stats and achievements.
+// once; the global stats are what this client has set; StoreStats logs what it uploads (the stats
+// set and the achievements newly set since the last store); the store overlay only logs what it
+// would open. Resetting the frame loop forgets the stats and achievements.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,12 +33,14 @@ namespace Steamworks
     {
         static readonly Dictionary<string, int> stats = new Dictionary<string, int>();
         static readonly HashSet<string> achievements = new HashSet<string>();
+        static readonly List<string> unstored = new List<string>();
         static ulong lastCall;
 
         static SteamUserStats() => FrameLoop.Resetting += () =>
         {
             stats.Clear();
             achievements.Clear();
+            unstored.Clear();
         };
 
         public static bool RequestCurrentStats() => true;
@@ -54,6 +57,7 @@ namespace Steamworks
         public static bool SetStat(string pchName, int nData)
         {
             stats[pchName] = nData;
+            unstored.Add("stat " + pchName + " = " + nData);
             return true;
         }
 
@@ -65,11 +69,17 @@ namespace Steamworks
 
         public static bool SetAchievement(string pchName)
         {
-            achievements.Add(pchName);
+            // An achievement already set stays set and is not uploaded again.
+            if (achievements.Add(pchName)) unstored.Add("achievement " + pchName);
             return true;
         }
 
-        public static bool StoreStats() => true;
+        public static bool StoreStats()
+        {
+            if (unstored.Count > 0) Debug.Log("Steam stats stored: " + string.Join(", ", unstored));
+            unstored.Clear();
+            return true;
+        }
     }
 
     public static class SteamUtils
