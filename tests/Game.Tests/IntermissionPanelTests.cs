@@ -107,7 +107,7 @@ public class IntermissionPanelTests
         Assert.True(FrameLoop.RunUntil(() => spine.AnimationName == "走", 3f));
         float from = rabbit.transform.position.x;
         Assert.True(FrameLoop.RunUntil(() => spine.AnimationName == "待机", 3f));
-        Assert.Contains(rabbit.transform.position.x, new[] { -33f, -31f });
+        Assert.Contains(rabbit.transform.position.x, new[] { -28f, -26.6f });
         Assert.NotEqual(from, rabbit.transform.position.x);
         Interact(10);
         var news = NewsPanel.Instance;
