@@ -15,6 +15,8 @@ public class StartPrucedure : BaseGamePrucedure
     public override void OnEnter(params object[] args)
     {
         base.OnEnter(args);
+        // 先关闭所有界面：UI里激活着的界面（报纸界面要在Awake里登记实例）不能接收启动时的输入
+        UIMgr.Instance.CloseOther(null);
         ApplySetting();
         var gameManager = BaseMonoSingleTon<GameManager>.Instance;
         if ((gameManager.MiniGame || gameManager.IntermisiionMake || gameManager.BossMake) && EnterShortcut(gameManager))
