@@ -61,6 +61,8 @@ public class PropTests
         Transform moons = Player.Instance.transform.Find("辅助物/月亮");
         Assert.Equal(1, moons.childCount);
         Assert.True(FrameLoop.RunUntil(() => moons.childCount == 0, 6f));
+        // Its 5 s over, its cooldown (10 s) starts.
+        Assert.True(FrameLoop.RunUntil(() => normal.FukaCdQ <= 10, 1f));
     });
 
     [Fact]
@@ -114,11 +116,12 @@ public class PropTests
         }
         // The second restart logs no error (until it went, the old player read its Q slot's card
         // from the -1 the first restart had left), and the new player casts card 2 from Q, whose
-        // duration the countdown shows as E's does.
+        // duration and then cooldown (15 s) the countdown shows as E's does.
         Assert.True(FrameLoop.RunUntil(() => !BattleManager.Instance.ReStarting && Boss.Instance.StageDuration && Player.Data.Q == 2, 15f));
         Assert.True(FrameLoop.RunUntil(() => Player.CurrentState.State == State.Normal && ((PlayerNormal)Player.StateDic[State.Normal]).SkillReady(0), 5f));
         GameState.Press(KeyCode.Q);
         FrameLoop.Run(0.5f);
         Assert.Equal("99", BattlePanel.Instance.UniqueSkillCountDown.text);
+        Assert.True(FrameLoop.RunUntil(() => BattlePanel.Instance.UniqueSkillCountDown.text == "15", 5f));
     });
 }
