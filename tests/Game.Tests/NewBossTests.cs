@@ -146,7 +146,7 @@ public class NewBossTests
         WriteSave(1, 22000);
         GameManager.Instance.BossMake = true;
         GameManager.Instance.TaskID = 201;
-        Assert.True(FrameLoop.RunUntil(() => InStage(9, 0), 15f));
+        Assert.True(FrameLoop.RunUntil(() => InStage(201, 0), 15f));
         Boss doremy = Boss.Instance;
         // Prop 22000's buff made the player's summon at the level's start; the battle's start (初始化辅助物)
         // shows it, and it follows the player and shoots the nearest enemy: the boss loses HP unshot.
@@ -171,11 +171,13 @@ public class NewBossTests
         Assert.True(FrameLoop.RunUntil(() => second == null, 1f));
         Assert.NotNull(guard);
         // Her defeat clears the player's summon (销毁主角创造物).
-        Assert.True(FrameLoop.RunUntil(() => InStage(9, 1), 5f));
+        Assert.True(FrameLoop.RunUntil(() => InStage(201, 1), 5f));
         ShootAt(doremy.中心点, () => doremy.Die, 10f);
         Assert.True(FrameLoop.RunUntil(() => guard == null, 6f));
-        // Back in the hub after task 201, 哆来咪那返回 holds and its patch gives 铃仙 her line.
+        // Back in the hub after task 201 (whose level 201 shows no new-item notice), with her doll (its
+        // first unlock list) in the knapsack; 哆来咪那返回 holds and its patch gives 铃仙 her line.
         Assert.True(FrameLoop.RunUntil(InHub, 25f));
+        Assert.Contains(22000, Player.Data.Knapsack);
         Interact(6);
         Assert.True(FrameLoop.RunUntil(() => DynamicPanel.Instance.TipFrameGo.activeSelf, 2f));
         Assert.Equal("从梦里回来了？哆来咪没为难你吧。", DynamicPanel.Instance.TipFrameText.text);
