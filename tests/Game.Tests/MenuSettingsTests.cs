@@ -81,14 +81,13 @@ public class MenuSettingsTests
     [Fact]
     public void ThePauseMenusSettingsPageShowsItsRowAndChangesBrightnessAndMusicWhichItSaves() => GameState.Play(() =>
     {
-        // Continue into the hub and pause; Settings is two rows down (the greyed Restart is stepped
-        // on too: its object is not named as the code looks for it).
+        // Continue into the hub and pause; Settings is one row down (the greyed restart is stepped
+        // over).
         GameState.WriteSave(3);
         GameState.OpenMenu();
         GameState.Press(KeyCode.Return);
         Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && Player.CurrentState == Player.StateDic[State.Normal], 15f));
         PressAndWait(KeyCode.Escape, 1f);
-        PressAndWait(KeyCode.DownArrow);
         PressAndWait(KeyCode.DownArrow);
         PressAndWait(KeyCode.Return, 1f);
         PausePanel pause = PausePanel.Instance;
