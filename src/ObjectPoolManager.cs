@@ -76,6 +76,11 @@ public class ObjectPoolManager : BaseSingleTon<ObjectPoolManager>, IMonoManager
             go = pool.Idle[pool.Idle.Count - 1].go;
             pool.Idle.RemoveAt(pool.Idle.Count - 1);
         }
+        // 池里取出的对象与新实例化的一样先激活，再交给OnSpawn（子弹的OnSpawn在激活前重置数据，组件在其中开协程）
+        if (go != null)
+        {
+            go.SetActive(true);
+        }
         if (go == null)
         {
             go = Create(pool);
