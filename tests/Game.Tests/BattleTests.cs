@@ -54,7 +54,7 @@ public class BattleTests
         GameState.Press(KeyCode.Return);
         // Left standing, the player dies three times in level 0: the third restart pauses on help
         // mode's popup; closing it asks the first question, yes the second, and yes opens help mode.
-        Assert.True(FrameLoop.RunUntil(() => DynamicPanel.Instance != null && DynamicPanel.Instance.GetComponentInChildren<TC>() != null, 150f));
+        Assert.True(FrameLoop.RunUntil(() => DynamicPanel.Instance != null && System.Array.Exists(DynamicPanel.Instance.GetComponentsInChildren<TC>(), tc => tc.name.Contains("帮助模式")), 150f));
         Assert.Equal("3", SaveManager.Instance.CurSave3Data.Dic["0"]);
         GameObject confirm = DynamicPanel.Instance.Comfirm;
         foreach (int question in new[] { 100200, 100201 })

@@ -33,6 +33,8 @@ public class CardTests
         GameState.OpenMenu();
         GameState.Press(KeyCode.Return);
         Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance._currentLevelId == 0 && Boss.Instance != null && Boss.Instance.StageDuration, 30f));
+        // The stage's tutorial pop-up (BossPerformance_0) closes on its own first; while one shows, the loadout does not close.
+        Assert.True(FrameLoop.RunUntil(() => !DynamicPanel.Instance.ExistTC, 5f));
         Assert.Equal((2, 1), (Player.Data.Q, Player.Data.E));
         // A player who has cleared task 1 (the pause menu offers the loadout from then on) and seen
         // the loadout's tutorial.
