@@ -1251,7 +1251,8 @@ public class BossPerformance_Aya : BossPerformanceBase
                     float currentTime = 0;
                     Vector2 normal = (end - start).normalized;
                     // This list gets ten extra random steps, so it is longer than the dash needs.
-                    for (int c = 0; c < Vector2.Distance(currentPos, end) / averageRange + 10; c++)
+                    float steps = Vector2.Distance(currentPos, end) / averageRange + 10;
+                    for (int c = 0; c < steps; c++)
                     {
                         point.Add(currentPos);
                         inv.Add(currentTime);
