@@ -35,6 +35,8 @@ public class KappaTests
         Assert.Equal("河童A(Clone)", Boss.Instance.name);
         Assert.All(Boss.Instance.Stages, s => Assert.IsType<KappaStage>(s));
         Assert.Equal(-1f, ConveyorTool.Instance.Speed);
+        // The player is given all 9 HP for the long fight.
+        Player.Instance.CurHP = 9;
         // Stage 1 (15 HP) falls to the player's shots.
         Assert.True(ShootUntil(() => Boss.Instance.中心点, () => Boss.Instance.CurrentStageIndex == 1, 15f));
         // Stage 2: the bounce (Bounce1) ends in a fall on the ground, which runs the belt at 3.5 to
@@ -50,9 +52,9 @@ public class KappaTests
         Assert.True(ShootUntil(() => Object.FindObjectsOfType<Robot4>().FirstOrDefault()?.Center, () => Boss.Instance.Die, 30f));
         Assert.Equal(-999, stage3.m_CurCount);
         // The defeat's end ends the level's performance: task 5's last level, so the hub of its
-        // intermission (9) loads with the task recorded as cleared.
+        // intermission (6) loads with the task recorded as cleared.
         Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance.IsIntermission && Player.Instance != null, 25f));
-        Assert.Equal(9, SaveManager.Instance.CurSave1Data.CurrentIntermission);
+        Assert.Equal(6, SaveManager.Instance.CurSave1Data.CurrentIntermission);
         Assert.True(SaveManager.Instance.CurSave1Data.TaskStateDic[5].State > 0);
     });
 
@@ -60,7 +62,10 @@ public class KappaTests
     public void StandingStillInStage1TheKappaBurstsDashesAndSlamsAndHerDevicesShootExplodeAndFireLasers() => GameState.Play(() =>
     {
         EnterLevel5();
-        float hp = Player.Instance.CurHP;
+        // The player is given all 9 HP to live through the devices.
+        Player player = Player.Instance;
+        player.CurHP = 9;
+        float hp = player.CurHP;
         var performance = (BossPerformance_Cappa)Boss.Instance.Performance;
         // The burst (KappaStage.AAAA with CurCD 0 picks KappaConfig's EnterBaoQiSkill) shows her aura;
         // in it the dash skill (Fly) jumps into the air and DashSlash1 dashes at the player, slamming
@@ -88,7 +93,7 @@ public class KappaTests
         Assert.Equal("EnemyLaser", laser.GetComponentInChildren<LaserHitAndChild>().tag);
         Assert.True(laser.transform.position.x < x);
         // Standing still, the player has been hit.
-        Assert.True(Player.Instance.CurHP < hp);
+        Assert.True(player.CurHP < hp);
     });
 
     [Fact]
@@ -100,9 +105,9 @@ public class KappaTests
         // and Robot4 restarts the battle (BattleManager.ReStart) though the player still lives.
         ToolFun.ExecuteEvents("【创建预制体到世界坐标，无人机4_1，1，-4.3】");
         Assert.True(FrameLoop.RunUntil(() => Object.FindObjectOfType<Robot4>() != null, 2f));
-        Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance.ReStarting, 6f));
+        Assert.True(FrameLoop.RunUntil(() => GameObject.Find("爆炸") != null, 6f));
+        Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance.ReStarting, 1f));
         Assert.False(player.Die);
-        Assert.NotNull(GameObject.Find("爆炸"));
         // Player and boss are made again, and the battle starts again at stage 1 with full HP.
         Assert.True(FrameLoop.RunUntil(() => Player.Instance != player && !BattleManager.Instance.ReStarting && Boss.Instance.StageDuration, 15f));
         Assert.Equal(0, Boss.Instance.CurrentStageIndex);

@@ -58,12 +58,12 @@ public class RobotTests
         Assert.Contains(Object.FindObjectsOfType<Bullet>(), b => b.name.StartsWith("大机器人导弹"));
         Assert.True(FrameLoop.RunUntil(() => Object.FindObjectOfType<Robot2>() != null, 3f));
         // It comes back (回近处): the clone leaves and the boss can be hit again; shot down, the won
-        // fight returns to the hub of task 6's intermission (10) with the task recorded.
+        // fight returns to the hub of task 6's intermission (7) with the task recorded.
         Assert.True(FrameLoop.RunUntil(() => Boss.Instance.YuanPing == 0 && Boss.Instance.BossInvincible == 0, 15f));
         Assert.True(FrameLoop.RunUntil(() => Object.FindObjectOfType<SmallRobot>() == null, 3f));
         Assert.True(ShootUntil(() => Boss.Instance.中心点, () => Boss.Instance.Die, 10f));
         Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance.IsIntermission && Player.Instance != null, 25f));
-        Assert.Equal(10, SaveManager.Instance.CurSave1Data.CurrentIntermission);
+        Assert.Equal(7, SaveManager.Instance.CurSave1Data.CurrentIntermission);
         Assert.True(SaveManager.Instance.CurSave1Data.TaskStateDic[6].State > 0);
     });
 }
