@@ -66,4 +66,26 @@ public class RobotTests
         Assert.Equal(7, SaveManager.Instance.CurSave1Data.CurrentIntermission);
         Assert.True(SaveManager.Instance.CurSave1Data.TaskStateDic[6].State > 0);
     });
+    [Fact]
+    public void InTheChaseADroneShotDownCountsIntoRobotDesCountWhichItsEventReads() => GameState.Play(() =>
+    {
+        GameState.WriteSave(3);
+        GameManager.Instance.BossMake = true;
+        GameManager.Instance.TaskID = 6;
+        Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance._currentLevelId == 2100 && Boss.Instance != null && Boss.Instance.StageDuration, 30f));
+        // A drone shot down is counted only while the chase's manager (ZZZMgr, made inactive here so
+        // its own rules stay still) is there; 追逐战击毁无人机数量 reads and sets the count.
+        var chase = new GameObject("ZZZMgr");
+        chase.SetActive(false);
+        ZZZMgr.Instance = chase.AddComponent<ZZZMgr>();
+        Player.Instance.CurHP = 9;
+        ToolFun.ExecuteEvents("【创建预制体到世界坐标，无人机4_1，-3，-4.3】");
+        Robot4 drone = null;
+        Assert.True(FrameLoop.RunUntil(() => (drone = Object.FindObjectOfType<Robot4>()) != null, 2f));
+        Assert.True(ShootUntil(() => drone == null ? null : drone.Center, () => GameManager.Instance.RobotDesCount == 1, 6f));
+        Assert.Equal(1, GameManager.Instance.RobotDesCount);
+        Assert.True(ToolFun.ExecuteJudgeEvents("【追逐战击毁无人机数量，=，1】"));
+        Assert.False(ToolFun.ExecuteJudgeEvents("【追逐战击毁无人机数量，>，1】"));
+        ZZZMgr.Instance = null;
+    });
 }
