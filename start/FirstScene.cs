@@ -61,6 +61,8 @@ public static class FirstScene
         // The flash a hit shows (GameManager.ShanBai) is SettingMgr's prefab made under the main
         // camera: its first child, which a hit and a death show.
         game.ShanBai = UnityEngine.Object.Instantiate(settings.HitShanBai, camera.transform);
+        // The chase's manager (event 开始追逐战 makes it): its heat-sink settings, goods and fire support.
+        game.ZZZMgrPrefab = Addressables.LoadAssetAsync<GameObject>("Assets/AddressableAssets/Mix/Prefab/ZZZ/ZZZMgr.prefab").WaitForCompletion();
         // A new game's player data (NewGame copies it into the save): HP, energy, power level 1, two
         // spell-card and two prop slots (-1 empty). It owns spell cards 1 and 2 and prop 100 (its
         // knapsack, which the loadout lists) and has them all equipped: card 2 in the Q slot, card 1
