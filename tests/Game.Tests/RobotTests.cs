@@ -69,23 +69,21 @@ public class RobotTests
     [Fact]
     public void InTheChaseADroneShotDownCountsIntoRobotDesCountWhichItsEventReads() => GameState.Play(() =>
     {
+        // The chase (task 320, set out for from the hub): its ZZZMgr zeroes the count at its start.
         GameState.WriteSave(3);
-        GameManager.Instance.BossMake = true;
-        GameManager.Instance.TaskID = 6;
-        Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance._currentLevelId == 2100 && Boss.Instance != null && Boss.Instance.StageDuration, 30f));
-        // A drone shot down is counted only while the chase's manager (ZZZMgr, made inactive here so
-        // its own rules stay still) is there; 追逐战击毁无人机数量 reads and sets the count.
-        var chase = new GameObject("ZZZMgr");
-        chase.SetActive(false);
-        ZZZMgr.Instance = chase.AddComponent<ZZZMgr>();
+        GameManager.Instance.IntermisiionMake = true;
+        Assert.True(FrameLoop.RunUntil(() => Player.Instance != null && BattleManager.Instance.IsIntermission && Player.CurrentState == Player.StateDic[State.Normal], 15f));
+        EventMgr.ExecuteEvent(EventName.GotoTargetTask, 320);
+        Assert.True(FrameLoop.RunUntil(() => ZZZMgr.Instance != null && ZZZMgr.Instance.StartT && Player.Instance != null, 20f));
+        Assert.Equal(0, GameManager.Instance.RobotDesCount);
+        // A walking drone shot down counts; 追逐战击毁无人机数量 reads the count.
         Player.Instance.CurHP = 9;
-        ToolFun.ExecuteEvents("【创建预制体到世界坐标，无人机4_1，-3，-4.3】");
+        Vector3 at = Player.Instance.transform.position + new Vector3(3, 0, 0);
+        ToolFun.ExecuteEvents($"【创建预制体到世界坐标，无人机4_1，{at.x}，{at.y}】");
         Robot4 drone = null;
         Assert.True(FrameLoop.RunUntil(() => (drone = Object.FindObjectOfType<Robot4>()) != null, 2f));
         Assert.True(ShootUntil(() => drone == null ? null : drone.Center, () => GameManager.Instance.RobotDesCount == 1, 6f));
-        Assert.Equal(1, GameManager.Instance.RobotDesCount);
         Assert.True(ToolFun.ExecuteJudgeEvents("【追逐战击毁无人机数量，=，1】"));
         Assert.False(ToolFun.ExecuteJudgeEvents("【追逐战击毁无人机数量，>，1】"));
-        ZZZMgr.Instance = null;
     });
 }
