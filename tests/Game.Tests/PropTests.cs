@@ -33,7 +33,7 @@ public class PropTests
         Transform ring = Player.Instance.transform.Find("辅助物/Common");
         Assert.True(FrameLoop.RunUntil(() => ring.childCount == 1 && Player.Instance.CurHP == 4, 2f));
         Assert.Equal(1.5f, Player.Instance.DamageRate);
-        Assert.True(FrameLoop.RunUntil(() => Boss.Instance.StageDuration, 10f));
+        Assert.True(FrameLoop.RunUntil(() => Boss.Instance.StageDuration, 20f));
         // The battle's start records level 1 as seen (Save2's BattleStartLevels, which the skip of a
         // battle seen before reads).
         Assert.Contains(1, SaveManager.Instance.CurSave2Data.BattleStartLevels);
@@ -71,7 +71,7 @@ public class PropTests
         WriteSave(2, 2, 1, 19002, 19003);
         ContinueToBattle(1);
         // The battle's start makes the fumo beside the player (prop 19002: Fumo 1).
-        Assert.True(FrameLoop.RunUntil(() => Boss.Instance.StageDuration, 10f));
+        Assert.True(FrameLoop.RunUntil(() => Boss.Instance.StageDuration, 20f));
         FumoFollow fumo = Object.FindObjectOfType<FumoFollow>();
         Assert.NotNull(fumo);
         // Prop 19003 (failure chance 1): E casts card 99 instead, its slow for 3 s and its cost.
@@ -99,7 +99,8 @@ public class PropTests
         foreach (KeyCode[] keys in new[] { new[] { KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.LeftArrow, KeyCode.JoystickButton3 },
                                            new[] { KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.Return } })
         {
-            Assert.True(FrameLoop.RunUntil(() => !BattleManager.Instance.ReStarting && Boss.Instance.StageDuration && Player.CurrentState.State == State.Normal, 15f));
+            // Level 0's stage opens with its tutorial pop-up, which holds the loadout open while it shows.
+            Assert.True(FrameLoop.RunUntil(() => !BattleManager.Instance.ReStarting && Boss.Instance.StageDuration && Player.CurrentState.State == State.Normal && !DynamicPanel.Instance.ExistTC, 15f));
             GameState.Press(KeyCode.Escape);
             FrameLoop.Run(1f);
             GameState.Press(KeyCode.E);

@@ -75,7 +75,8 @@ public class RocketTests
         Assert.Equal("40", RocketPanel.Instance.ScienceCoin.text);
         Assert.True(RocketPanel.Instance.Btns1[0].activeSelf);
         Assert.True(FrameLoop.RunUntil(() => DynamicPanel.Instance.transform.Find("蓄力教学弹窗(Clone)") != null, 1f));
-        FrameLoop.Run(0.6f);
+        // The pop-up takes no key for its first 0.5 s of real time (later on a busy machine).
+        FrameLoop.Run(1f);
         GameState.Press(KeyCode.Return);
         Assert.True(FrameLoop.RunUntil(() => !DynamicPanel.Instance.ExistTC, 1f));
 
