@@ -15,7 +15,7 @@ public class KappaTests
     }
 
     // Holds the shoot button with the mouse on the target until the condition holds.
-    static bool ShootUntil(System.Func<Transform> target, System.Func<bool> done, float seconds)
+    internal static bool ShootUntil(System.Func<Transform> target, System.Func<bool> done, float seconds)
     {
         Devices.SetMouseButton(0, true);
         bool ok = FrameLoop.RunUntil(() =>

@@ -4,20 +4,6 @@ using Xunit;
 
 public class RobotTests
 {
-    // Holds the shoot button with the mouse on the target until the condition holds.
-    static bool ShootUntil(System.Func<Transform> target, System.Func<bool> done, float seconds)
-    {
-        Devices.SetMouseButton(0, true);
-        bool ok = FrameLoop.RunUntil(() =>
-        {
-            Transform t = target();
-            if (t != null) Devices.MousePosition = Camera.main.WorldToScreenPoint(t.position);
-            return done();
-        }, seconds);
-        Devices.SetMouseButton(0, false);
-        return ok;
-    }
-
     static string Skill => Boss.Instance.Stages[0].m_CurrentSkill?.name;
 
     [Fact]
@@ -35,10 +21,10 @@ public class RobotTests
         Assert.True(stage.NoFistCollider[0].enabled && !stage.HasFistCollider[0].enabled);
         // Shot, its left hand (a BossPart) breaks: the next skill RobotStage picks is the stagger.
         var hand = Boss.Instance.GetComponentInChildren<BossPart>();
-        Assert.True(ShootUntil(() => hand.transform, () => Boss.Instance.Hand == 2, 6f));
+        Assert.True(KappaTests.ShootUntil(() => hand.transform, () => Boss.Instance.Hand == 2, 6f));
         Assert.True(FrameLoop.RunUntil(() => Skill == "断手", 5f));
         // Below 70% HP it loads its fists (拳头 1 swaps the colliders).
-        Assert.True(ShootUntil(() => Boss.Instance.中心点, () => Boss.Instance.CurHP / Boss.Instance.MaxHP < 0.6f, 6f));
+        Assert.True(KappaTests.ShootUntil(() => Boss.Instance.中心点, () => Boss.Instance.CurHP / Boss.Instance.MaxHP < 0.6f, 6f));
         Assert.True(FrameLoop.RunUntil(() => Boss.Instance.Fist == 1, 8f));
         Assert.True(stage.HasFistCollider[0].enabled && !stage.NoFistCollider[0].enabled);
         // Left standing, the ground pounds count its unload cooldown down and it fires the fists off
@@ -51,7 +37,7 @@ public class RobotTests
         Assert.True(Player.Instance.CurHP < 9);
         // Below 40% it flies off out of reach (远屏 1, invincible); its far clone (SmallRobot) fires
         // missiles and launches a bombing drone (无人机1, Robot1) and a shooting one (无人机2, Robot2).
-        Assert.True(ShootUntil(() => Boss.Instance.中心点, () => Boss.Instance.CurHP / Boss.Instance.MaxHP < 0.35f, 6f));
+        Assert.True(KappaTests.ShootUntil(() => Boss.Instance.中心点, () => Boss.Instance.CurHP / Boss.Instance.MaxHP < 0.35f, 6f));
         Assert.True(FrameLoop.RunUntil(() => Boss.Instance.YuanPing == 1 && Object.FindObjectOfType<SmallRobot>() != null, 8f));
         Assert.Equal(1, Boss.Instance.BossInvincible);
         Assert.True(FrameLoop.RunUntil(() => Object.FindObjectOfType<Robot1>() != null, 4f));
@@ -61,7 +47,7 @@ public class RobotTests
         // fight returns to the hub of task 6's intermission (7) with the task recorded.
         Assert.True(FrameLoop.RunUntil(() => Boss.Instance.YuanPing == 0 && Boss.Instance.BossInvincible == 0, 15f));
         Assert.True(FrameLoop.RunUntil(() => Object.FindObjectOfType<SmallRobot>() == null, 3f));
-        Assert.True(ShootUntil(() => Boss.Instance.中心点, () => Boss.Instance.Die, 10f));
+        Assert.True(KappaTests.ShootUntil(() => Boss.Instance.中心点, () => Boss.Instance.Die, 10f));
         Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance.IsIntermission && Player.Instance != null, 25f));
         Assert.Equal(7, SaveManager.Instance.CurSave1Data.CurrentIntermission);
         Assert.True(SaveManager.Instance.CurSave1Data.TaskStateDic[6].State > 0);
@@ -82,7 +68,7 @@ public class RobotTests
         ToolFun.ExecuteEvents($"【创建预制体到世界坐标，无人机4_1，{at.x}，{at.y}】");
         Robot4 drone = null;
         Assert.True(FrameLoop.RunUntil(() => (drone = Object.FindObjectOfType<Robot4>()) != null, 2f));
-        Assert.True(ShootUntil(() => drone == null ? null : drone.Center, () => GameManager.Instance.RobotDesCount == 1, 6f));
+        Assert.True(KappaTests.ShootUntil(() => drone == null ? null : drone.Center, () => GameManager.Instance.RobotDesCount == 1, 6f));
         Assert.True(ToolFun.ExecuteJudgeEvents("【追逐战击毁无人机数量，=，1】"));
         Assert.False(ToolFun.ExecuteJudgeEvents("【追逐战击毁无人机数量，>，1】"));
     });
