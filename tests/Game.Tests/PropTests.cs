@@ -26,6 +26,7 @@ public class PropTests
     [Fact]
     public void InLevel1ThePropsBuffsAndAuxItemWorkAndTheRandomCardAndTheTieredCardCastAsTheirRowsSay() => GameState.Play(() =>
     {
+        GameManager.Instance.InitData.InitialLevel = 2;
         WriteSave(2, 19, 13, 19000, 19001);
         ContinueToBattle(1);
         // Prop 19000: damage ×1.5 and one more starting HP; prop 19001 makes its aux item on the
@@ -48,18 +49,18 @@ public class PropTests
         GameState.Press(KeyCode.E);
         FrameLoop.Run(0.2f);
         Assert.Equal(1.5f, Player.Instance.MoveSpeedRate);
-        Assert.Equal(0, Player.Instance.CurLevel);
+        Assert.Equal(1, Player.Instance.CurLevel);
         Assert.False(normal.First);
         Assert.Contains(normal.Row.id, normal.IDs);
         Assert.Equal(normal.Row.iconNormal + "小", SpellChange.Instance.EIcon.sprite.name);
 
-        // Q at power level 0: card 19's first tier (cost 0, its second costs 1): its event adds one
-        // moon from SettingMgr's aux-item table at the player's moon spot, removed 5 s later.
+        // Q at power level 1: card 19's second tier (cost 1): its event adds two moons from
+        // SettingMgr's aux-item table at the player's moon spot, each removed about 5 s later.
         Assert.True(FrameLoop.RunUntil(() => normal.SkillReady(0), 2f));
         GameState.Press(KeyCode.Q);
         FrameLoop.Run(0.2f);
         Transform moons = Player.Instance.transform.Find("辅助物/月亮");
-        Assert.Equal(1, moons.childCount);
+        Assert.Equal(2, moons.childCount);
         Assert.True(FrameLoop.RunUntil(() => moons.childCount == 0, 6f));
         // Its 5 s over, its cooldown (10 s) starts.
         Assert.True(FrameLoop.RunUntil(() => normal.FukaCdQ <= 10, 1f));

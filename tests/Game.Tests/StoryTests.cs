@@ -141,11 +141,11 @@ public class StoryTests
         Assert.True(FrameLoop.RunUntil(() => !DynamicPanel.Instance.ExistTC, 2f));
         Assert.Contains("教程剧情关2-", SaveManager.Instance.CurSave3Data.BattleTcs);
 
-        // Its close event marks it seen and moves the performance to step 1: the radio talk; 设置步骤
+        // Its close event marks it seen in the save and moves the performance to step 1: the radio talk; 设置步骤
         // sets the step to 2, and the row whose condition fails gives way to the next id.
         var say = SayMgr.Instance;
         Assert.True(FrameLoop.RunUntil(() => say.Text.text == "这里是罗盘，听得到吗？", 3f));
-        Assert.True(SaveManager.Instance.CurSave4Data.Dic.ContainsKey("关卡1700教程"));
+        Assert.Contains("<Key>关卡1700教程</Key>", SaveFile("Save4.xml"));
         Assert.Equal(2, GameManager.Instance.CurStep);
         Assert.Equal("说话", say.SpineAnim.AnimationState.GetCurrent(0).Animation.Name);
         Assert.True(FrameLoop.RunUntil(() => say.Text.text == "一路顺风。", 4f));
