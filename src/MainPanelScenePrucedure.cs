@@ -8,6 +8,8 @@ public class MainPanelScenePrucedure : BaseGamePrucedure
     public override void OnEnter(params object[] args)
     {
         base.OnEnter(args);
+        // 从暂停菜单返回时GameManager.Back关闭了操作，回到主界面时恢复
+        BaseMonoSingleTon<GameManager>.Instance.CanOparte = true;
         MainMenuPanel.Instance.Show();
     }
 

@@ -58,5 +58,15 @@ public class PauseTests
         PressAndWait(KeyCode.Escape);
         Assert.False(PausePanel.Instance.gameObject.activeSelf);
         Assert.Equal(0, BattleManager.Instance._currentLevelId);
+
+        // Yes goes back to the main menu, whose "press any key" and buttons answer again.
+        PressAndWait(KeyCode.Escape);
+        PressAndWait(KeyCode.UpArrow);
+        PressAndWait(KeyCode.Return);
+        PressAndWait(KeyCode.Return);
+        GameState.OpenMenu();
+        Assert.Equal(1, MainMenuPanel.Instance.m_Step);
+        PressAndWait(KeyCode.DownArrow);
+        Assert.Equal(1, MainMenuPanel.Instance.m_CurIndex_Y);
     });
 }
