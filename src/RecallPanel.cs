@@ -87,7 +87,7 @@ public class RecallPanel : PanelBase
 		for (int i = 0; i < 6; i++)
 		{
 			m_JuQing[i % 3, i / 3] = JuQingItemParent.GetChild(i).GetComponent<TortabexButton>();
-			m_GuoChang[i % 3, i / 3] = GuoChangItemParent.GetChild(i).GetComponentInChildren<TortabexButton>();
+			m_GuoChang[i % 3, i / 3] = GuoChangItemParent.GetChild(i).GetComponentInChildren<TortabexButton>(true);
 		}
 	}
 

@@ -31,6 +31,8 @@ public class IntermissionMenuTests
         // Back (here the right mouse button; Start too, but its close frees the player at once, so
         // that press also opens the pause menu).
         FrameLoop.Run(0.4f);
+        // Return clicks the chosen cut-scene cell, as on the story tab.
+        GameState.Press(KeyCode.Return);
         GameState.Press(KeyCode.Mouse1);
         Assert.True(FrameLoop.RunUntil(() => !recall.gameObject.activeSelf && PlayerFree(), 2f));
 

@@ -119,6 +119,8 @@ public class IntermissionPanelTests
         FrameLoop.Run(0.1f);
         Assert.Equal("小圆点选中", Dots(news)[1].sprite.name);
         Assert.Equal("小圆点常态", Dots(news)[0].sprite.name);
+        // The paper's animator turns to the page of the dot.
+        Assert.Equal("第二版", news.GetComponentInChildren<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name);
         // Its close button (top left) takes a click.
         Devices.MousePosition = new Vector3(110, 990, 0);
         GameState.Press(KeyCode.Mouse0);
@@ -146,11 +148,20 @@ public class IntermissionPanelTests
         FrameLoop.Run(0.6f);
         GameState.Press(KeyCode.Return);
         Assert.True(FrameLoop.RunUntil(() => !dynamic.AwardPanel.activeSelf && PlayerFree(), 2f));
-        // The chest hands its item over and opens its panel; a click closes it.
+        // The chest hands its item over as the gift does and opens its panel; a click closes it.
+        Interact(18004);
+        Assert.True(FrameLoop.RunUntil(() => dynamic.AwardPanel.activeSelf && dynamic.ItemNameImage.sprite?.name == "道具名围巾", 1f));
+        FrameLoop.Run(0.6f);
+        GameState.Press(KeyCode.Return);
+        Assert.True(FrameLoop.RunUntil(() => AwardPanel.Instance.gameObject.activeSelf && !AwardPanel.Instance.ShowDuration, 2f));
+        GameState.Press(KeyCode.Mouse0);
+        Assert.True(FrameLoop.RunUntil(() => !AwardPanel.Instance.gameObject.activeSelf && PlayerFree(), 2f));
+        // Again: only its panel, the item not given twice.
         Interact(18004);
         Assert.True(FrameLoop.RunUntil(() => AwardPanel.Instance.gameObject.activeSelf && !AwardPanel.Instance.ShowDuration, 1f));
         GameState.Press(KeyCode.Mouse0);
         Assert.True(FrameLoop.RunUntil(() => !AwardPanel.Instance.gameObject.activeSelf && PlayerFree(), 2f));
+        Assert.Single(Player.Data.Knapsack, 18003);
         Assert.True(new[] { 18001, 18002, 18003, 18004 }.All(Player.Data.Knapsack.Contains));
         Assert.True(new[] { 18001, 18002, 18003, 18004 }.All(Player.Data.ContainPropOrSpellCard));
     });

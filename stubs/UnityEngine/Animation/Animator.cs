@@ -9,6 +9,8 @@
 // when it ends (an exit-time transition), and its animation events: the playing state's time runs
 // on the frame loop (times speed, scaled or unscaled by updateMode), and each event whose time it
 // passes calls its function on the animator's object, as Unity's do.
+// A controller's "transitions" lead from a state to another when a trigger is set: a set trigger
+// whose transition leaves the first layer's state is taken at once (and so used up).
 using System;
 using System.Collections.Generic;
 
@@ -50,6 +52,15 @@ namespace UnityEngine
         public AnimationEvent[] events = new AnimationEvent[0];
     }
 
+    /// <summary>A transition from a state to another on a trigger in a controller (not Unity API: the controller's data).</summary>
+    [Serializable]
+    internal class TriggerTransition
+    {
+        public string from;
+        public string trigger;
+        public string to;
+    }
+
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; internal set; }
@@ -61,6 +72,7 @@ namespace UnityEngine
         string[] clips = new string[0];
         string defaultState = null;
         ClipTiming[] timings = new ClipTiming[0];
+        TriggerTransition[] transitions = new TriggerTransition[0];
         [NonSerialized] AnimationClip[] m_Clips;
 
         public AnimationClip[] animationClips
@@ -88,6 +100,13 @@ namespace UnityEngine
         }
 
         internal string DefaultState => defaultState;
+
+        internal string TransitionOf(string state, string trigger)
+        {
+            foreach (TriggerTransition t in transitions)
+                if (t.from == state && t.trigger == trigger) return t.to;
+            return null;
+        }
 
         internal AnimationClip ClipOf(string state)
         {
@@ -161,7 +180,13 @@ namespace UnityEngine
                 ? new[] { new AnimatorClipInfo { clip = clip, weight = 1f } }
                 : new AnimatorClipInfo[0];
 
-        public void SetTrigger(string name) => m_Parameters[name] = true;
+        public void SetTrigger(string name)
+        {
+            m_StateClips.TryGetValue(0, out AnimationClip state);
+            string to = m_Controller != null && state != null ? m_Controller.TransitionOf(state.name, name) : null;
+            if (to != null) Play(to, 0);
+            else m_Parameters[name] = true;
+        }
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
 
         internal override void OnEngineEnable()
