@@ -29,7 +29,7 @@ public class PortsTests
             FrameLoop.Reset();
             Console.SetOut(TextWriter.Synchronized(log));
             new GameObject("PortsTest").AddComponent<PortsTest>();
-            FrameLoop.Run(6.5f);
+            FrameLoop.Run(7.5f);
             Application.Quit();
             FrameLoop.Step();
         }
