@@ -141,8 +141,8 @@ public class StoryTests
         Assert.True(FrameLoop.RunUntil(() => !DynamicPanel.Instance.ExistTC, 2f));
         Assert.Contains("教程剧情关2-", SaveManager.Instance.CurSave3Data.BattleTcs);
 
-        // Its close event marks it seen in the save and moves the performance to step 1: the radio talk; 设置步骤
-        // sets the step to 2, and the row whose condition fails gives way to the next id.
+        // Its close event marks it seen in the save and moves the performance to step 1: the radio
+        // talk; 设置步骤 sets the step to 2, and the row whose condition fails gives way to the next id.
         var say = SayMgr.Instance;
         Assert.True(FrameLoop.RunUntil(() => say.Text.text == "这里是罗盘，听得到吗？", 3f));
         Assert.Contains("<Key>关卡1700教程</Key>", SaveFile("Save4.xml"));
