@@ -4,8 +4,9 @@
 //   Start of newly enabled behaviours,
 //   fixed steps while the fixed time lags (Time.fixedDeltaTime each): FixedUpdate, FixedStep event,
 //     WaitForFixedUpdate coroutines,
-//   Update, posted async continuations (the loop's SynchronizationContext), Invoke calls, coroutines
-//     (null, WaitForSeconds, WaitForSecondsRealtime), UpdateStep event,
+//   Update, Invoke calls, coroutines (null, WaitForSeconds, WaitForSecondsRealtime), UpdateStep
+//     event, posted async continuations (the loop's SynchronizationContext: Unity runs them after
+//     the Update scripts, DOTween's among them),
 //   LateUpdate, destruction of objects destroyed this frame (OnDisable/OnDestroy), a pending scene
 //     load, OnApplicationQuit after Application.Quit,
 //   then it sleeps while game time is ahead of real time, so `await Task.Delay(ms)` keeps step.
@@ -62,10 +63,10 @@ namespace UnityEngine
             }
             Lifecycle.RunStarts();
             Lifecycle.CallAll(m => m.Update);
-            s_Context.RunPosted();
             MonoBehaviour.RunInvokes();
             Coroutine.ResumeUpdate();
             Raise(UpdateStep);
+            s_Context.RunPosted();
             Lifecycle.CallAll(m => m.LateUpdate);
             Lifecycle.ProcessDestroys();
             SceneManager.ApplyPending();
