@@ -39,9 +39,9 @@ public class AnimEvent : MonoBehaviour
 	{
 		Boss.Instance.Emitters.ForEach(a =>
 		{
-			// Only args[0] is parsed, once for each emitter, and every emitter with that ID fires.
+			// Every arg is parsed, once for each emitter, and every emitter whose ID matches any arg fires.
 			// A non-numeric arg throws.
-			if (a.ID == int.Parse(args[0]))
+			if (args.Exists(s => a.ID == int.Parse(s)))
 			{
 				a.StartShoot();
 			}
@@ -56,7 +56,7 @@ public class AnimEvent : MonoBehaviour
 	{
 		Boss.Instance.Emitters.ForEach(a =>
 		{
-			if (a.ID == int.Parse(args[0]))
+			if (args.Exists(s => a.ID == int.Parse(s)))
 			{
 				a.StopShoot();
 			}
