@@ -22,9 +22,20 @@ public class AsEnemy : MonoBehaviour, IEnemy
     void Start()
     {
         // Registered under the instance ID in Start, but removed in OnDisable. A disabled and then
-        // re-enabled object is not added again.
+        // re-enabled object is added again in OnEnable.
         BaseSingleTon<BattleManager>.Instance.AddEnemy(GetInstanceID(), this);
         Self = gameObject;
+        m_Started = true;
+    }
+
+    private bool m_Started;
+
+    private void OnEnable()
+    {
+        if (m_Started)
+        {
+            BaseSingleTon<BattleManager>.Instance.AddEnemy(GetInstanceID(), this);
+        }
     }
 
     private void Update()
