@@ -152,6 +152,7 @@ public class AssetsMgr
                 {
                     return handle.Result;
                 }
+                return default;
             }
         }
         handle = Addressables.LoadAssetAsync<T>(name);
