@@ -539,7 +539,7 @@ public class AudioMgr : MonoSingleton<AudioMgr>
     public static void Resume(bool sound = true, bool voice = true, bool music = true, bool enemyAttack = true)
     {
         if (sound)
-            m_SoundAudios.ForEach(a => { if(a.clip.name.Contains("警报")){a.loop = false; } a.UnPause(); });
+            m_SoundAudios.ForEach(a => { if(a.clip != null && a.clip.name.Contains("警报")){a.loop = false; } a.UnPause(); });
         if (voice)
             m_VoiceAudios.ForEach(a => a.UnPause());
         if (music)
