@@ -65,15 +65,14 @@ public class AutoAdjust : MonoBehaviour
             });
         });
 
-        float offset = 0;
+        float offset = trans.Count > 0 ? trans[0].localPosition.y : 0;
         for (int i = 1; i < trans.Count; i++)
         {
             if (trans[i] != transform && transTemp.Contains(trans[i]))
             {
                 offset += dic[trans[i]];
-                // Positions are cumulative from y 0 rather than from the lowest child's y, and z
-                // is reset to 0.
-                trans[i].localPosition = new Vector3(trans[i].localPosition.x, offset, 0);
+                // Positions are cumulative from the lowest child's y, and z is kept.
+                trans[i].localPosition = new Vector3(trans[i].localPosition.x, offset, trans[i].localPosition.z);
             }
 
         }
