@@ -166,9 +166,12 @@ public class AuxItemBase : TortabexMono
             return null;
         }
         IsFlying = false;
-        ShowOrHide(true);
-        // Enable returns early while sleeping, so a sleeping item does not resume shooting here.
-        Enable(true);
+        // A banned or sleeping item stays hidden and silent; ShowAux or Rebirth brings it back.
+        if (!Ban && !IsSleeping)
+        {
+            ShowOrHide(true);
+            Enable(true);
+        }
        
         return null;
     }
