@@ -5,25 +5,32 @@ using UnityEngine;
 public class BECreateAux : BaseBuffEffect
 {
     GameObject _auxGo;
+    bool _removed;
     public BECreateAux(string[] param)
     {
         Param = param;
     }
 
     /// <summary>
-    /// async void means OnAdd returns before loading finishes. If removal happens first, _auxGo is
-    /// still null and the object created later is never destroyed.
+    /// async void means OnAdd returns before loading finishes. If removal happens first, nothing
+    /// is created once the load is done.
     /// </summary>
     public override async void OnAdd()
     {
         base.OnAdd();
         // The object is parented under the owner's Track child; an owner without one throws.
-        _auxGo = Object.Instantiate(await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(DataMgr.AssetPathDic[Param[2]], AssetLoadType.Temp),
+        var auxPrefab = await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(DataMgr.AssetPathDic[Param[2]], AssetLoadType.Temp);
+        if (_removed)
+        {
+            return;
+        }
+        _auxGo = Object.Instantiate(auxPrefab,
             this.BaseBuff.Owner.Mono.GetComponentInChildren<Track>().transform);
     }
 
     public override void OnRemove()
     {
+        _removed = true;
         if (_auxGo != null)
         {
             Object.Destroy(_auxGo);

@@ -5,6 +5,7 @@ using UnityEngine;
 public class BECreatePrefabToAimDir : BaseBuffEffect
 {
     GameObject _tempGo;
+    bool _removed;
     public BECreatePrefabToAimDir(string[] param)
     {
         Param = param;
@@ -15,6 +16,10 @@ public class BECreatePrefabToAimDir : BaseBuffEffect
         base.OnAdd();
         var prefabGo = await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(
             DataMgr.AssetPathDic[Param[2]], AssetLoadType.Temp);
+        if (_removed)
+        {
+            return;
+        }
         
         _tempGo = Object.Instantiate(prefabGo);
         
@@ -43,6 +48,7 @@ public class BECreatePrefabToAimDir : BaseBuffEffect
 
     public override void OnRemove()
     {
+        _removed = true;
         if (_tempGo != null)
         {
             Object.Destroy(_tempGo);

@@ -5,6 +5,7 @@ using UnityEngine;
 public class BECreatePrefabToBuffTargetPos : BaseBuffEffect
 {
     GameObject _tempGo;
+    bool _removed;
     public BECreatePrefabToBuffTargetPos(string[] param)
     {
         Param = param;
@@ -14,6 +15,10 @@ public class BECreatePrefabToBuffTargetPos : BaseBuffEffect
         base.OnAdd();
         var prefabGo = await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(
             DataMgr.AssetPathDic[Param[2]], AssetLoadType.Temp);
+        if (_removed)
+        {
+            return;
+        }
         
         _tempGo = Object.Instantiate(prefabGo);
         
@@ -41,6 +46,7 @@ public class BECreatePrefabToBuffTargetPos : BaseBuffEffect
 
     public override void OnRemove()
     {
+        _removed = true;
         if (_tempGo != null)
         {
             Object.Destroy(_tempGo);

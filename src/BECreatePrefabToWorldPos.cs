@@ -5,6 +5,7 @@ using UnityEngine;
 public class BECreatePrefabToWorldPos : BaseBuffEffect
 {
     GameObject _tempGo;
+    bool _removed;
     public BECreatePrefabToWorldPos(string[] param)
     {
         Param = param;
@@ -15,6 +16,10 @@ public class BECreatePrefabToWorldPos : BaseBuffEffect
         base.OnAdd();
         var prefabGo = await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(
             DataMgr.AssetPathDic[Param[2]], AssetLoadType.Temp);
+        if (_removed)
+        {
+            return;
+        }
         
         _tempGo = Object.Instantiate(prefabGo);
         
@@ -24,6 +29,7 @@ public class BECreatePrefabToWorldPos : BaseBuffEffect
 
     public override void OnRemove()
     {
+        _removed = true;
         if (_tempGo != null)
         {
             Object.Destroy(_tempGo);

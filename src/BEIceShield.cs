@@ -32,6 +32,7 @@ public class BEIceShield : BaseBuffEffect
     private bool m_Hit;
     private List<Tween> m_Tweens = new List<Tween>();
     private List<Color> m_Colors = new List<Color>();
+    private bool m_Removed;
 
     public BEIceShield(string[] param)
     {
@@ -45,7 +46,12 @@ public class BEIceShield : BaseBuffEffect
     public override async void OnAdd()
     {
         base.OnAdd();
-        m_ShieldStay = Object.Instantiate(await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(DataMgr.AssetPathDic[Param[2]], AssetLoadType.Temp),
+        var shieldPrefab = await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(DataMgr.AssetPathDic[Param[2]], AssetLoadType.Temp);
+        if (m_Removed)
+        {
+            return;
+        }
+        m_ShieldStay = Object.Instantiate(shieldPrefab,
             BaseBuff.Owner.Mono.GetComponentInChildren<ShieldPoint>().transform);
         m_ShieldStay.transform.localPosition = Vector3.zero;
         BaseMonoSingleTon<GameManager>.Instance.CommonUpdate += Update;
@@ -65,6 +71,7 @@ public class BEIceShield : BaseBuffEffect
     public override void OnRemove()
     {
         LogUtil.Log("护盾结束");
+        m_Removed = true;
         if (Player.Instance != null && Player.Instance.PlayerNormal != null)
         {
             if (IsQ)
