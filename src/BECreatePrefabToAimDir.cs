@@ -25,18 +25,21 @@ public class BECreatePrefabToAimDir : BaseBuffEffect
         
         #region 指定方向
         // The player's aim angle in degrees is used both for rotation and for the offset
-        // direction.
+        // direction. If the angle equals the default marker, it falls back to 180 or 0, depending
+        // on whether the player's y rotation is 0.
         float dir = Player.Instance.GetAngle(0);
+        if (dir == DefaultDef.Float)
+        {
+            dir = Player.Transform.eulerAngles.y == 0 ? 180 : 0;
+        }
         CenterPoint centerPoint = this.BaseBuff.Owner.Mono.GetComponentInChildren<CenterPoint>();
         Vector3 pos = centerPoint != null ? centerPoint.transform.position : this.BaseBuff.Owner.Mono.transform.position;
 
-        // With no fifth parameter, the prefab turns to face the aim. If the angle equals the
-        // default marker, it falls back to 180 or 0, depending on whether the player's y rotation
-        // is 0.
+        // With no fifth parameter, the prefab turns to face the aim.
         if (Param.Length < 5)
         {
             _tempGo.transform.eulerAngles = new Vector3(_tempGo.transform.eulerAngles.x, _tempGo.transform.eulerAngles.y, 
-                dir == DefaultDef.Float ? (Player.Transform.eulerAngles.y == 0 ? 180 : 0) : dir);
+                dir);
         }
         
         // Offset on the XY plane at distance Param[3]. For an angle of 90 and a distance of 2, the

@@ -27,7 +27,7 @@ public class BESuckAttack : BaseBuffEffect
         obj.GetComponent<TriggerEvent>().EvnetStr = string.Format("【主角，生命雪花碎片，{0}】", int.Parse(Param[4]));
         // Offsets the object by Param[5] units along the aim angle. For example, an angle of 90
         // with distance 2 moves it by (0, 2).
-        obj.transform.position += new Vector3(Mathf.Cos(angle * Mathf.PI / 180),
-            Mathf.Sin(angle * Mathf.PI / 180)) * ToolFun.TortabexToFloat(Param[5]);
+        obj.transform.position += new Vector3(Mathf.Cos(obj.transform.eulerAngles.z * Mathf.PI / 180),
+            Mathf.Sin(obj.transform.eulerAngles.z * Mathf.PI / 180)) * ToolFun.TortabexToFloat(Param[5]);
     }
 }
