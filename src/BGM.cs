@@ -32,6 +32,10 @@ public class BGM : TortabexMono
     /// destroyed.
     /// </summary>
     private List<Tween> m_Tweens = new List<Tween>();
+    /// <summary>
+    /// Tweens started by the latest track change; a new change completes them before starting its own.
+    /// </summary>
+    private List<Tween> m_TrackTweens = new List<Tween>();
 
 	[FieldName("轨道1音量跟与主角的距离挂钩")]
 	public bool AA;
@@ -90,6 +94,8 @@ public class BGM : TortabexMono
     /// </summary>
     private object ChangeTrack(object[] arg)
     {
+        m_TrackTweens.ForEach(t => { if (t.IsActive()) t.Complete(); });
+        int firstTween = m_Tweens.Count;
         m_CurTrack = int.Parse(arg[1].ToString());
         float songTime = TrackChangeFadeTime != 0 ? TrackChangeFadeTime : 0.5f;
         if (m_CurTrack == 0) 
@@ -139,6 +145,7 @@ public class BGM : TortabexMono
                 });
             }
         }
+        m_TrackTweens = m_Tweens.GetRange(firstTween, m_Tweens.Count - firstTween);
         return null;
     }
 

@@ -55,6 +55,12 @@ namespace DG.Tweening
             t.active = false;
         }
 
+        /// <summary>Goes to the end, calls onComplete and kills the tween.</summary>
+        public static void Complete(this Tween t)
+        {
+            if (t != null && t.active && !t.isComplete) t.Finish();
+        }
+
         public static T Pause<T>(this T t) where T : Tween
         {
             if (t != null && t.active) t.isPlaying = false;
@@ -66,6 +72,8 @@ namespace DG.Tweening
             if (t != null && t.active && !t.isComplete) t.isPlaying = true;
             return t;
         }
+
+        public static bool IsActive(this Tween t) => t != null && t.active;
 
         public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
 
