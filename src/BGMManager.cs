@@ -420,7 +420,7 @@ public class BGMManager : TortabexMono
         if (!GameManagerRocket.Instance.Config.NewMode)
         {
             m_RemainRewardTime -= Time.deltaTime;
-            if (m_RemainRewardTime <= 0)
+            if (m_RemainRewardTime <= 0 && R)
             {
                 // Stops this manager's coroutines, including CreateAll, before the one Exit
                 // starts.
