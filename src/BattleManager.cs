@@ -1279,13 +1279,12 @@ public class BattleManager : BaseSingleTon<BattleManager>
 
         // The boss taunt dialogue plays at most once per boss name, only after a real death, only
         // once the player has died at least 3 times, and never when the sneer id is 0.
-        if (!GameManager.Instance.ZZZ && playerIsDie && !SaveManager.Instance.CurSave2Data.HistoryBossSneerIDs.Contains(bossName) && id != 0 && DieTimes1 >= 3)
+        if (!GameManager.Instance.ZZZ && playerIsDie && !string.IsNullOrEmpty(bossName) && !SaveManager.Instance.CurSave2Data.HistoryBossSneerIDs.Contains(bossName) && id != 0 && DieTimes1 >= 3)
         {
             SaveManager.Instance
-                .CurSave2Data.HistoryBossSneerIDs.Add(Boss.Instance.name);
+                .CurSave2Data.HistoryBossSneerIDs.Add(bossName);
             SaveManager.Instance.SavePlayerData(true, false, false);
-            DialogueMgr.Instance.InitDialogue(Boss
-                .Instance.SneerId);
+            DialogueMgr.Instance.InitDialogue(id);
             GameManager.Instance.CanOparte = true;
             yield return new WaitForSeconds(1f);
             // The coroutine stays here until the dialogue panel closes, so the boss does not
