@@ -47,7 +47,7 @@ public class BigMoon : Patrol
             Trace = false;
             ShootEffectEnable = true;
         }
-        else if (Track.CanShoot)
+        else if (Track.CanShoot && !ShootEffectEnable && !m_Insert)
         {
             float curangle = Vector2.SignedAngle(Vector2.right, (Vector2) (Player.Heart.position - transform.position));
             if (Mathf.Abs(Vector2.SignedAngle(Vector2.right, transform.up) - curangle) < ShootAngleRange)

@@ -53,7 +53,7 @@ public class NewMoon : Patrol
                 Trace = false;
                 ShootEffectEnable = true;
             }
-            else if (Track.CanShoot)
+            else if (Track.CanShoot && ShootEffectEnable == false && !m_Insert)
             {
                 float ang = Vector2.SignedAngle(Vector2.right, Player.Heart.position - transform.position);
                 // Partial shoot waits until facing is within ShootAngleRange degrees of the
