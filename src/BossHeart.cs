@@ -204,7 +204,7 @@ public class BossHeart : MonoBehaviour
                 if(Mathf.Abs(Player.Instance.transform.position.x- Boss.Instance.transform.position.x)< CC)
                 {
                     float BC = Player.Instance.transform.position.x - Boss.Instance.transform.position.x;
-                    this_Angle -= ((BC > 0) ? 1 : -1) * Mathf.Clamp((DD / Mathf.Abs(BC)), 0, KappaConfig.Instance.AngleMax);
+                    this_Angle -= ((BC > 0) ? 1 : -1) * ((Boss.Instance.Rigidbody2.velocity.x < 0) ? -1 : 1) * Mathf.Clamp((DD / Mathf.Abs(BC)), 0, KappaConfig.Instance.AngleMax);
                 }
                 // Angles are built for rightward travel, so they are mirrored for leftward motion.
                 if (Boss.Instance.Rigidbody2.velocity.x < 0)
