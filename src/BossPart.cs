@@ -93,7 +93,8 @@ public class BossPart : MonoBehaviour, IEnemy
     {
         set
         {
-            BattleManager.Instance.CurDamageTag = EnumBullet.ToString();
+            if (EnumBullet != EnumBullet.None)
+                BattleManager.Instance.CurDamageTag = EnumBullet.ToString();
             // Only the change in part HP, scaled by Rate, reaches the boss. With Rate 0.5, 100
             // damage takes 50 from the boss. An HP increase raises the boss HP the same way.
             Boss.Instance.CurHP += (value - m_Hp) * Rate;
@@ -288,6 +289,7 @@ public class BossPart : MonoBehaviour, IEnemy
             else return;
         }
         EnumBullet = bullet;
+        BattleManager.Instance.CurDamageTag = bullet.ToString();
         // Experience is given for every accepted hit, before the HP change and whether or not the
         // part is broken.
         Player.Instance.CurExp += exp * 1f;
@@ -303,6 +305,7 @@ public class BossPart : MonoBehaviour, IEnemy
         {
             if (CanHit(collision.GetInstanceID()))
             {
+                BattleManager.Instance.CurDamageTag = EnumBullet.None.ToString();
                 // Names with '-' read as type-damage-cooldown with an optional fourth tag field.
                 // "道具" and "符卡" in the first field pick the Prop and SpellCard damage types.
                 if (collision.gameObject.name.Contains("-"))
