@@ -738,8 +738,9 @@ public class BossPerformance_Cappa : BossPerformanceBase
 				Boss.Instance.CanContinue = true;
 			}, num + Delay * 1000f, TimeUnit.Millisecond);
 			Boss.Instance.Trans.eulerAngles = new Vector3(0f, Boss.Instance.Trans.eulerAngles.y, 0f);
-			// Snaps the boss to the ground height Y1, so the slam pose stands on the floor.
-			Boss.Instance.Trans.position = new Vector3(Boss.Instance.Trans.position.x, Y1, 0f);
+			// Snaps the boss to the ground height Y1 and back inside the move range on X, so the
+			// slam pose stands on the floor.
+			Boss.Instance.Trans.position = new Vector3(Mathf.Clamp(Boss.Instance.Trans.position.x, Boss.Instance.CurMoveRange.x, Boss.Instance.CurMoveRange.y), Y1, 0f);
 			BossSkillBase.TimeTasks.Add(TimeManager.Timer.AddTimeTask(delegate
 			{
 				Boss.Instance.Spine.SetAnimForce(Breath, loop: true);
@@ -973,7 +974,10 @@ public class BossPerformance_Cappa : BossPerformanceBase
 		// from xuliTime.
 		yield return new WaitForSeconds(delay - 1f);
 		yield return new WaitForSeconds(ToolFun.GetRandomFormV2(xuliTime));
-		DashClashXuLi.SetActive(value: false);
+		if (DashClashXuLi != null)
+		{
+			DashClashXuLi.SetActive(value: false);
+		}
 		Boss.Instance.Spine.SetAnimForce("10_saber_dash_loop", loop: true);
 		KappaConfig.Instance.Bounce = true;
 		Boss.Instance.Rigidbody2.velocity = ToolFun.GetUnitVectorByAngle(Vector2.SignedAngle(Vector2.right, Player.Heart.transform.position - Boss.Instance.中心点.transform.position)) * start.magnitude;
