@@ -121,7 +121,7 @@ public class BossPerformance_Aya : BossPerformanceBase
     {
         Boss.Instance.Spine.Anim.GetComponent<MeshRenderer>().enabled = true;
         DashClashClear(false);
-        base.Close();
+        base.Close(closeAllCoroutine);
     }
     public override IEnumerator Common()
     {

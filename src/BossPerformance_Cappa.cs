@@ -855,7 +855,7 @@ public class BossPerformance_Cappa : BossPerformanceBase
 			StopCoroutine(CurCo);
 		}
 		DashClashClear();
-		base.Close();
+		base.Close(closeAllCoroutine);
 		StartCoroutine(StopShoot());
 	}
 

@@ -895,7 +895,8 @@ public class BossPerformance_Youmu : BossPerformanceBase
         {
             // Leaving the stage's horizontal move range during a dash cancels it into a hit
             // landing. m_DashClashing stays true (DashClashClear(true)) until the timed task
-            // clears it, so Update cannot trigger again meanwhile.
+            // clears it, and the boss is put back inside the range, so Update cannot trigger
+            // again meanwhile.
             if (m_DashClashing && (transform.position.x > Boss.Instance.CurMoveRange.y || transform.position.x < Boss.Instance.CurMoveRange.x))
             {
                 TargetPlayer = false;
@@ -923,7 +924,7 @@ public class BossPerformance_Youmu : BossPerformanceBase
                     Boss.Instance.CanContinue = true;
                 }, delay + Delay * 1000, TimeUnit.Millisecond, 1);
                 Boss.Instance.Trans.eulerAngles = new Vector3(0, Boss.Instance.Trans.eulerAngles.y, 0);
-                Boss.Instance.Trans.position = new Vector3(Boss.Instance.Trans.position.x, Y, 0);
+                Boss.Instance.Trans.position = new Vector3(Mathf.Clamp(Boss.Instance.Trans.position.x, Boss.Instance.CurMoveRange.x, Boss.Instance.CurMoveRange.y), Y, 0);
                 BossSkillBase.TimeTasks.Add(TimeManager.Timer.AddTimeTask((a) =>
                 {
                     Boss.Instance.Spine.SetAnimForce(Breath);
@@ -1029,7 +1030,7 @@ public class BossPerformance_Youmu : BossPerformanceBase
 
 
         DashClashClear();
-        base.Close();
+        base.Close(closeAllCoroutine);
     }
     /// <summary>
     /// groud = true keeps m_DashClashing set, so the caller's timed task can end the dash later and
