@@ -215,10 +215,10 @@ public class BossStageBase : MonoBehaviour
             {
                 yield return StartCoroutine(AAAA());
                 m_CurrentSkill = StartSkills[UnityEngine.Random.Range(0, StartSkills.Count)];
-                // Rerolls until a usable skill is found; if none in StartSkills is usable this
-                // never yields and hangs.
+                // Rerolls until a usable skill is found, waiting one frame between tries.
                 while (!m_CurrentSkill.IsUsable())
                 {
+                    yield return null;
                     m_CurrentSkill = StartSkills[UnityEngine.Random.Range(0, StartSkills.Count)];
                 }
                 var extraTime = m_CurrentSkill.GetExtraTime();
@@ -339,9 +339,9 @@ public class BossStageBase : MonoBehaviour
                     if (LoopSkills[Random ? randomList[index] : index].IsUsable())
                     {
                         // m_OldIndex keeps the same skill from playing twice in a row across a
-                        // reshuffle; a skipped slot still advances index so the loop cannot stall
-                        // on it.
-                        if (!Random || m_OldIndex != randomList[index])
+                        // reshuffle, unless it is the only skill; a skipped slot still advances
+                        // index so the loop cannot stall on it.
+                        if (!Random || LoopSkills.Count == 1 || m_OldIndex != randomList[index])
                         {
                             if (Random)
                             {
@@ -396,8 +396,9 @@ public class BossStageBase : MonoBehaviour
                     {
                         randomList = randomList = ToolFun.GetRandomIndexList(LoopSkillGroups.Count);
                     }
-                    // m_OldGroupIndex blocks the last group from opening the next shuffled pass.
-                    if (!Random || m_OldGroupIndex != randomList[index])
+                    // m_OldGroupIndex blocks the last group from opening the next shuffled pass,
+                    // unless it is the only group.
+                    if (!Random || LoopSkillGroups.Count == 1 || m_OldGroupIndex != randomList[index])
                     {
                         if(!used.Contains(LoopSkillGroups[Random ? randomList[index] : index]))
                         {
