@@ -623,8 +623,12 @@ public class BuffContainer
             }
         }
 
-        // The buff is added even when safePass is false, so it then coexists with the
+        // The buff is not added when safePass is false, so it never coexists with a
         // higher-priority rival.
+        if (!safePass)
+        {
+            return;
+        }
         AddBuff(commonBuff);
     }
 
