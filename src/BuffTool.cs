@@ -44,6 +44,7 @@ public class BuffTool : MonoBehaviour
     private float m_CurCD;
     private void Update()
     {
+        if (Interval == 0) return;
         m_CurCD -= Time.deltaTime;
         // m_CurCD starts at 0, so the first add happens on the first frame and then once every
         // Interval seconds. These adds are never removed here.
