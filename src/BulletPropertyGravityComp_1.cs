@@ -14,6 +14,7 @@ public class BulletPropertyGravityComp_1 : BaseBulletPropertyComp
     private Rigidbody2D _compRigidbody;
 
     bool startAdjustDir = false;
+    private Coroutine _addForceRoutine;
 
     public override void OnInit()
     {
@@ -35,12 +36,17 @@ public class BulletPropertyGravityComp_1 : BaseBulletPropertyComp
         _compRigidbody.velocity = Vector2.zero;
         _compRigidbody.gravityScale = 0;
         startAdjustDir = false;
-        bullet.StartCoroutine(AddForce());
+        _addForceRoutine = bullet.StartCoroutine(AddForce());
     }
 
     public override void OnDisable()
     {
         base.OnDisable();
+        if (_addForceRoutine != null)
+        {
+            bullet.StopCoroutine(_addForceRoutine);
+            _addForceRoutine = null;
+        }
         startAdjustDir = false;
         bullet.isMovable = true;
         _compRigidbody.gravityScale = 0;
