@@ -120,9 +120,9 @@ public class BulletPropertyInsertingComp: BaseBulletPropertyComp, ICanBeHit
                 var main = ps.main;
                 float start = main.startLifetime.constant;
                 // Shrinks each particle system's start lifetime to zero over InsertDelay + 1 s;
-                // the completion callback then puts the original values back for reuse.
+                // the kill callback then puts the original values back for reuse.
                 var fadeTween = DOTween.To(() => main.startLifetime.constant , co => main.startLifetime = co, 0, data.InsertDelay + 1f).SetEase(Ease.Linear);
-                fadeTween.onComplete += () =>
+                fadeTween.onKill += () =>
                 {
                     ps.Stop();
                     main.startLifetime = start;

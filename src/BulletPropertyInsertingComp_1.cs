@@ -134,7 +134,7 @@ public class BulletPropertyInsertingComp_1: BaseBulletPropertyComp, ICanBeHit
             // The fade takes one second longer than the fuse, so particles are still fading when
             // the explosion happens.
             var fadeTween = DOTween.To(() => main.startLifetime.constant , co => main.startLifetime = co, 0, data.InsertDelay + 1f).SetEase(Ease.Linear);
-            fadeTween.onComplete += () =>
+            fadeTween.onKill += () =>
             {
                 ps.Stop();
                 main.startLifetime = start;

@@ -1,10 +1,10 @@
 // Stands in for DOTween's Tween and its update loop: a tween reads its start value when it first
 // updates, moves the value to the end over its duration along its ease curve, plays its loops
-// (Restart, Yoyo, Incremental), then calls onComplete and is killed (DOTween's auto-kill). Tweens
-// run on the engine stand-in's frame loop: Normal and Late tweens after Update (scaled time, or
-// unscaled with SetUpdate(true)), Fixed tweens at each fixed step. A tween whose target Unity
-// object was destroyed is killed, and exceptions from setters or callbacks are caught and logged as
-// DOTween's safe mode does.
+// (Restart, Yoyo, Incremental), then calls onComplete and is killed (DOTween's auto-kill); every
+// kill calls onKill. Tweens run on the engine stand-in's frame loop: Normal and Late tweens after
+// Update (scaled time, or unscaled with SetUpdate(true)), Fixed tweens at each fixed step. A tween
+// whose target Unity object was destroyed is killed, and exceptions from setters or callbacks are
+// caught and logged as DOTween's safe mode does.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,6 +14,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public TweenCallback onComplete;
+        public TweenCallback onKill;
 
         internal float duration;
         internal Ease ease = Ease.OutQuad;
@@ -46,7 +47,7 @@ namespace DG.Tweening
             if (!active || !isPlaying) return;
             if (target is UnityEngine.Object o && o == null)
             {
-                active = false;
+                Killed();
                 return;
             }
             try
@@ -77,7 +78,7 @@ namespace DG.Tweening
             catch (Exception e)
             {
                 Debug.LogWarning("A tween was killed after an error in its update: " + e.Message);
-                active = false;
+                Killed();
             }
         }
 
@@ -102,7 +103,15 @@ namespace DG.Tweening
             isComplete = true;
             isPlaying = false;
             Invoke(onComplete);
+            Killed();
+        }
+
+        /// <summary>Kills the tween and calls onKill.</summary>
+        internal void Killed()
+        {
+            if (!active) return;
             active = false;
+            Invoke(onKill);
         }
 
         static void Invoke(TweenCallback callback)

@@ -52,7 +52,7 @@ namespace DG.Tweening
         {
             if (t == null || !t.active) return;
             if (complete && !t.isComplete) t.Finish();
-            t.active = false;
+            t.Killed();
         }
 
         /// <summary>Goes to the end, calls onComplete and kills the tween.</summary>
