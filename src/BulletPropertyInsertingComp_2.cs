@@ -132,9 +132,9 @@ public class BulletPropertyInsertingComp_2: BaseBulletPropertyComp, ICanBeHit
             var main = ps.main;
             float start = main.startLifetime.constant;
             // Particle lifetimes fall linearly to zero over InsertDelay + 1 seconds and are then
-            // restored on completion.
+            // restored when the tween completes or is killed.
             var fadeTween = DOTween.To(() => main.startLifetime.constant , co => main.startLifetime = co, 0, data.InsertDelay + 1f).SetEase(Ease.Linear);
-            fadeTween.onComplete += () =>
+            fadeTween.onKill += () =>
             {
                 ps.Stop();
                 main.startLifetime = start;
