@@ -92,13 +92,13 @@ public class BulletPropertyReflectionComp_1: BaseBulletPropertyComp, ICanBeHit
         }
         else
         {
-            // Both axes use GravityReflectFactor.x. A vertical wall negates x, while the ground
-            // and horizontal walls negate y.
+            // Each axis uses its own GravityReflectFactor component. A vertical wall negates x,
+            // while the ground and horizontal walls negate y.
             var vel = bullet.Rigidbody2D.velocity;
             var horizonSign = isHorizon ? -1 : 1;
             var verticalSign = isHorizon ? 1 : -1;
             bullet.Rigidbody2D.velocity = new Vector2(horizonSign * vel.x * data.GravityReflectFactor.x,
-                verticalSign * vel.y * data.GravityReflectFactor.x);
+                verticalSign * vel.y * data.GravityReflectFactor.y);
         }
     }
 
