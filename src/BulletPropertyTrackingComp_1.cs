@@ -72,7 +72,7 @@ public class BulletPropertyTrackingComp_1 : BaseBulletPropertyComp
                 if (_transTarget.gameObject.GetComponentInParent<Boss>() != null ||
                     _transTarget.gameObject.GetComponent<BossPart>() != null)
                 {
-                    // Unlike the target search below, only this drop check looks at Ghost.
+                    // The target search below also skips the boss while it is a ghost.
                     if (!Boss.Instance.AsTarget || Boss.Instance.Ghost)
                     {
                         _transTarget = null;
@@ -90,10 +90,11 @@ public class BulletPropertyTrackingComp_1 : BaseBulletPropertyComp
             var distance = 9999999f;
             foreach (var enemy in BaseSingleTon<BattleManager>.Instance.EnemyDict.Values)
             {
-                // Boss parts qualify whenever the boss is targetable and inside its trace range or
-                // has none; ghost and IsBoss are not checked here.
+                // Boss parts qualify whenever the boss is targetable, not a ghost, and inside its trace range or
+                // has none; IsBoss is not checked here.
                 if (enemy.Self.GetComponentInParent<Boss>() == null 
                     || (Boss.Instance.AsTarget 
+                        && !Boss.Instance.Ghost
                         && (Boss.Instance.CurTraceRange == Vector4.zero|| ToolFun.InRange(Boss.Instance.transform.position, Boss.Instance.CurTraceRange)))
                     )
                 {
