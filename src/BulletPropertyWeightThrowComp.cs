@@ -38,6 +38,8 @@ public class BulletPropertyWeightThrowComp : BaseBulletPropertyComp
     public override void OnDisable()
     {
         base.OnDisable();
+        m_DelayTimeTask = -1;
+        m_Stay = false;
         Source = null;
     }
 
@@ -96,6 +98,10 @@ public class BulletPropertyWeightThrowComp : BaseBulletPropertyComp
 
     private void StopMove()
     {
+        if (m_Stay)
+        {
+            return;
+        }
         // Sets m_Return to false here too, so the outbound checks stay off until the timer flips
         // it.
         bullet.isMovable = false;
@@ -106,9 +112,13 @@ public class BulletPropertyWeightThrowComp : BaseBulletPropertyComp
         // Stays for StayTime seconds (2 becomes 2000 ms), then one timer run switches to return
         // mode.
         m_Distance = Vector2.Distance(Source.position, bullet.transform.position);
-        m_DelayTimeTask = TimeManager.Timer.AddTimeTask((a) =>
+        int taskId = 0;
+        taskId = m_DelayTimeTask = TimeManager.Timer.AddTimeTask((a) =>
         {
-            
+            if (m_DelayTimeTask != taskId)
+            {
+                return;
+            }
             m_Return = true;
             m_Stay = false;
             bullet.isMovable = true;
