@@ -308,6 +308,8 @@ public class CameraFollow : MonoBehaviour
 
     private object CameraFocus(object[] arg)
     {
+        bool wasFollow = IsFollow;
+        IsFollow = false;
         Performance = true;
         EnumTargetId targetId = DataMgr.TargetIdDic[arg[1].ToString()];
         Transform trans = TargetBuffer.TargetTransStack[targetId].Peek();
@@ -315,6 +317,10 @@ public class CameraFollow : MonoBehaviour
             .SetEase(Ease.Linear);
         m_Tween3.onComplete += () =>
         {
+            if (wasFollow)
+            {
+                IsFollow = true;
+            }
             Performance = false;
         };
         return null;
