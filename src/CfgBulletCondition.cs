@@ -60,6 +60,10 @@ public class CfgBulletCondition
         {
             string[] col = r.GetColValueArray(i);   //获得该行的全部值
             RowCfgBulletCondition row = ParseRow(col);
+            if (row == null)
+            {
+                continue;
+            }
             // A repeated id keeps the first row read; later rows with that id are dropped.
             if(!_configs.ContainsKey(row.id))
             {

@@ -64,6 +64,10 @@ public class CfgComicColor
         {
             string[] col = r.GetColValueArray(i);   //获得该行的全部值
             RowCfgComicColor row = ParseRow(col);
+            if (row == null)
+            {
+                continue;
+            }
             if(!_configs.ContainsKey(row.id))
             {
                 _configs.Add(row.id, row);

@@ -71,6 +71,10 @@ public class CfgCommunication
         {
             string[] col = r.GetColValueArray(i);   //获得该行的全部值
             RowCfgCommunication row = ParseRow(col);
+            if (row == null)
+            {
+                continue;
+            }
             // Only the first row for an id is kept; a later duplicate is dropped without a log.
             if(!_configs.ContainsKey(row.id))
             {

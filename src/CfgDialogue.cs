@@ -88,6 +88,10 @@ public class CfgDialogue
         {
             string[] col = r.GetColValueArray(i);   //获得该行的全部值
             RowCfgDialogue row = ParseRow(col);
+            if (row == null)
+            {
+                continue;
+            }
             if(!_configs.ContainsKey(row.id))
             {
                 _configs.Add(row.id, row);

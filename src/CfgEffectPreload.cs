@@ -79,6 +79,10 @@ public class CfgEffectPreload
         {
             var row = csv.GetColValueArray(i);
             var cfg = ParseRow(row);
+            if (cfg == null)
+            {
+                continue;
+            }
             // With a duplicate id the first row wins here, but every row still joins its group
             // list below.
             if (!_configs.ContainsKey(cfg.id))

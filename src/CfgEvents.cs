@@ -65,6 +65,10 @@ public class CfgEvents
         {
             var row = csv.GetColValueArray(i);
             var cfg = ParseRow(row);
+            if (cfg == null)
+            {
+                continue;
+            }
             // A later row with an existing id is skipped.
             if (!_configs.ContainsKey(cfg.id))
                 _configs.Add(cfg.id, cfg);

@@ -78,6 +78,10 @@ public class CfgSoundEffectPreload
         {
             var col = rd.GetColValueArray(i);
             var row = ParseRow(col);
+            if (row == null)
+            {
+                continue;
+            }
             // 存储配置
             if (!_configs.ContainsKey(row.id))
             {

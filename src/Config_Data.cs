@@ -78,6 +78,10 @@ public class CfgPrefab
 		{
 			var col = csvReader.GetColValueArray(i);
 			var row = ParseRow(col);
+			if (row == null)
+			{
+				continue;
+			}
 			// When two rows share an id, the first one read is kept and later ones are dropped
 			// without a message. A second call to Load likewise keeps every row from the first
 			// call.
@@ -176,6 +180,10 @@ public class CfgPrefabPreload
 		{
 			var col = csvReader.GetColValueArray(i);
 			var row = ParseRow(col);
+			if (row == null)
+			{
+				continue;
+			}
 			if (!_configs.ContainsKey(row.id))
 			{
 				_configs.Add(row.id, row);
@@ -288,6 +296,10 @@ public class CfgProFontPreload
 		{
 			var col = csvReader.GetColValueArray(i);
 			var row = ParseRow(col);
+			if (row == null)
+			{
+				continue;
+			}
 			if (!_configs.ContainsKey(row.id))
 			{
 				_configs.Add(row.id, row);
@@ -415,6 +427,10 @@ public class CfgProps
 		{
 			var col = csvReader.GetColValueArray(i);
 			var row = ParseRow(col);
+			if (row == null)
+			{
+				continue;
+			}
 			if (!_configs.ContainsKey(row.id))
 			{
 				_configs.Add(row.id, row);
@@ -520,6 +536,10 @@ public class CfgRecall
 		{
 			var col = csvReader.GetColValueArray(i);
 			var row = ParseRow(col);
+			if (row == null)
+			{
+				continue;
+			}
 			if (!_configs.ContainsKey(row.id))
 			{
 				_configs.Add(row.id, row);
@@ -612,6 +632,10 @@ public class CfgRecallGroup
 		{
 			var col = csvReader.GetColValueArray(i);
 			var row = ParseRow(col);
+			if (row == null)
+			{
+				continue;
+			}
 			if (!_configs.ContainsKey(row.id))
 			{
 				_configs.Add(row.id, row);
@@ -706,6 +730,10 @@ public class CfgReward
 		{
 			var col = csvReader.GetColValueArray(i);
 			var row = ParseRow(col);
+			if (row == null)
+			{
+				continue;
+			}
 			if (!_configs.ContainsKey(row.id))
 			{
 				_configs.Add(row.id, row);
@@ -796,6 +824,10 @@ public class CfgRocketComboSetting
 		{
 			var col = csvReader.GetColValueArray(i);
 			var row = ParseRow(col);
+			if (row == null)
+			{
+				continue;
+			}
 			if (!_configs.ContainsKey(row.id))
 			{
 				_configs.Add(row.id, row);
