@@ -69,6 +69,10 @@ public class CfgBulletPreload
         {
             string[] col = r.GetColValueArray(i);   //获得该行的全部值
             RowCfgBulletPreload row = ParseRow(col);
+            if (row == null)
+            {
+                continue;
+            }
             if(!_configs.ContainsKey(row.id))
             {
                 _configs.Add(row.id, row);
