@@ -73,7 +73,7 @@ public class CfgComic
         {
             string[] col = r.GetColValueArray(i);   //获得该行的全部值
             RowCfgComic row = ParseRow(col);
-            if(!_configs.ContainsKey(row.id))
+            if(row != null && !_configs.ContainsKey(row.id))
             {
                 _configs.Add(row.id, row);
             }
