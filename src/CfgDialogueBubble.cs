@@ -93,7 +93,7 @@ public class CfgDialogueBubble
             string[] col = r.GetColValueArray(i);   //获得该行的全部值
             RowCfgDialogueBubble row = ParseRow(col);
             // A duplicate id keeps the row that was read first.
-            if(!_configs.ContainsKey(row.id))
+            if(row != null && !_configs.ContainsKey(row.id))
             {
                 _configs.Add(row.id, row);
             }
