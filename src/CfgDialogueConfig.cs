@@ -72,7 +72,7 @@ public class CfgDialogueConfig
         {
             string[] col = r.GetColValueArray(i);   //获得该行的全部值
             RowCfgDialogueConfig row = ParseRow(col);
-            if(!_configs.ContainsKey(row.id))
+            if(row != null && !_configs.ContainsKey(row.id))
             {
                 _configs.Add(row.id, row);
             }
