@@ -72,6 +72,8 @@ public class CfgFontPreload
         {
             var row = csv.GetColValueArray(i);
             var cfg = ParseRow(row);
+            if (cfg == null)
+                continue;
             // With a duplicate id the first row wins here, but every row still joins its group
             // list.
             if (!_configs.ContainsKey(cfg.id))
