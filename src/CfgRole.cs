@@ -149,7 +149,7 @@ public class CfgRole
     }
 
     /// <summary>
-    /// Reads every data row into _configs without clearing earlier entries. When ids repeat, the
+    /// Reads every data row with enough columns into _configs without clearing earlier entries. When ids repeat, the
     /// first row kept wins and later rows with that id are dropped silently.
     /// </summary>
     public void Load()
@@ -162,6 +162,10 @@ public class CfgRole
         {
             var col = rd.GetColValueArray(i);
             var row = ParseRow(col);
+            if (row == null)
+            {
+                continue;
+            }
             // 存储配置
             if (!_configs.ContainsKey(row.id))
             {
