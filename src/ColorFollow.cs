@@ -55,49 +55,49 @@ public class ColorFollow : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Each array copies from its own target field, so every component kind found needs its
-        // matching target assigned.
+        // Each array copies from its own target field, so a component kind is only updated when
+        // its matching target is assigned.
         if (ContainChild)
         {
-            if(m_Images != null && m_Images.Length > 0)
+            if(m_Images != null && m_Images.Length > 0 && TargetImage != null)
             {
                 m_Images.ForEach((a) => { a.color = SetColor(a.color, TargetImage.color); });
             }
-            if (m_SpriteRenderers != null && m_SpriteRenderers.Length > 0)
+            if (m_SpriteRenderers != null && m_SpriteRenderers.Length > 0 && TargetSpriteRender != null)
             {
                 m_SpriteRenderers.ForEach((a) => { a.color = SetColor(a.color, TargetSpriteRender.color); });
             }
-            if (m_Texts != null && m_Texts.Length > 0)
+            if (m_Texts != null && m_Texts.Length > 0 && TargetText != null)
             {
                 m_Texts.ForEach((a) => { a.color = SetColor(a.color, TargetText.color); });
             }
-            if (m_TextMeshProUGUIs != null && m_TextMeshProUGUIs.Length > 0)
+            if (m_TextMeshProUGUIs != null && m_TextMeshProUGUIs.Length > 0 && TargetTextMeshProUGUI != null)
             {
                 m_TextMeshProUGUIs.ForEach((a) => { a.color = SetColor(a.color, TargetTextMeshProUGUI.color); });
             }
         }
         else
         {
-            // Only TargetImage is checked, and it is checked every frame. The copies below still
-            // run after the log.
+            // Only TargetImage is logged, and it is checked every frame; each copy below runs only
+            // when its target is assigned.
             if (TargetImage == null)
             {
                 Debug.LogError("颜色跟随为空:"+this.name);
             }
 
-            if (m_Image != null)
+            if (m_Image != null && TargetImage != null)
             {
                 m_Image.color = SetColor(m_Image.color, TargetImage.color);
             }
-            if (m_SpriteRenderer != null)
+            if (m_SpriteRenderer != null && TargetSpriteRender != null)
             {
                 m_SpriteRenderer.color = SetColor(m_SpriteRenderer.color, TargetSpriteRender.color);
             }
-            if (m_Text != null)
+            if (m_Text != null && TargetText != null)
             {
                 m_Text.color = SetColor(m_Text.color, TargetText.color);
             }
-            if (m_TextMeshProUGUI != null)
+            if (m_TextMeshProUGUI != null && TargetTextMeshProUGUI != null)
             {
                 m_TextMeshProUGUI.color = SetColor(m_TextMeshProUGUI.color, TargetTextMeshProUGUI.color);
             }
