@@ -65,9 +65,9 @@ public class CommonRangeEmitter : RangeEmitter
             }
             else
             {
-                // Without a target, onlyFirst leaves the range from earlier waves, which is zero
-                // if no wave has tracked yet.
-                if (!aiEmitterData.emitterTrackingData.onlyFirst)
+                // Without a target, onlyFirst keeps the range from earlier waves; the first wave
+                // takes shootRange.
+                if (!aiEmitterData.emitterTrackingData.onlyFirst || i == 0)
                 {
                     range = commonEmitterData.shootRange;
                 }
