@@ -688,6 +688,7 @@ public class CompassPanel : PanelBase
             // main quest when one exists.
             m_CurMenuIndex = 0;
             MenuChange(1);
+            BackBtn.FadeIn();
         }
         else
         {
