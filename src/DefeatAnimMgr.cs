@@ -31,6 +31,7 @@ public class DefeatAnimMgr : MonoBehaviour
     /// </summary>
     async void OnEnable()
     {
+        OldScale = Scale;
         this.transform.localScale = Vector3.zero;
         await Task.Delay((int)(delay * 1000));
         this.transform.localScale = OldScale;
