@@ -76,6 +76,7 @@ public class DialogueMgr : TortabexMono
     [HideInInspector]
     public int CurrentEnterId = 0;
     private int m_CurrentID = 0;
+    private int m_CheckingID = 0;
     private List<GameObject> m_NameGo = new List<GameObject>();
     private List<List<GameObject>> m_Expressions = new List<List<GameObject>>() { new List<GameObject>(), 
                                                                                   new List<GameObject>(), 
@@ -396,6 +397,7 @@ public class DialogueMgr : TortabexMono
     IEnumerator SayNormal(int sentenceId)
     {
         m_CurCount = 99;
+        m_CheckingID = sentenceId;
         RowCfgDialogue curSentence = DataMgr.DialogueDatasDic[sentenceId];
         // 判断是否需要执行开始事件
         if (!string.IsNullOrEmpty(curSentence.startEvnets))
@@ -447,6 +449,10 @@ public class DialogueMgr : TortabexMono
         var realContent = GetRealContent(content);
         yield return StartCoroutine(CreateFrame(realContent, curSentence));
         yield return StartCoroutine(WordByWord(content, curSentence.speakSpeed));
+        m_IsSpeedUp = false;
+        // Next only advances after this flag is set, so input during typing speeds it up instead
+        // of skipping the line.
+        m_IsFinish = true;
         //开启持续加速，并且已经说完话了
         if (!m_CanSpeedUp && m_AutoNext)
         {
@@ -459,11 +465,6 @@ public class DialogueMgr : TortabexMono
         }
         else
             StartCoroutine(HandleEndEvents(curSentence.endEvents, curSentence.nextID));
-
-        m_IsSpeedUp = false;
-        // Next only advances after this flag is set, so input during typing speeds it up instead
-        // of skipping the line.
-        m_IsFinish = true;
     }
     /// <summary>
     /// Returns the text as it will look on screen, for measuring the frame. It drops 【...】 event
@@ -980,6 +981,7 @@ public class DialogueMgr : TortabexMono
     IEnumerator SayBubble(int sentenceId)
     {
         m_CurCount = 99;
+        m_CheckingID = sentenceId;
         RowCfgDialogueBubble curSentence = DataMgr.DialogueBubbleDatasDic[sentenceId];
         // 判断是否需要执行开始事件
         if (!string.IsNullOrEmpty(curSentence.startEvnets))
@@ -1022,6 +1024,8 @@ public class DialogueMgr : TortabexMono
         yield return null;
         yield return null;
         yield return StartCoroutine(WordByWord(content, curSentence.speakSpeed));
+        m_IsSpeedUp = false;
+        m_IsFinish = true;
         //开启持续加速，并且已经说完话了
         if (m_CanSpeedUp)
         {
@@ -1032,9 +1036,6 @@ public class DialogueMgr : TortabexMono
         }
         else
             StartCoroutine(HandleEndEvents(curSentence.endEvents, curSentence.nextID, curSentence));
-
-        m_IsSpeedUp = false;
-        m_IsFinish = true;
     }
 
     /// <summary>
@@ -2025,7 +2026,7 @@ public class DialogueMgr : TortabexMono
     }
     /// <summary>
     /// A failing check stops every coroutine on this object and starts the row whose id is
-    /// m_CurrentID + 1.
+    /// one past the row being checked.
     /// </summary>
     public IEnumerator ConditionJudge(string eventStr)
     {
@@ -2041,11 +2042,11 @@ public class DialogueMgr : TortabexMono
         StopAllCoroutines();
         if (m_IsBubbleType)
         {
-            StartCoroutine(SayBubble(++m_CurrentID));
+            StartCoroutine(SayBubble(m_CheckingID + 1));
         }
         else
         {
-            StartCoroutine(SayNormal(++m_CurrentID));
+            StartCoroutine(SayNormal(m_CheckingID + 1));
         }
     }
     void SayNext()
