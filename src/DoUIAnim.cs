@@ -136,6 +136,10 @@ public class DoUIAnim : TortabexMono
                     yield return new WaitForSeconds(b.CostTime + b.StayTime + 0.01f);
                 }
             }
+            if (Datas.Count == 0)
+            {
+                yield return null;
+            }
         } while (Loop);
 
         
