@@ -81,7 +81,7 @@ namespace Dranelor
         /// <summary>
         /// 激活控制的补丁
         /// </summary>
-        private int _active1;
+        private int _active1 = -1;
         private readonly List<(int,int)> _actives2=new();
         private readonly List<(int,int)> _actives3=new();
 
@@ -742,8 +742,8 @@ namespace Dranelor
             switch (BaseSingleTon<ConfigManager>.Instance.cfgInteractPatch[patchId].layer)
             {
                 case 1:
-                    // Until a layer 1 patch is set this holds 0. After a layer 1 removal it holds
-                    // -1, so callers see these two states as different values.
+                    // Until a layer 1 patch is set this holds -1. After a layer 1 removal it holds
+                    // -1 again, so callers see these two states as the same value.
                     this._active1=value;
                     break;
                 case 2:
