@@ -45,9 +45,9 @@ public class EmitterA : Emitter
         // Lead time grows with distance: 10 units at judgment 0.05 gives 0.5, scaling the target's
         // per-frame delta by 0.5.
         var futureSecond = Vector2.Distance(selfPos, targetPos) * judgment;
-        // The indexer throws if TargetBuffer has no delta yet for this id, which is the case until
-        // the target has been tracked for two frames.
-        var targetDelta = TargetBuffer.TargetDeltaDict[_targetId];
+        // TargetBuffer has no delta yet for this id until the target has been tracked for two
+        // frames; the delta then stays zero and no lead is applied.
+        TargetBuffer.TargetDeltaDict.TryGetValue(_targetId, out var targetDelta);
         futurePos = targetPos + _shootOffset + targetDelta * futureSecond;
         angle = Vector2.SignedAngle(Vector2.right, futurePos - selfPos);
 
