@@ -51,7 +51,7 @@ public class FengQiang2 : Patrol
 
         // bigCurCount counts down through one segment, and when it reaches -1 the next big node
         // becomes the target. A segment of n therefore spans n+1 small nodes, so bigData needs
-        // enough entries; if the segments run out first, bigData[bigIndex] indexes past the end.
+        // enough entries; if the segments run out first, the last segment length is reused.
         int bigCurCount = bigData[0];
         int bigIndex = 0;
 
@@ -64,7 +64,7 @@ public class FengQiang2 : Patrol
             bigCurCount--;
             if (bigCurCount == -1)
             {
-                bigIndex++;
+                bigIndex = Math.Min(bigIndex + 1, bigData.Count - 1);
                 bigCurCount = bigData[bigIndex];
 
                 // The old target becomes the start of the next segment, so the values stay
@@ -106,21 +106,21 @@ public class FengQiang2 : Patrol
         node.BulletDesTime = BulletDesTime;
 
         // This blends from m_Next using curCount/totalCount and adds ±10% jitter. With next 2,
-        // last 1, cur 1 and total 2, the value is 2+1*(1)/2=2.5 before jitter. totalCount of 0
+        // last 1, cur 1 and total 2, the value is 2-1*(1)/2=1.5 before jitter. totalCount of 0
         // divides by zero.
-        node.WidthOutside = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.WidthOutside +
+        node.WidthOutside = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.WidthOutside -
             curCount * (m_Next.WidthOutside - m_Last.WidthOutside) / totalCount);
 
-        node.WidthInside = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.WidthInside +
+        node.WidthInside = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.WidthInside -
             curCount * (m_Next.WidthInside - m_Last.WidthInside) / totalCount);
 
-        node.MinorAxisRate = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.MinorAxisRate +
+        node.MinorAxisRate = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.MinorAxisRate -
             curCount * (m_Next.MinorAxisRate - m_Last.MinorAxisRate) / totalCount);
 
-        node.Speed = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.Speed +
+        node.Speed = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.Speed -
             curCount * (m_Next.Speed - m_Last.Speed) / totalCount);
 
-        node.OffsetX = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.OffsetX +
+        node.OffsetX = UnityEngine.Random.Range(0.9f, 1.1f) * (m_Next.OffsetX -
             curCount * (m_Next.OffsetX - m_Last.OffsetX) / totalCount);
 
 
