@@ -1172,15 +1172,17 @@ public class FuKaDaoJuPanel : PanelBase
             strength -= DataMgr.PropsDic[Data.CurEquipProps[targetSlotIndex % 10].ID].strength;
         else if (targetSlotIndex < 10 && Data.CurEquipSpellCards[targetSlotIndex % 10].ID != -1)
             strength -= DataMgr.SpellCardDic[Data.CurEquipSpellCards[targetSlotIndex % 10].ID].strength;
-        // Only one type-1 prop is kept, since RealEquip overwrites the old one. Every equipped
-        // type-1 cost is taken off, so the old shooting prop is never counted twice.
+        // Only one type-1 prop is kept, since RealEquip overwrites the old one. Every other
+        // equipped type-1 cost is taken off (the target slot's was taken off above), so the old
+        // shooting prop is neither counted nor taken off twice.
         if (isProp && DataMgr.PropsDic[addItemId].type == 1)
         {
-            Data.CurEquipProps.ForEach(a =>
+            for (int i = 0; i < Data.CurEquipProps.Count; i++)
             {
-                if (a.ID != -1 && DataMgr.PropsDic[a.ID].type == 1)
+                var a = Data.CurEquipProps[i];
+                if (a.ID != -1 && DataMgr.PropsDic[a.ID].type == 1 && !(targetSlotIndex >= 10 && i == targetSlotIndex % 10))
                     strength -= DataMgr.PropsDic[a.ID].strength;
-            });
+            }
         }
         if (BaseSingleTon<SaveManager>.Instance.CurSave1Data.CanOverLoad)
         {
