@@ -107,7 +107,7 @@ public class FukaDaoJuKnapsackItem : MonoBehaviour, IBeginDragHandler, IEventSys
        
 
         //判断落点符合才行
-        if (FuKaDaoJuPanel.Instance.Index == -1) return;
+        if (FuKaDaoJuPanel.Instance.Index < 0 || FuKaDaoJuPanel.Instance.Index == 999) return;
         // -1 and -2 mean the drop did not land on a usable slot.
         if (FuKaDaoJuPanel.Instance.Index == -2) return;
         int id = Convert.ToInt32(name);
