@@ -103,7 +103,7 @@ public class FukaDaoJuLeftItem : MonoBehaviour, IBeginDragHandler, IEventSystemH
             return;
         }
 
-        if (FuKaDaoJuPanel.Instance.Index == -1) return; //落到空白或本身身上
+        if (FuKaDaoJuPanel.Instance.Index == -1 || FuKaDaoJuPanel.Instance.Index == -3) return; //落到空白或本身身上
         int id = Convert.ToInt32(name);
         // Same row rule as for inventory drops, so a card cannot move into a prop slot or the
         // reverse.

@@ -55,6 +55,20 @@ public class CardTests
             FrameLoop.Run(0.2f);
         }
         Assert.Equal(-1, SaveManager.Instance.CurSave1Data.Data.CurEquipSpellCards[0].ID);
+        // The E slot's card dragged off its slot, and the inventory's first card dragged over that
+        // slot and off it, let go over nothing: the slot keeps its card.
+        var eSlot = FuKaDaoJuPanel.Instance.m_Line1[1].GetComponent<FukaDaoJuLeftItem>();
+        eSlot.OnPointerEnter(null);
+        eSlot.OnBeginDrag(null);
+        eSlot.OnPointerExit(null);
+        eSlot.OnEndDrag(null);
+        var card = cards.GetChild(0).GetComponent<FukaDaoJuKnapsackItem>();
+        card.OnPointerEnter(null);
+        card.OnBeginDrag(null);
+        eSlot.OnPointerEnter(null);
+        eSlot.OnPointerExit(null);
+        card.OnEndDrag(null);
+        Assert.Equal(1, SaveManager.Instance.CurSave1Data.Data.CurEquipSpellCards[1].ID);
         // Closing it while paused asks (text 100032) to restart the battle with the changed loadout.
         GameState.Press(KeyCode.Escape);
         FrameLoop.Run(1f);
