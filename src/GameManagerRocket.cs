@@ -391,6 +391,11 @@ public class GameManagerRocket : MonoBehaviour
                         }
                     }
                     num++;
+                    if (CurSmallGroup == null)
+                    {
+                        GetGroup();
+                        return;
+                    }
 
                     if (CurSmallGroup.CantReuse && m_OldGroupIDs.Contains(CurSmallGroup.ID))
                     {
