@@ -53,6 +53,7 @@ public class GraspEmitter : AIEmitter
                     var bullet = SpawnBullet(emitterBulletData, currentBulletId);
                     bullet.transform.position = Vector3.zero;
                     bullet.ClearToil();
+                    bullet.InitFinish(transform);
                 }
             }
 
