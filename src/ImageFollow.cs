@@ -16,6 +16,8 @@ public class ImageFollow : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
+        if (m_Self == null)
+            m_Self = GetComponent<Image>();
         m_Self.enabled = false;
     }
     void Update()
