@@ -547,8 +547,8 @@ public class KeySettingPanel : PanelBase
 		"<Gamepad>/buttonSouth",
 		"<Gamepad>/buttonWest",
 		"<Gamepad>/buttonEast",
-		"<Gamepad>/rightStick",
-		"<Gamepad>/leftStick"
+		"<Gamepad>/leftStick",
+		"<Gamepad>/rightStick"
 	};
 
 	private List<string> Keys = new List<string>
