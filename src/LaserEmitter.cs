@@ -369,14 +369,14 @@ public class LaserEmitter : EmitterA
             if (!name.Contains("世界"))
             {
                 Tweens.Add(body.transform
-                    .DOLocalRotate(new Vector3(0, 0,body.transform.localEulerAngles.z + _tempEndAngle - _tempStartAngle),
+                    .DOLocalRotate(new Vector3(0, 0, _tempEndAngle - _tempStartAngle),
                         laserEmitterData.middleEffectDuration, RotateMode.LocalAxisAdd)
                     .SetEase(laserEmitterData.rorationEase));
             }
             else
             {
                 Tweens.Add(body.transform
-                    .DORotate(new Vector3(0, 0, body.transform.eulerAngles.z + _tempEndAngle - _tempStartAngle),
+                    .DORotate(new Vector3(0, 0, _tempEndAngle - _tempStartAngle),
                         laserEmitterData.middleEffectDuration, RotateMode.LocalAxisAdd)
                     .SetEase(laserEmitterData.rorationEase));
             }
@@ -547,7 +547,10 @@ public class LaserEmitter : EmitterA
         base.Update();
         if (_durationEffect == null) return;
         //追踪目标时
-        if (laserEmitterData.needTrackTarget)
+        if (laserEmitterData.needTrackTarget &&
+            TargetBuffer.TargetTransStack.ContainsKey(_targetId) &&
+            TargetBuffer.TargetTransStack[_targetId] != null &&
+            TargetBuffer.TargetTransStack[_targetId].Count > 0)
         {
             var target = TargetBuffer.TargetTransStack[_targetId].Peek();
             // trakingOffset shifts the aim point away from the target's own position.

@@ -225,11 +225,11 @@ public class LineEmitter : AIEmitter
                 bullet.transform.position = pos;
                 if (!emitterBulletData.isBulletRotationDisable)
                 {
-                    // A configured target overrides the wave angle. The -90 turns the bullet's up
-                    // axis toward its travel direction.
-                    if (Data.Target != EnumTargetId.NothingId && Data.Target != EnumTargetId.NoTarget)
+                    // A configured target that is present overrides the wave angle. The -90 turns
+                    // the bullet's up axis toward its travel direction.
+                    if (Data.Target != EnumTargetId.NothingId && Data.Target != EnumTargetId.NoTarget && TargetBuffer.GetTarget(Data.Target) != null)
                     {
-                        var target = TargetBuffer.TargetTransStack[Data.Target].Peek();
+                        var target = TargetBuffer.GetTarget(Data.Target);
                         float sAngle = Vector2.SignedAngle(Vector2.right, target.position - pos);
                         bullet.transform.eulerAngles = new Vector3(0, 0, sAngle - 90);
                     }
@@ -246,9 +246,9 @@ public class LineEmitter : AIEmitter
                 bullet.transform.position = pos;
                 if (!emitterBulletData.isBulletRotationDisable)
                 {
-                    if (Data.Target != EnumTargetId.NothingId && Data.Target != EnumTargetId.NoTarget)
+                    if (Data.Target != EnumTargetId.NothingId && Data.Target != EnumTargetId.NoTarget && TargetBuffer.GetTarget(Data.Target) != null)
                     {
-                        var target = TargetBuffer.TargetTransStack[Data.Target].Peek();
+                        var target = TargetBuffer.GetTarget(Data.Target);
                         float sAngle = Vector2.SignedAngle(Vector2.right, target.position - pos);
                         bullet.transform.eulerAngles = new Vector3(0, 0, sAngle - 90);
                     }
