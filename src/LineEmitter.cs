@@ -62,9 +62,9 @@ public class LineEmitter : AIEmitter
                     {
                         var pos = Random.Range(0f, Dis);
                         // This retries until no point among the last RecordPointCount lies within
-                        // MinDistance. If the segment cannot hold that many spaced points it never
-                        // ends.
-                        while (true)
+                        // MinDistance. If the segment is too short to guarantee a free spot, the
+                        // check is skipped.
+                        while (Dis > 2 * Data.MinDistance * HistroyPoint.Count)
                         {
                             //这一步就是要检查pos的坐标和已发射的那些坐标是否太近，太近的话就重新换个坐标，避免身体重叠太严重
                             var circle = false;
@@ -135,17 +135,20 @@ public class LineEmitter : AIEmitter
                     {
                         float normalValue = Random.Range(-waypoint.magnitude / 2, waypoint.magnitude / 2);
                         var target = Halfpoint + normalValue * ver;
-                        while (true)
+                        // As above, the check is skipped when the line is too short to guarantee
+                        // a free spot.
+                        while (waypoint.magnitude > 2 * Data.MinDistance * HistroyPoint.Count)
                         {
                             //这一步就是要检查pos的坐标和已发射的那些坐标是否太近，太近的话就重新换个坐标，避免身体重叠太严重
                             var circle = false;
                             foreach (var VARIABLE in HistroyPoint)
                             {
-                                // Only the x coordinate is checked for spacing, so on a vertical
-                                // line every point looks equally close.
-                                if (Mathf.Abs(target.x - VARIABLE) < Data.MinDistance)
+                                // Spacing is checked by the offset along the line, so any line
+                                // direction works.
+                                if (Mathf.Abs(normalValue - VARIABLE) < Data.MinDistance)
                                 {
-                                    target = Halfpoint + Random.Range(-waypoint.magnitude / 2, waypoint.magnitude / 2) * ver;
+                                    normalValue = Random.Range(-waypoint.magnitude / 2, waypoint.magnitude / 2);
+                                    target = Halfpoint + normalValue * ver;
                                     circle = true;
                                     break;
                                 }
@@ -153,8 +156,8 @@ public class LineEmitter : AIEmitter
                             if(!circle){
                                 break;}
                         }
-                        //这里将pos坐标记录起来，后续标记点的距离到时候用首个点的距离X来当做标准，组合成随机生成的XY坐标
-                        HistroyPoint.Enqueue(target.x);
+                        //这里将点沿直线的偏移量记录起来，后续用该偏移量来判断点的距离
+                        HistroyPoint.Enqueue(normalValue);
                         while (HistroyPoint.Count>Data.RecordPointCount)
                         {
                             HistroyPoint.Dequeue();
