@@ -526,6 +526,7 @@ public class MainMenuPanel : PanelBase
         if (!CanEnterStep(0)) return;
         m_CurIndex_Y = 0;
         m_CurBtnListY = null;
+        m_SavePanel2 = false;
         m_OldBtnStack_Y.Clear();
         // Continue is hidden when no current save exists, which also shortens MainBtnList2 as the
         // Enter handlers expect.

@@ -119,6 +119,22 @@ public class MenuTests
         Assert.True(FrameLoop.RunUntil(() => BattleManager.Instance.IsIntermission && Player.Instance != null, 15f));
         Assert.Equal(1, SaveManager.Instance.Save2.CurIndex);
         Assert.Same(SaveManager.Instance.Save1.Save1Datas[1], SaveManager.Instance.CurSave1Data);
+        // Back to the menu once the hub has settled (the pause menu's Back, yes): there the select
+        // key opens the supporter pack (here, with no pack installed, its store page), not the save
+        // page's help mode.
+        FrameLoop.Run(2f);
+        foreach (KeyCode key in new[] { KeyCode.Escape, KeyCode.UpArrow, KeyCode.Return, KeyCode.Return })
+            PressAndWait(key, 1f);
+        GameState.OpenMenu();
+        Application.streamingAssetsPath = Path.Combine(Path.GetTempPath(), "GameTests-" + Guid.NewGuid());
+        try
+        {
+            Assert.Contains("Steam overlay: store page of app 0", Logged(() => PressAndWait(KeyCode.Tab)));
+        }
+        finally
+        {
+            Application.streamingAssetsPath = null;
+        }
     });
 
     [Fact]
