@@ -299,6 +299,7 @@ public class MangaPanel : PanelBase
     {
         Hide();
         m_CanClose = false;
+        m_NextPageCd = float.MaxValue;
         AudioMgr.PlaySound(ComicFinishClip);
     }
     /// <summary>
