@@ -386,6 +386,7 @@ public class MusicAppreciationPanel : PanelBase
     /// </summary>
     public void LockOrUnlock(float obj)
     {
+        if (UIMgr.NeedReturn(gameObject)) return;
         if (m_OldBGMName == BaseSingleTon<SaveManager>.Instance.CurSave3Data.DefaultBGM)
         {
             LockBtn.Type = 0;

@@ -42,6 +42,9 @@ public class IntermissionPanelTests
         Assert.True(FrameLoop.RunUntil(() => !mask.gameObject.activeSelf && PlayerFree(), 3f));
         Assert.All(gramophone.GetComponentsInChildren<Renderer>(true), r => Assert.Equal(0, r.sortingOrder));
         Assert.True(rabbit.activeSelf);
+        // With the panel closed, West leaves the pinned track alone.
+        GameState.Press(KeyCode.JoystickButton2);
+        Assert.Equal("BGM_场景曲_冰屋", SaveManager.Instance.CurSave3Data.DefaultBGM);
     });
 
     [Fact]
