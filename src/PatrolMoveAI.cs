@@ -38,6 +38,8 @@ public class PatrolMoveAI : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
+        DOTween.Kill(this);
+        m_CurSpeed = 0;
     }
 
     public IEnumerator Move()
@@ -56,7 +58,7 @@ public class PatrolMoveAI : MonoBehaviour
             m_CurSpeed = StartSpeed;
             // Linear tween from StartSpeed to EndSpeed over AcceTime; e.g. 2 to 6 over 2 s adds 2
             // per second.
-            DOTween.To(() => m_CurSpeed, (a) => m_CurSpeed = a, EndSpeed, AcceTime).SetEase(Ease.Linear);
+            DOTween.To(() => m_CurSpeed, (a) => m_CurSpeed = a, EndSpeed, AcceTime).SetEase(Ease.Linear).SetTarget(this);
         }
         
     }

@@ -171,6 +171,12 @@ namespace DG.Tweening
 
         internal static void Add(Tween tween) => tweens.Add(tween);
 
+        internal static void KillTarget(object target, bool complete)
+        {
+            foreach (Tween t in tweens.ToArray())
+                if (t.target == target) t.Kill(complete);
+        }
+
         static void Step(bool fixedStep)
         {
             foreach (Tween t in tweens.ToArray())
