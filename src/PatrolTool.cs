@@ -204,5 +204,7 @@ public class PatrolTool : MonoBehaviour
     {
         //停留时间协程也要销毁
         StopAllCoroutines();
+        m_MoveTween?.Kill();
+        m_MoveTween = null;
     }
 }
