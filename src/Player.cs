@@ -1323,11 +1323,13 @@ public class Player : MonoBehaviour, IBuffOwner
         InputMgr.PlayerHActionLong -= ShakeOffDizzy;
         InputMgr.PlayerVAction -= ShakeOffDizzy;
         InputMgr.PlayerHAction -= ShakeOffDizzy;
+        EventMgr.UnRegisterEvent("更新绘本",UpdateE);
         EventMgr.UnRegisterEvent("眩晕时长",DizzyEvent);
         EventMgr.UnRegisterEvent(EventName.PlayerLevel, PlayerLevelEvent);
         EventMgr.UnRegisterEvent(EventName.PlayerHp, PlayerHpEvent);
         EventMgr.UnRegisterEvent(EventName.DMZ, DMZ);
         EventMgr.UnRegisterEvent(EventName.ZMZ, ZMZ);
+        EventMgr.UnRegisterEvent(EventName.SpecialAttack, SpecialAttack);
         EventMgr.UnRegisterEvent(EventName.PlayerState, PlayerStateEvent);
         EventMgr.UnRegisterEvent(EventName.XDCJB, XDCJBEvent);
         EventMgr.UnRegisterEvent(EventName.CurHP, CurHPEvent);
