@@ -142,8 +142,7 @@ public class PlayerFly : PlayerStateBase
     }
 
     /// <summary>
-    /// Only the press handlers are unsubscribed here; the release handlers added in OnInit stay
-    /// registered.
+    /// Both the press and the release handlers added in OnInit are unsubscribed here.
     /// </summary>
     private void OnDestroy()
     {
@@ -153,6 +152,11 @@ public class PlayerFly : PlayerStateBase
         InputMgr.PlayerRightD -= RightD;
         InputMgr.PlayerMoveStickD -= MoveOneD;
         InputMgr.PlayerMoveDpadD -= MoveOneD;
+
+        InputMgr.PlayerUpU -= UpU;
+        InputMgr.PlayerDownU -= DownU;
+        InputMgr.PlayerLeftU -= LeftU;
+        InputMgr.PlayerRightU -= RightU;
     }
 
     public override void OnEnter(params object[] args)
