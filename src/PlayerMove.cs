@@ -147,13 +147,13 @@ public class PlayerMove : PlayerStateBase
                 {
                     // Rate is full speed divided by SpeedUpTime, e.g. full speed 6 over 0.3 s with
                     // a 0.02 s step adds 0.4 per step, reaching 6 in 15 steps.
-                    CurrentSpeed += Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.SpeedUpTime * Time.fixedDeltaTime;
+                    CurrentSpeed = Mathf.Min(CurrentSpeed + Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.SpeedUpTime * Time.fixedDeltaTime, Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate);
                 }
                 else
                 {
                     // Above full speed, for example after MoveSpeedRate drops, the same rate pulls
                     // speed back down.
-                    CurrentSpeed -= Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.SpeedUpTime * Time.fixedDeltaTime;
+                    CurrentSpeed = Mathf.Max(CurrentSpeed - Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.SpeedUpTime * Time.fixedDeltaTime, Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate);
                 }
             }
             else CurrentSpeed += Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.TurnDirSpeedDownTime * Time.fixedDeltaTime;
@@ -164,11 +164,11 @@ public class PlayerMove : PlayerStateBase
             {
                 if (-CurrentSpeed < Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate)
                 {
-                    CurrentSpeed -= Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.SpeedUpTime * Time.fixedDeltaTime;
+                    CurrentSpeed = Mathf.Max(CurrentSpeed - Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.SpeedUpTime * Time.fixedDeltaTime, -Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate);
                 }
                 else
                 {
-                    CurrentSpeed += Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.SpeedUpTime * Time.fixedDeltaTime;
+                    CurrentSpeed = Mathf.Min(CurrentSpeed + Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.SpeedUpTime * Time.fixedDeltaTime, -Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate);
                 }
             }
             else CurrentSpeed -= Player.Instance.MoveSpeed * Player.Instance.MoveSpeedRate / Player.Instance.TurnDirSpeedDownTime * Time.fixedDeltaTime;
