@@ -665,6 +665,7 @@ public class PlayerShoot : PlayerStateBase
                             m_TargetEnemy = null;
                         }
 
+                        index++;
                         continue;
                     }
                 }
@@ -677,6 +678,7 @@ public class PlayerShoot : PlayerStateBase
                             m_TargetEnemy = null;
                         }
 
+                        index++;
                         continue;
                     }
                 }
@@ -766,8 +768,8 @@ public class PlayerShoot : PlayerStateBase
         }
         else if (temp > 0)
         {
-            answer1 = (-b - Math.Sqrt(temp)) / 2.0f * a;
-            answer2 = (-b + Math.Sqrt(temp)) / 2.0f * a;
+            answer1 = (-b - Math.Sqrt(temp)) / (2.0f * a);
+            answer2 = (-b + Math.Sqrt(temp)) / (2.0f * a);
             // The first root is used unless it is negative, in which case the other root is
             // returned.
             if (answer1 < 0)
@@ -781,7 +783,7 @@ public class PlayerShoot : PlayerStateBase
         }
         else
         {
-            answer1 = answer2 = -b / 2.0f * a;
+            answer1 = answer2 = -b / (2.0f * a);
             return answer1;
         }
     }
