@@ -495,11 +495,11 @@ public class RecallPanel : PanelBase
 				if (m_CurPageStartItemId + offset < m_GuoChangIds.Count)
 				{
 					m_GuoChang[j, i].gameObject.SetActive(value: true);
-					m_GuoChang[j, i].GetComponent<GuoChangItem>().ItemId = m_GuoChangIds[m_CurPageStartItemId + offset];
+					m_GuoChang[j, i].transform.parent.GetComponent<GuoChangItem>().ItemId = m_GuoChangIds[m_CurPageStartItemId + offset];
 				}
 				else
 				{
-					m_GuoChang[j, i].GetComponent<GuoChangItem>().ItemId = -1;
+					m_GuoChang[j, i].transform.parent.GetComponent<GuoChangItem>().ItemId = -1;
 					m_GuoChang[j, i].gameObject.SetActive(value: false);
 				}
 				offset++;
