@@ -60,6 +60,10 @@ public class Robot1 : Robot
             {
                 TargetBuffer.TargetTransStack[EnumTargetId.Dranelor1].ForEach(a => { if ((Vector2.Distance(a.position, transform.position)) < distance) { distance = Vector2.Distance(a.position, transform.position); m_Target = a; } });
             }
+            if (m_Target == null)
+            {
+                return;
+            }
             Vector2 vec = m_Target.position - transform.position;
             //计算夹角
             float dot = Vector2.SignedAngle(transform.up, vec);
