@@ -225,7 +225,7 @@ public class RobotStage : BossStageBase
                         Emitter.StartShoot();
                         //特效 
                         ToolFun.ShowEffect(ChuiDiEffect, Emitter.transform.position, true);
-                        Destroy(Emitter, 2);
+                        Destroy(Emitter.gameObject, 2);
                     }
                     break;
                 case "捶地2":
@@ -239,7 +239,7 @@ public class RobotStage : BossStageBase
                         Emitter.StartShoot();
                         //特效 
                         ToolFun.ShowEffect(ChuiDiEffect, Emitter.transform.position, true);
-                        Destroy(Emitter, 2);
+                        Destroy(Emitter.gameObject, 2);
                     }
                     break;
                 case "对拳":
