@@ -30,9 +30,9 @@ public class RocketMark : MonoBehaviour
         }
 
         var dir = Camera.main.WorldToViewportPoint(transform.position);
-        // Viewport coordinates 0 to 1 scale to a 1920 by 1080 layout offset from the anchor, e.g.
-        // viewport (0.5, 0.5) gives (480, 270).
-        m_Rect.anchoredPosition = new Vector2(960 * dir.x, 540 * dir.y);
+        // Viewport coordinates 0 to 1 span the 1920 by 1080 layout around the centred anchor, e.g.
+        // viewport (0.5, 0.5), the screen centre, gives (0, 0).
+        m_Rect.anchoredPosition = new Vector2(1920 * (dir.x - 0.5f), 1080 * (dir.y - 0.5f));
     }
 
     private void OnDestroy()

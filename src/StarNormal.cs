@@ -65,7 +65,7 @@ public class StarNormal : StarBase
         var go = Instantiate(GameManagerRocket.Instance.Config.AddSocre, RocketPanel.Instance.transform);
         // Same viewport-to-layout mapping as RocketMark.
         var dir = Camera.main.WorldToViewportPoint(transform.position);
-        go.GetComponent<RectTransform>().anchoredPosition = new Vector2(960 * dir.x, 540 * dir.y);
+        go.GetComponent<RectTransform>().anchoredPosition = new Vector2(1920 * (dir.x - 0.5f), 1080 * (dir.y - 0.5f));
         var text = go.GetComponentInChildren<Text>();
         text.text = "+" + score;
         text.color = color;
