@@ -1617,7 +1617,7 @@ public class RocketPanel : PanelBase
             : BaseSingleTon<SaveManager>.Instance.CurSave2Data.
                 RocketBestScore;
         
-        OverPageBestScoreText.text = ((int)PlayerRocket.Instance.Mileage+(int)PlayerRocket.Instance.CurScore).ToString();
+        OverPageBestScoreText.text = ((int)BaseSingleTon<SaveManager>.Instance.CurSave2Data.RocketBestScore).ToString();
 
         // Coins earned are the whole light-years plus a distance bonus from the config. For 1234.7
         // ly with a bonus of 100, that is 1334.
