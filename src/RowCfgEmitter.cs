@@ -66,6 +66,8 @@ public class CfgEmitter
         {
             var row = csv.GetColValueArray(i);
             var cfg = ParseRow(row);
+            if (cfg == null)
+                continue;
             // A later row with an existing id is skipped.
             if (!_configs.ContainsKey(cfg.id))
                 _configs.Add(cfg.id, cfg);
