@@ -378,8 +378,9 @@ public class SanReZhuangZhi : TortabexMono
         }
         #endregion
         #region 散热装置
-        // Hiding counts down every frame, even while the unit is dead or hidden.
+        // Hiding and the hit cooldown count down every frame, even while the unit is dead or hidden.
         Hiding -= Time.deltaTime;
+        CurHitCD -= Time.deltaTime;
         if (IsDie)
         {
             return;
@@ -530,10 +531,12 @@ public class SanReZhuangZhi : TortabexMono
         {
             collision.GetComponentInParent<Bullet>().OnHit(collision.GetComponentInParent<Bullet>().transform.position, null);
             HP--;
+            if (CurHitCD <= 0) CurHitCD = HitCD;
         }
         else if (collision.tag == TagEnum.EnemyClone.ToString() || collision.tag == TagEnum.EnemyClone1.ToString() || collision.tag == TagEnum.BossCore.ToString())
         {
             HP--;
+            if (CurHitCD <= 0) CurHitCD = HitCD;
         }
     }
     #endregion
