@@ -5,6 +5,10 @@ public class SceneFollowTool : MonoBehaviour
     [Header("修正系数:系数越大，修正幅度越大，代表所在图层距离相机越远")]
     public Vector2 AmendParame;
     private Vector3 m_CameraLastFramePos;
+    void Start()
+    {
+        m_CameraLastFramePos = Camera.main.transform.position;
+    }
     // Update is called once per frame
     void Update()
     {
