@@ -108,15 +108,14 @@ public class SpellChange : MonoBehaviour
         }
         SetCost();
         SetFill();
-        // Only finite counts are redrawn; a count above 20 would index past Numbs1 here since
-        // Update does not clamp.
+        // Only finite counts are redrawn; counts are clamped to the 0 to 20 range of Numbs1.
         if (QTimes < 10000)
         {
-            ImageEx.SetSpriteAsync(TimesQ, Numbs1[QTimes], false, AssetLoadType.Permanent);
+            ImageEx.SetSpriteAsync(TimesQ, Numbs1[Mathf.Clamp(QTimes, 0, 20)], false, AssetLoadType.Permanent);
         }
         if (ETimes < 10000)
         {
-            ImageEx.SetSpriteAsync(TimesE, Numbs1[ETimes], false, AssetLoadType.Permanent);
+            ImageEx.SetSpriteAsync(TimesE, Numbs1[Mathf.Clamp(ETimes, 0, 20)], false, AssetLoadType.Permanent);
         }
     }
     
