@@ -40,7 +40,7 @@ public class SpineAnimQueue : SpineBase
             await Task.Delay(50);
             var anims = new List<string>();
             Anims.ForEach(a => anims.Add(a));
-            SetAnimQueue(Anims, Loop, null, SpineAnimQueueMode.LoopLast);
+            SetAnimQueue(anims, Loop, null, SpineAnimQueueMode.LoopLast);
         }
     }
 }
