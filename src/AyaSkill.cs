@@ -113,8 +113,7 @@ public class AyaSkill : BossSkillBase
 
     public IEnumerator Flash(PointData pointData)
     {
-        // Same position rules as the moving branch, but Offset is not applied here, so an
-        // Offset-only point flashes to the origin.
+        // Same position rules as the moving branch.
         if (pointData.WorldPos == Vector2.zero && pointData.ViewPos == Vector2.zero && pointData.Offset == Vector2.zero)
         {
             yield break;
@@ -124,6 +123,18 @@ public class AyaSkill : BossSkillBase
             ? new Vector2(pointData.WorldPos.x == 9999 ? Boss.Instance.Trans.position.x : pointData.WorldPos.x,
                 pointData.WorldPos.y == 9999 ? Boss.Instance.Trans.position.y : pointData.WorldPos.y)
             : (pointData.ViewPos != Vector2.zero ? ToolFun.屏幕坐标转世界坐标(pointData.ViewPos) : Vector2.zero);
+        if (pointData.OnlyX)
+        {
+            point = new Vector2(point.x, Boss.Instance.transform.position.y);
+        }
+        else if (pointData.OnlyY)
+        {
+            point = new Vector2(Boss.Instance.transform.position.x, point.y);
+        }
+        if (pointData.Offset != Vector2.zero)
+        {
+            point = (Vector2)transform.position + pointData.Offset;
+        }
 
         yield return StartCoroutine(Flash(point));
     }

@@ -106,6 +106,18 @@ public class SummonAyaSkill : SummonSkillBase
             ? new Vector2(pointData.WorldPos.x == 9999 ? Summon.transform.position.x : pointData.WorldPos.x,
                 pointData.WorldPos.y == 9999 ? Summon.transform.position.y : pointData.WorldPos.y)
             : pointData.ViewPos != Vector2.zero ? ToolFun.屏幕坐标转世界坐标(pointData.ViewPos) : Vector2.zero;
+        if (pointData.OnlyX)
+        {
+            pos = new Vector2(pos.x, Summon.transform.position.y);
+        }
+        else if (pointData.OnlyY)
+        {
+            pos = new Vector2(Summon.transform.position.x, pos.y);
+        }
+        if (pointData.Offset != Vector2.zero)
+        {
+            pos = (Vector2)transform.position + pointData.Offset;
+        }
         yield return StartCoroutine(Flash(pos));
     }
 
