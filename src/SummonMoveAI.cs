@@ -72,7 +72,7 @@ public class SummonMoveAI : MonoBehaviour
         m_CircleCenterPos = transform.position;
         m_CircleSpeed = 0;
         m_CircleRadius = 0;
-        bool loop = true;
+        bool loop = Circle.CircleDatas.Count > 0;
         while (loop)
         {
             for (int i = 0; i < Circle.CircleDatas.Count; i++)
@@ -118,7 +118,7 @@ public class SummonMoveAI : MonoBehaviour
         // stage left off.
         m_NormalDir = Vector2.zero;
         m_NormalSpeed = 0;
-        while (true)
+        while (Normal.NormaleDatas.Count > 0)
         {
             foreach (NormaleData item in Normal.NormaleDatas)
             {
