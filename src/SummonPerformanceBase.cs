@@ -81,8 +81,8 @@ public class SummonPerformanceBase : MonoBehaviour
         if (closeAllCoroutine)
             StopAllCoroutines();
         else
-            if (CurCoroutine != null)
-            StopCoroutine(CurCoroutine);
+            if (CurCo != null && !string.IsNullOrEmpty(CurCoStr))
+            StopCoroutine(CurCoStr);
     }
 
     private void OnDestroy()
