@@ -310,6 +310,7 @@ public class SummonPerformanceYoumu : SummonPerformanceBase
     public bool m_DashClashing;
     DashSlashCfg m_CurDashSlashData;
     Tween m_CurDashClashTween;
+    bool m_MoveRangeSlam;
 
     /// <summary>
     /// The running coroutine is stored so that Close and DashClashClear can stop it.
@@ -826,7 +827,6 @@ public class SummonPerformanceYoumu : SummonPerformanceBase
                 // The burst effect is placed BaoQiDistance away from the center along angleZ, and
                 // only on the first segment.
                 GameObject EffectA = ToolFun.ShowEffect(BaoQi, this.Summon.中心点.position + new Vector3(Mathf.Cos(angleZ * Mathf.PI / 180), Mathf.Sin(angleZ * Mathf.PI / 180)) * BaoQiDistance, true);
-                first = false;
                 EffectA.transform.eulerAngles = new Vector3(EffectA.transform.eulerAngles.x, this.Summon.中心点.eulerAngles.y, angleZ);
             }
             SlashColllider.enabled = true;
@@ -836,6 +836,7 @@ public class SummonPerformanceYoumu : SummonPerformanceBase
                 GameObject EnterEmitter = Instantiate(DashSlashes[index].EnterEmitter);
                 EnterEmitter.transform.position = this.Summon.中心点.position;
             }
+            first = false;
             // The tween runs on the physics step, so it moves in step with the Rigidbody and the
             // collider checks in Update.
             m_CurDashClashTween = this.Summon.transform.DOMove(targetPos, time).SetEase(m_CurDashSlashData.Ease).SetUpdate(UpdateType.Fixed);
@@ -868,10 +869,11 @@ public class SummonPerformanceYoumu : SummonPerformanceBase
     {
         // This is the first of three ways a dash ends in a slam: leaving the boss's current move
         // range on X. The check is skipped when that range is zero.
-        if (Boss.Instance.CurMoveRange != Vector2.zero && m_DashClashing)
+        if (Boss.Instance.CurMoveRange != Vector2.zero && m_DashClashing && !m_MoveRangeSlam)
         {
             if (this.transform.position.x > Boss.Instance.CurMoveRange.y || this.transform.position.x < Boss.Instance.CurMoveRange.x)
             {
+                m_MoveRangeSlam = true;
                 TargetPlayer = false;
                 this.Summon.Spine.StateData.SetMix(m_CurDashSlashData.SlashAnimName, FallHit, 0);
                 if (m_CurDashSlashData.FallDelay2 != 0)
@@ -896,6 +898,7 @@ public class SummonPerformanceYoumu : SummonPerformanceBase
                 this.Summon.CanContinue = false;
                 TimeManager.Timer.AddTimeTask((a) =>
                 {
+                    m_MoveRangeSlam = false;
                     m_DashClashing = false;
                     this.Summon.CanContinue = true;
                 }, time + Delay * 1000, TimeUnit.Millisecond, 1);
