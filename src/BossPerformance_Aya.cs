@@ -826,7 +826,6 @@ public class BossPerformance_Aya : BossPerformanceBase
             {
                 Vector3 position = new Vector3(Mathf.Cos(angle1 * Mathf.PI / 180), Mathf.Sin(angle1 * Mathf.PI / 180)) * BaoQiDistance;
                 var go  = ToolFun.ShowEffect(BaoQi, Boss.Instance.中心点.position + position, true);
-                first = false;
                 go.transform.eulerAngles = new Vector3(go.transform.eulerAngles.x, go.transform.eulerAngles.y, angle1);
             }
             SlashColllider.enabled = true;
@@ -839,6 +838,7 @@ public class BossPerformance_Aya : BossPerformanceBase
                     Instantiate(DashSlashes[index].EnterEmitter).transform.position = Boss.Instance.中心点.position;
                 }
             }
+            first = false;
             // Facing is set again from the boss transform's own x, after any emitter tilt above.
             Boss.Instance.Trans.eulerAngles = new Vector3(Boss.Instance.Trans.eulerAngles.x, vector2.x > Boss.Instance.transform.position.x ? 180 : 0, Boss.Instance.Trans.eulerAngles.z);
             if(m_CurDashSlashData.HideSpine)
@@ -1178,7 +1178,8 @@ public class BossPerformance_Aya : BossPerformanceBase
                     Vector2 normal = (end - start).normalized;
                     // Spacing is random within RandomDistanceRange, and the spawn count comes from
                     // the average spacing. For example, (1, 3) over 10 units gives 5 spawns.
-                    for (int c = 0; c < Vector2.Distance(currentPos, end) / averageRange; c++)
+                    float steps = Vector2.Distance(currentPos, end) / averageRange;
+                    for (int c = 0; c < steps; c++)
                     {
                         point.Add(currentPos);
                         inv.Add(currentTime);
@@ -1250,8 +1251,10 @@ public class BossPerformance_Aya : BossPerformanceBase
                     Vector2 currentPos = Boss.Instance.Trans.position;
                     float currentTime = 0;
                     Vector2 normal = (end - start).normalized;
-                    // This list gets ten extra random steps, so it is longer than the dash needs.
-                    float steps = Vector2.Distance(currentPos, end) / averageRange + 10;
+                    // This list gets ten extra random steps, so it is longer than the dash needs;
+                    // only the first count of them are spawned.
+                    float count = Vector2.Distance(currentPos, end) / averageRange;
+                    float steps = count + 10;
                     for (int c = 0; c < steps; c++)
                     {
                         point.Add(currentPos);
@@ -1261,7 +1264,7 @@ public class BossPerformance_Aya : BossPerformanceBase
                         currentPos += normal * randomD;
                     }
                     int pointIndex = 0;
-                    for (int j = 0; j < inv.Count; j++)
+                    for (int j = 0; j < count; j++)
                     {
                         DashClashTasks.Add(TimeManager.Timer.AddTimeTask((a) =>
                         {

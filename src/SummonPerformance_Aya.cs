@@ -549,7 +549,6 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                 // only spawned for the first dash of the sequence.
                 var dir = new Vector3(Mathf.Cos(angle1 * Mathf.PI / 180), Mathf.Sin(angle1 * Mathf.PI / 180)) * BaoQiDistance;
                 var effect = ToolFun.ShowEffect(BaoQi, Summon.中心点.position + dir);
-                first = false;
                 effect.transform.eulerAngles = new Vector3(effect.transform.eulerAngles.x, effect.transform.eulerAngles.y, angle1);
             }
             // The slash colliders are live only while the move tween runs, and are turned off
@@ -563,6 +562,7 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                 if (!DashSlashes[index].CreateEmitterOnlyFirst || first)
                     GameObject.Instantiate(DashSlashes[index].EnterEmitter).transform.position = Summon.中心点.position;
             }
+            first = false;
             Summon.transform.eulerAngles = new Vector3(Summon.transform.eulerAngles.x, endPoint.x > Summon.transform.position.x ? 180 : 0, Summon.transform.eulerAngles.z);
             if(m_CurDashSlashData.HideSpine)
                 Summon.Spine.Anim.GetComponent<MeshRenderer>().enabled = false;
@@ -959,7 +959,8 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                         var nowTime = 0f;
                         var dir = endPoint - startPoint;
                         var unitDir = dir.normalized;
-                        for (int j = 0; j < Vector2.Distance(d1, endPoint) / a1; j++)
+                        var spawnCount = Vector2.Distance(d1, endPoint) / a1;
+                        for (int j = 0; j < spawnCount; j++)
                         {
                             point.Add(d1);
                             time1.Add(nowTime);
@@ -1042,7 +1043,8 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                         var nowTime = 0f;
                         var dir = endPoint - startPoint;
                         var unitDir = dir.normalized;
-                        for (int j = 0; j < Vector2.Distance(d1, endPoint) / a1 + 10; j++)
+                        var spawnCount = Vector2.Distance(d1, endPoint) / a1;
+                        for (int j = 0; j < spawnCount + 10; j++)
                         {
                             point.Add(d1);
                             time1.Add(nowTime);
@@ -1051,7 +1053,7 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                             d1 += (Vector2)unitDir * distance;
                         }
                         int index1 = 0;
-                        for (int j = 0; j < time1.Count; j++)
+                        for (int j = 0; j < spawnCount; j++)
                         {
                             DashClashTasks.Add(TimeManager.Timer.AddTimeTask((a) =>
                             {
