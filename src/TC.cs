@@ -270,12 +270,6 @@ public class TC:TortabexMono
         if (Fade)
         {
             Tweens.Add(GetComponent<Image>().DOFade( 0, 0.25f).SetUpdate(Time.timeScale == 0));
-            if (Pause&& !PausePanel.Instance.gameObject.activeInHierarchy&&!FuKaDaoJuPanel.Instance.gameObject.activeInHierarchy)
-            {
-                // Time scale is restored only in the fade path, and only while the pause and item
-                // panels are not open.
-                Time.timeScale = 1;
-            }
             gameObject.transform.GetChild(0).gameObject.GetOrAddComponent<PanelFade>().FadeOut(HideTime,Pause,()=>
             {
                 this.DestroySafe(gameObject);
@@ -288,6 +282,11 @@ public class TC:TortabexMono
             });
         }
 
+        if (Pause&& !PausePanel.Instance.gameObject.activeInHierarchy&&!FuKaDaoJuPanel.Instance.gameObject.activeInHierarchy)
+        {
+            // Time scale is restored only while the pause and item panels are not open.
+            Time.timeScale = 1;
+        }
    
         // ExistTC stays true for 3 more frames after the hide starts.
         TimeManager.Timer.AddFrameTask((a) =>
@@ -372,7 +371,9 @@ public class TC:TortabexMono
             this.DestroySafe(m_Prefab);
             if (!String.IsNullOrEmpty(Prefabs[m_CurIndex]))
             {
-                m_Prefab = Instantiate(await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(DataMgr.AssetPathDic[Prefabs[m_CurIndex]],AssetLoadType.Temp), transform.GetChild(0));
+                GameObject asset = await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(DataMgr.AssetPathDic[Prefabs[m_CurIndex]],AssetLoadType.Temp);
+                this.DestroySafe(m_Prefab);
+                m_Prefab = Instantiate(asset, transform.GetChild(0));
                 m_Prefab.AddComponent<VideoCC>();
                 // Pages reached by paging mute direct audio track 0 of the video; the first page
                 // keeps its sound.
