@@ -85,7 +85,7 @@ public class TestRocket : MonoBehaviour
         Vector2 dir = Vector2.zero;
         if (Player.Instance != null)
         {
-            if (m_Target == null || m_Target.gameObject.activeInHierarchy)
+            if (m_Target == null || !m_Target.gameObject.activeInHierarchy)
             {
                 if (!m_IsFormEnmey && m_IsBullet)
                 {
@@ -144,14 +144,14 @@ public class TestRocket : MonoBehaviour
                 rate = 0;
                 rate2 = 0;
             }
-            if (Vector2.Distance(transform.position, m_Target.position) < 2)
+            else if (Vector2.Distance(transform.position, m_Target.position) < 2)
             {
                 rate = 0; 
                 rate2 = 0.5f;
             }
-            // This is not an else-if, so distances under 4 always end with rate2 = 1 and the
-            // branches for under 1 and under 2 have no effect.
-            if (Vector2.Distance(transform.position, m_Target.position) < 4)
+            // The branches form one else-if chain, so the nearest matching distance band sets
+            // the weights.
+            else if (Vector2.Distance(transform.position, m_Target.position) < 4)
             {
                 rate = 0; 
                 rate2 = 1;
