@@ -50,9 +50,9 @@ public class TextFlow : MonoBehaviour
 
     void Update()
     {
-        // Refreshes the stored text when the translation id changes, but not mid-scroll, so the
-        // rotated text is never stored as the original.
-        if (InitialId != m_Text.transId && !m_Flow)
+        // Refreshes the stored text when the translation id changes, also mid-scroll, so the
+        // new translation replaces the rotated text as the original.
+        if (InitialId != m_Text.transId)
         {
             InitialId = m_Text.transId;
             InitialStr = new string(m_Text.text.ToCharArray());
