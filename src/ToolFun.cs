@@ -943,9 +943,9 @@ public class ToolFun : MonoBehaviour
         else if (args[1 + containOwner].ToString() == "-")
         {
             var Remove = (T)ChangeType<T>(args[2 + containOwner]);
-            // This reads args[3 + containOwner] even when only the value was given. In condition
-            // calls that slot holds the trailing Sign, whose ToString is not "All".
-            if (args[3 + containOwner].ToString() == "All")
+            // args[3 + containOwner] is read only when present. In condition calls that slot
+            // holds the trailing Sign, whose ToString is not "All".
+            if (args.Length > 3 + containOwner && args[3 + containOwner].ToString() == "All")
             {
                 while (oldData.Contains(Remove))
                     oldData.Remove(Remove);
@@ -960,7 +960,7 @@ public class ToolFun : MonoBehaviour
             // This converts args[2] to T before the first/last/index branch is chosen, so an int
             // list given "first" reaches int.Parse with that word.
             var RemoveAt = (T)ChangeType<T>(args[2 + containOwner]);
-            if (args.Length > containOwner + 2 + end)
+            if (args[2 + containOwner].ToString() == "first" || args[2 + containOwner].ToString() == "last")
             {
                 if (args[2 + containOwner].ToString() == "first")
                     oldData.RemoveAt(0);
@@ -1025,9 +1025,9 @@ public class ToolFun : MonoBehaviour
         {
             var key = (K)ChangeType<K>(args[2 + containOwner]);
             V value = default(V);
-            // A value argument is present only past 3 + containOwner + 1. Without one, a string
+            // A value argument is present only past 3 + containOwner + end. Without one, a string
             // dictionary stores an empty string and other types store default(V).
-            if (args.Length > 3 + containOwner + 1)
+            if (args.Length > 3 + containOwner + end)
             {
                 value = (V)ChangeType<V>(args[3 + containOwner]);
             }
@@ -1711,6 +1711,14 @@ public class ToolFun : MonoBehaviour
         {
             return StringToColor(value.ToString());
         }
+        else if (typeof(T) == typeof(Color32))
+        {
+            if (value is Color32)
+                return value;
+            if (value is Color color)
+                return (Color32)color;
+            return (Color32)StringToColor(value.ToString());
+        }
         else if (typeof(T) == typeof(int))
         {
             return int.Parse(value.ToString()) as object;
@@ -2141,9 +2149,9 @@ public class ToolFun : MonoBehaviour
     {
         float oldRange = oldMax - oldMin;
         float newRange = newMax - newMin;
-        // value is not shifted by oldMin, so this is correct only when oldMin is 0. Example: 5 in
+        // value is shifted by oldMin before scaling. Example: 5 in
         // [0,10] mapped to [0,100] gives 50.
-        return newMin + (((value) / oldRange) * newRange);
+        return newMin + (((value - oldMin) / oldRange) * newRange);
     }
     /// <summary>
     /// 通过角度获取椭圆运动坐标
