@@ -273,6 +273,7 @@ public class TortabexButton : MonoBehaviour
     public virtual void UnClick(CallMode mode = CallMode.Other)
     {
         m_Clicked = false;
+        UnClickAction?.Invoke(mode);
         if (Other.ClickIcon != null)
         {
             Other.ClickIcon.SetActive(false);
