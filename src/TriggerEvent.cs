@@ -42,6 +42,8 @@ public class TriggerEvent : MonoBehaviour
 
     private float m_CD;
 
+    private int m_DelayVersion;
+
     private void Update()
     {
         // A LifeTime of 0 disables the countdown: m_LifeTime stays 0 and never drops below it.
@@ -85,8 +87,13 @@ public class TriggerEvent : MonoBehaviour
         // stays off until it ends.
         if (Delay != 0)
         {
+            int version = ++m_DelayVersion;
             Collider.enabled = false;
             await Task.Delay((int)(Delay * 1000));
+            if (this == null || version != m_DelayVersion || !isActiveAndEnabled)
+            {
+                return;
+            }
             Collider.enabled = true;
         }
     }
