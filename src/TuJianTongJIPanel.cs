@@ -632,6 +632,9 @@ public class TuJianTongJiPanel : PanelBase
                     // Returning to the grid resets the page label to page 1 of the role grid. It
                     // then reselects the cell that was open in the detail view.
                     m_CurTotalPageCount = (int)TotalPageCount.y;
+                    m_CurIndexBottom = 0;
+                    m_CurPageStartItemId = 0;
+                    UpdateRole();
                     CurPage.SetSpriteAsync("阶段数字1");
                     TotalPage.SetSpriteAsync("阶段数字" + m_CurTotalPageCount);
 
