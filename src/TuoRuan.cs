@@ -30,10 +30,18 @@ public class TuoRuan : MonoBehaviour
     private void FixedUpdate()
     {
         // Steps the angle by 0.1 until the next ellipse point lies at least Speed × fixedDeltaTime
-        // away. A positive Speed lowers the angle.
-        while (Vector2.Distance(Child.localPosition, ToolFun.GetArcPoint(A, B, m_Angle)) < Mathf.Abs(Time.fixedDeltaTime * Speed))
+        // away, or no further step would take it farther away. A positive Speed lowers the angle.
+        float step = Speed > 0 ? -0.1f : 0.1f;
+        float dist = Vector2.Distance(Child.localPosition, ToolFun.GetArcPoint(A, B, m_Angle));
+        while (dist < Mathf.Abs(Time.fixedDeltaTime * Speed))
         {
-            m_Angle += Speed > 0 ? -0.1f : 0.1f;
+            float next = Vector2.Distance(Child.localPosition, ToolFun.GetArcPoint(A, B, m_Angle + step));
+            if (next <= dist)
+            {
+                break;
+            }
+            m_Angle += step;
+            dist = next;
         }
         Child.localPosition = ToolFun.GetArcPoint(A, B, m_Angle);
     }
