@@ -98,13 +98,22 @@ public class UISpriteAnimation : MonoBehaviour
         }
     }
 
+    void Update()
+    {
+        // Fixed steps do not run at zero time scale, so unscaled playback ticks here instead.
+        if (Unscaled && Time.timeScale == 0)
+        {
+            FixedUpdate();
+        }
+    }
+
     void FixedUpdate()
     {
         if (!m_IsPlaying || FrameCount == 0)
         {
             return;
         }
-        // Unscaled mode measures wall-clock time between fixed steps instead of the scaled fixed
+        // Unscaled mode measures wall-clock time between ticks instead of the scaled fixed
         // step.
         if (Unscaled)
         {
