@@ -29,12 +29,14 @@ public class WuZi : MonoBehaviour
         yield return new WaitForSeconds(0.02f);
 
         GameObject warning = Instantiate(Warning);
-        // Every Ground hit overwrites the mark. If none is hit, the warning keeps its prefab
+        // The nearest Ground hit sets the mark. If none is hit, the warning keeps its prefab
         // position and hitPoint stays zero, so Active lands at y 0.65.
+        bool groundFound = false;
         Physics2D.RaycastAll(transform.position, Vector2.down).ForEach(hit =>
         {
-            if (hit.collider.tag == "Ground")
+            if (!groundFound && hit.collider.tag == "Ground")
             {
+                groundFound = true;
                 warning.transform.position = new Vector3(transform.position.x, hit.point.y + 0.4f);
                 hitPoint = hit.point;
             }
