@@ -95,16 +95,23 @@ public class SanReZhuangZhi : TortabexMono
         // The Inspector value of m_HP is kept as the maximum so Show can refill HP to it each time
         // the unit reappears.
         m_MaxHp = m_HP;
+        if (ZZZMgr.Instance != null && !ZZZMgr.Instance.Items.Contains(this))
+        {
+            AddSlot(null);
+            Weight = ZZZMgr.Instance.InitWeight;
+        }
     }
 
     /// <summary>
-    /// Handler for the AddSlot event: adds this unit to ZZZMgr.Items and clears its dead, shown,
-    /// effect and sound state. Nothing here stops the same unit from being added twice if the event
-    /// is raised more than once.
+    /// Handler for the AddSlot event: adds this unit to ZZZMgr.Items once and clears its dead,
+    /// shown, effect and sound state.
     /// </summary>
     private object AddSlot(object[] arg)
     {
-        ZZZMgr.Instance.Items.Add(this);
+        if (!ZZZMgr.Instance.Items.Contains(this))
+        {
+            ZZZMgr.Instance.Items.Add(this);
+        }
         IsDie = false;
         IsShow = false;
         if (Bomb != null)

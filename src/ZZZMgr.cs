@@ -111,8 +111,8 @@ public class ZZZMgr : MonoBehaviour
         EventMgr.RegisterEvent(EventName.SanReZhuangZhiT, SanReZhuangZhiTEvent);
         #endregion
         
-        // Each slot adds itself to Slots when this fires, so slots whose Start has not run yet are
-        // not collected.
+        // Each slot and heat sink that has started adds itself when this fires; one that starts
+        // later adds itself from its own Start.
         EventMgr.ExecuteEvent(EventName.AddSlot);
         
         // Items is filled before Start runs, otherwise this reset has nothing to act on.
@@ -701,6 +701,10 @@ public class ZZZSlot : MonoBehaviour
     {
         EventMgr.RegisterEvent(EventName.AddSlot, AddSlot);
         EventMgr.RegisterEvent(EventName.BossDes, DesChild);
+        if (ZZZMgr.Instance != null)
+        {
+            AddSlot(null);
+        }
     }
 
     private void Update()
@@ -710,7 +714,10 @@ public class ZZZSlot : MonoBehaviour
 
     private object AddSlot(object[] arg)
     {
-        ZZZMgr.Instance.Slots.Add(this);
+        if (!ZZZMgr.Instance.Slots.Contains(this))
+        {
+            ZZZMgr.Instance.Slots.Add(this);
+        }
         return null;
     }
     
