@@ -213,7 +213,7 @@ public class BossStageBase : MonoBehaviour
         {
             if (OnlyRandomOne)
             {
-                yield return StartCoroutine(AAAA());
+                yield return StartCoroutine(BeforeSkill());
                 m_CurrentSkill = StartSkills[UnityEngine.Random.Range(0, StartSkills.Count)];
                 // Rerolls until a usable skill is found, waiting one frame between tries.
                 while (!m_CurrentSkill.IsUsable())
@@ -243,7 +243,7 @@ public class BossStageBase : MonoBehaviour
             {
                 foreach (var item in StartSkills)
                 {
-                    yield return StartCoroutine(AAAA());
+                    yield return StartCoroutine(BeforeSkill());
                     if (item.IsUsable())
                     {
                         m_CurrentSkill = item;
@@ -325,15 +325,15 @@ public class BossStageBase : MonoBehaviour
                 int index = 0;
                 var randomList = new List<int>();
                 // This loop never ends by itself; it only stops when Exit calls StopAllCoroutines.
-                // If no skill is usable and AAAA yields nothing, it spins without yielding and
-                // freezes the frame.
+                // If no skill is usable and BeforeSkill yields nothing, it spins without yielding
+                // and freezes the frame.
                 while (LoopSkills != null && LoopSkills.Count > 0)
                 {
                     if (Random && index == 0)
                     {
                         randomList = randomList = ToolFun.GetRandomIndexList(LoopSkills.Count);
                     }
-                    yield return StartCoroutine(AAAA());
+                    yield return StartCoroutine(BeforeSkill());
                     // With Random set, randomList is a shuffled permutation rebuilt each time
                     // index wraps to 0; without it, skills play in list order.
                     if (LoopSkills[Random ? randomList[index] : index].IsUsable())
@@ -413,7 +413,7 @@ public class BossStageBase : MonoBehaviour
                                 used.Add(LoopSkillGroups[Random ? randomList[index] : index]);
                                 var m_CurSkills = LoopSkillGroups[Random ? randomList[index] : index].BossSkills;
 
-                                yield return StartCoroutine(AAAA());
+                                yield return StartCoroutine(BeforeSkill());
                                 // m_OldIndex is shared with the plain loop list and here only
                                 // gates the group's StartSkill, so a repeated random index skips
                                 // the opener but still runs BossSkills.
@@ -451,7 +451,7 @@ public class BossStageBase : MonoBehaviour
                                 // Group skills always play in list order, whatever Random says.
                                 foreach (var item in m_CurSkills)
                                 {
-                                    yield return StartCoroutine(AAAA());
+                                    yield return StartCoroutine(BeforeSkill());
                                     if (item.IsUsable())
                                     {
                                         m_CurrentSkill = item;
@@ -624,7 +624,7 @@ public class BossStageBase : MonoBehaviour
     /// Hook called before each skill; by default it does nothing. Subclasses can override it to add
     /// waits.
     /// </summary>
-    public virtual IEnumerator AAAA()
+    public virtual IEnumerator BeforeSkill()
     {
         yield break;
     }

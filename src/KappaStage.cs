@@ -99,7 +99,7 @@ public class KappaStage : BossStageBase
         return null;
     }
 
-    public override IEnumerator AAAA()
+    public override IEnumerator BeforeSkill()
     {
         BossSkillBase skill = null;
         // Priority order: a burst toggle when CurCD is used up, else a special skill once its CD
@@ -149,7 +149,7 @@ public class KappaStage : BossStageBase
             yield return StartCoroutine(m_CurrentSkill.Exit(true));
             yield return new WaitForSeconds(m_CurrentSkill.SkillAfterDelay);
             // Recurses to pick the next skill; the chain stops only when no skill is chosen.
-            yield return StartCoroutine(AAAA());
+            yield return StartCoroutine(BeforeSkill());
         }
     }
 

@@ -68,7 +68,7 @@ public class NewBossStageBase : BossStageBase
                     if (ToolFun.ExecuteJudgeEvents(BreakDatas[i].BreakCondition))
                     {
                         CanBreak = false;
-                        // Zeroing SkillTime ends the wait loop in AAAA early.
+                        // Zeroing SkillTime ends the wait loop in BeforeSkill early.
                         Boss.Instance.SkillTime = 0;
                         Boss.Instance.SkipSkillAfterDelay = true;
                         ToolFun.ExecuteEvents(BreakDatas[i].BreakEvent);
@@ -88,9 +88,9 @@ public class NewBossStageBase : BossStageBase
     /// <summary>
     /// Priority: forced special skill (99 picks at random), then rage toggle when CurCD &lt;= 0,
     /// then the special pool when its CD is out. If no skill is picked, the loop ends. Each skill
-    /// restarts AAAA as a nested coroutine.
+    /// restarts BeforeSkill as a nested coroutine.
     /// </summary>
-    public override IEnumerator AAAA()
+    public override IEnumerator BeforeSkill()
     {
         BossSkillBase skill = null;
         if (Boss.Instance.SpecialSkillIndex != -1)
@@ -152,7 +152,7 @@ public class NewBossStageBase : BossStageBase
             yield return StartCoroutine(m_CurrentSkill.Exit());
             yield return new WaitForSeconds(m_CurrentSkill.SkillAfterDelay);
             //进入下一个技能
-            yield return StartCoroutine(AAAA());
+            yield return StartCoroutine(BeforeSkill());
         }
     }
 

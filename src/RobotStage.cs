@@ -640,7 +640,7 @@ public class RobotStage : BossStageBase
     /// next. The chain ends only when no branch matches. Each branch's order matters: an earlier
     /// match shadows every later one in the same pass.
     /// </summary>
-    public override IEnumerator AAAA()
+    public override IEnumerator BeforeSkill()
     {
         print("进入AAAAA");
         BossSkillBase aSkill = null;
@@ -718,7 +718,7 @@ public class RobotStage : BossStageBase
             // skills from overlapping.
             yield return StartCoroutine(m_CurrentSkill.Exit());
             yield return new WaitForSeconds(m_CurrentSkill.SkillAfterDelay);
-            yield return StartCoroutine(AAAA());
+            yield return StartCoroutine(BeforeSkill());
         }
     }
 }

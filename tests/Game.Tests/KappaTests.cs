@@ -67,9 +67,9 @@ public class KappaTests
         player.CurHP = 9;
         float hp = player.CurHP;
         var performance = (BossPerformance_Cappa)Boss.Instance.Performance;
-        // The burst (KappaStage.AAAA with CurCD 0 picks KappaConfig's EnterBaoQiSkill) shows her aura;
-        // in it the dash skill (Fly) jumps into the air and DashSlash1 dashes at the player, slamming
-        // the ground by him and leaving its ground emitter.
+        // The burst (KappaStage.BeforeSkill with CurCD 0 picks KappaConfig's EnterBaoQiSkill) shows
+        // her aura; in it the dash skill (Fly) jumps into the air and DashSlash1 dashes at the player,
+        // slamming the ground by him and leaving its ground emitter.
         Assert.True(FrameLoop.RunUntil(() => KappaConfig.Instance.BaoQiState == 1 && Boss.Instance.Effects[0].activeSelf, 5f));
         Assert.True(FrameLoop.RunUntil(() => performance.m_DashClashing && Boss.Instance.transform.position.y > 0, 6f));
         Assert.True(FrameLoop.RunUntil(() => GameObject.Find("砸地发射器(Clone)") != null, 6f));
