@@ -331,7 +331,7 @@ public class BossStageBase : MonoBehaviour
                 {
                     if (Random && index == 0)
                     {
-                        randomList = randomList = ToolFun.GetRandomIndexList(LoopSkills.Count);
+                        randomList = ToolFun.GetRandomIndexList(LoopSkills.Count);
                     }
                     yield return StartCoroutine(BeforeSkill());
                     // With Random set, randomList is a shuffled permutation rebuilt each time
@@ -394,7 +394,7 @@ public class BossStageBase : MonoBehaviour
                     }
                     if (Random && index == 0)
                     {
-                        randomList = randomList = ToolFun.GetRandomIndexList(LoopSkillGroups.Count);
+                        randomList = ToolFun.GetRandomIndexList(LoopSkillGroups.Count);
                     }
                     // m_OldGroupIndex blocks the last group from opening the next shuffled pass,
                     // unless it is the only group.
