@@ -156,8 +156,8 @@ Offset_Y != 0 ? Offset_Y : CameraFollow.Instance.FollowOffset.y, 0);
 	{
 		if (!GameManager.Instance.CloseNew)
 		{
-			// Ends the skill once the boss has moved to another stage, or when the stage duration
-			// has ended while this skill is still running.
+			// Exit is a coroutine; calling it without StartCoroutine only builds the iterator and
+			// runs none of its body. The stage's Exit ends the running skill.
 			if (Stage != Boss.Instance.CurrentStageIndex || (!Boss.Instance.StageDuration && m_Duration))
 			{
 				Exit();//技能结束
