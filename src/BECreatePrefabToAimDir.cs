@@ -5,6 +5,7 @@ using UnityEngine;
 public class BECreatePrefabToAimDir : BaseBuffEffect
 {
     GameObject _tempGo;
+    bool _removed;
     public BECreatePrefabToAimDir(string[] param)
     {
         Param = param;
@@ -15,23 +16,30 @@ public class BECreatePrefabToAimDir : BaseBuffEffect
         base.OnAdd();
         var prefabGo = await BaseSingleTon<AssetManager>.Instance.LoadAssetAsync<GameObject>(
             DataMgr.AssetPathDic[Param[2]], AssetLoadType.Temp);
+        if (_removed)
+        {
+            return;
+        }
         
         _tempGo = Object.Instantiate(prefabGo);
         
         #region 指定方向
         // The player's aim angle in degrees is used both for rotation and for the offset
-        // direction.
+        // direction. If the angle equals the default marker, it falls back to 180 or 0, depending
+        // on whether the player's y rotation is 0.
         float dir = Player.Instance.GetAngle(0);
+        if (dir == DefaultDef.Float)
+        {
+            dir = Player.Transform.eulerAngles.y == 0 ? 180 : 0;
+        }
         CenterPoint centerPoint = this.BaseBuff.Owner.Mono.GetComponentInChildren<CenterPoint>();
         Vector3 pos = centerPoint != null ? centerPoint.transform.position : this.BaseBuff.Owner.Mono.transform.position;
 
-        // With no fifth parameter, the prefab turns to face the aim. If the angle equals the
-        // default marker, it falls back to 180 or 0, depending on whether the player's y rotation
-        // is 0.
+        // With no fifth parameter, the prefab turns to face the aim.
         if (Param.Length < 5)
         {
             _tempGo.transform.eulerAngles = new Vector3(_tempGo.transform.eulerAngles.x, _tempGo.transform.eulerAngles.y, 
-                dir == DefaultDef.Float ? (Player.Transform.eulerAngles.y == 0 ? 180 : 0) : dir);
+                dir);
         }
         
         // Offset on the XY plane at distance Param[3]. For an angle of 90 and a distance of 2, the
@@ -43,6 +51,7 @@ public class BECreatePrefabToAimDir : BaseBuffEffect
 
     public override void OnRemove()
     {
+        _removed = true;
         if (_tempGo != null)
         {
             Object.Destroy(_tempGo);

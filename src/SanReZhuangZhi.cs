@@ -95,16 +95,23 @@ public class SanReZhuangZhi : TortabexMono
         // The Inspector value of m_HP is kept as the maximum so Show can refill HP to it each time
         // the unit reappears.
         m_MaxHp = m_HP;
+        if (ZZZMgr.Instance != null && !ZZZMgr.Instance.Items.Contains(this))
+        {
+            AddSlot(null);
+            Weight = ZZZMgr.Instance.InitWeight;
+        }
     }
 
     /// <summary>
-    /// Handler for the AddSlot event: adds this unit to ZZZMgr.Items and clears its dead, shown,
-    /// effect and sound state. Nothing here stops the same unit from being added twice if the event
-    /// is raised more than once.
+    /// Handler for the AddSlot event: adds this unit to ZZZMgr.Items once and clears its dead,
+    /// shown, effect and sound state.
     /// </summary>
     private object AddSlot(object[] arg)
     {
-        ZZZMgr.Instance.Items.Add(this);
+        if (!ZZZMgr.Instance.Items.Contains(this))
+        {
+            ZZZMgr.Instance.Items.Add(this);
+        }
         IsDie = false;
         IsShow = false;
         if (Bomb != null)
@@ -378,8 +385,9 @@ public class SanReZhuangZhi : TortabexMono
         }
         #endregion
         #region 散热装置
-        // Hiding counts down every frame, even while the unit is dead or hidden.
+        // Hiding and the hit cooldown count down every frame, even while the unit is dead or hidden.
         Hiding -= Time.deltaTime;
+        CurHitCD -= Time.deltaTime;
         if (IsDie)
         {
             return;
@@ -530,10 +538,12 @@ public class SanReZhuangZhi : TortabexMono
         {
             collision.GetComponentInParent<Bullet>().OnHit(collision.GetComponentInParent<Bullet>().transform.position, null);
             HP--;
+            if (CurHitCD <= 0) CurHitCD = HitCD;
         }
         else if (collision.tag == TagEnum.EnemyClone.ToString() || collision.tag == TagEnum.EnemyClone1.ToString() || collision.tag == TagEnum.BossCore.ToString())
         {
             HP--;
+            if (CurHitCD <= 0) CurHitCD = HitCD;
         }
     }
     #endregion

@@ -38,6 +38,12 @@ namespace DG.Tweening
             return t.SetLoops(loops);
         }
 
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            if (t != null) t.target = target;
+            return t;
+        }
+
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t != null) t.onComplete = action;
@@ -52,7 +58,13 @@ namespace DG.Tweening
         {
             if (t == null || !t.active) return;
             if (complete && !t.isComplete) t.Finish();
-            t.active = false;
+            t.Killed();
+        }
+
+        /// <summary>Goes to the end, calls onComplete and kills the tween.</summary>
+        public static void Complete(this Tween t)
+        {
+            if (t != null && t.active && !t.isComplete) t.Finish();
         }
 
         public static T Pause<T>(this T t) where T : Tween
@@ -66,6 +78,8 @@ namespace DG.Tweening
             if (t != null && t.active && !t.isComplete) t.isPlaying = true;
             return t;
         }
+
+        public static bool IsActive(this Tween t) => t != null && t.active;
 
         public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
 
