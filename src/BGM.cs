@@ -33,7 +33,8 @@ public class BGM : TortabexMono
     /// </summary>
     private List<Tween> m_Tweens = new List<Tween>();
     /// <summary>
-    /// Tweens started by the latest track change; a new change completes them before starting its own.
+    /// Tweens started by the latest track change; a new change completes them before starting its
+    /// own.
     /// </summary>
     private List<Tween> m_TrackTweens = new List<Tween>();
 

@@ -90,8 +90,8 @@ public class BulletPropertyTrackingComp_1 : BaseBulletPropertyComp
             var distance = 9999999f;
             foreach (var enemy in BaseSingleTon<BattleManager>.Instance.EnemyDict.Values)
             {
-                // Boss parts qualify whenever the boss is targetable, not a ghost, and inside its trace range or
-                // has none; IsBoss is not checked here.
+                // Boss parts qualify whenever the boss is targetable, not a ghost, and inside its
+                // trace range or has none; IsBoss is not checked here.
                 if (enemy.Self.GetComponentInParent<Boss>() == null 
                     || (Boss.Instance.AsTarget 
                         && !Boss.Instance.Ghost

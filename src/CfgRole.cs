@@ -149,8 +149,8 @@ public class CfgRole
     }
 
     /// <summary>
-    /// Reads every data row with enough columns into _configs without clearing earlier entries. When ids repeat, the
-    /// first row kept wins and later rows with that id are dropped silently.
+    /// Reads every data row with enough columns into _configs without clearing earlier entries.
+    /// When ids repeat, the first row kept wins and later rows with that id are dropped silently.
     /// </summary>
     public void Load()
     {

@@ -547,10 +547,7 @@ public class LaserEmitter : EmitterA
         base.Update();
         if (_durationEffect == null) return;
         //追踪目标时
-        if (laserEmitterData.needTrackTarget &&
-            TargetBuffer.TargetTransStack.ContainsKey(_targetId) &&
-            TargetBuffer.TargetTransStack[_targetId] != null &&
-            TargetBuffer.TargetTransStack[_targetId].Count > 0)
+        if (laserEmitterData.needTrackTarget && TargetBuffer.GetTarget(_targetId) != null)
         {
             var target = TargetBuffer.TargetTransStack[_targetId].Peek();
             // trakingOffset shifts the aim point away from the target's own position.

@@ -14,6 +14,6 @@ namespace DG.Tweening
             new Tweener<Color>(getter, setter, endValue, duration, TweenManager.Lerp);
 
         /// <summary>Kills every tween whose target is the given object.</summary>
-        public static void Kill(object target, bool complete = false) => TweenManager.KillTarget(target, complete);
+        public static void Kill(object target) => TweenManager.KillTarget(target);
     }
 }

@@ -171,10 +171,10 @@ namespace DG.Tweening
 
         internal static void Add(Tween tween) => tweens.Add(tween);
 
-        internal static void KillTarget(object target, bool complete)
+        internal static void KillTarget(object target)
         {
             foreach (Tween t in tweens.ToArray())
-                if (t.target == target) t.Kill(complete);
+                if (t.target == target) t.Killed();
         }
 
         static void Step(bool fixedStep)
