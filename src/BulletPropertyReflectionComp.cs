@@ -91,10 +91,11 @@ public class BulletPropertyReflectionComp : BaseBulletPropertyComp, ICanBeHit
         else
         {
             // A moving rigidbody keeps its velocity, flipped per axis and scaled by
-            // GravityReflectFactor; y is always negated, and x is kept for the horizontal cases.
+            // GravityReflectFactor; the horizontal cases negate y and keep x, as the angle branch
+            // does, and ReflectionWallH negates x and keeps y.
             var vel = bullet.Rigidbody2D.velocity;
             var horizonSign = isHorizon ? 1 : -1;
-            var verticalSign = -1;
+            var verticalSign = isHorizon ? -1 : 1;
             bullet.Rigidbody2D.velocity = new Vector2(horizonSign * vel.x * data.GravityReflectFactor.x,
                 verticalSign * vel.y * data.GravityReflectFactor.y);
         }
