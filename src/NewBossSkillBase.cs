@@ -77,7 +77,7 @@ public class NewBossSkillBase : BossSkillBase
 
     public override IEnumerator Exit(bool stopAllCoroutines = true, bool stageEnd = false)
     {
-        ((Boss.Instance.Stages[Boss.Instance.CurrentStageIndex] as NewBossStageBase)).CurSpecialSkillCD += SpecialSkill ? 0 : 1;
+        ((Boss.Instance.Stages[Boss.Instance.CurrentStageIndex] as NewBossStageBase)).CurSpecialSkillCD -= SpecialSkill ? 0 : 1;
         return base.Exit(stopAllCoroutines, stageEnd);
     }
 

@@ -97,6 +97,10 @@ public class NewBossTests
             }
             else
             {
+                // An ordinary skill's exit (its end event spends a CD) counts the special-skill CD
+                // down, so with a CD of 0 it stays at 0 or below.
+                Assert.True(FrameLoop.RunUntil(() => stage.CurCD < 2, 10f));
+                Assert.True(stage.CurSpecialSkillCD <= 0);
                 ShootAt(reimu.中心点, () => reimu.Die, 10f);
             }
         }
