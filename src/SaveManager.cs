@@ -253,14 +253,15 @@ public class SaveManager : BaseSingleTon<SaveManager>
 		}
 		catch (Exception ex)
 		{
-			// Any failure while parsing deletes all four main files and reloads from Copy. The
-			// only4 flag is passed on, but it is ignored on a copy read.
+			// Any failure while parsing deletes the four files being read and reloads from Copy:
+			// the main files first, then, if Copy fails too, its own files, so that read finds
+			// none and starts empty. The only4 flag is passed on, but it is ignored on a copy read.
 			Debug.LogWarning("解析存档出错:" + ex.ToString());
 			Debug.LogWarning("使用备份存档");
-			File.Delete(Path.Combine(Application.persistentDataPath, "Save1.xml"));
-			File.Delete(Path.Combine(Application.persistentDataPath, "Save2.xml"));
-			File.Delete(Path.Combine(Application.persistentDataPath, "Save3.xml"));
-			File.Delete(Path.Combine(Application.persistentDataPath, "Save4.xml"));
+			File.Delete(Path.Combine(Application.persistentDataPath, text + "Save1.xml"));
+			File.Delete(Path.Combine(Application.persistentDataPath, text + "Save2.xml"));
+			File.Delete(Path.Combine(Application.persistentDataPath, text + "Save3.xml"));
+			File.Delete(Path.Combine(Application.persistentDataPath, text + "Save4.xml"));
 			LoadPlayerData(readCopy: true, only4);
 			return;
 		}
@@ -506,7 +507,7 @@ public class Save1Data
 		// again.
 		set
 		{
-			m_TaskStates.Clear();
+			m_TaskStates = new List<KV>();
 			value.ForEach(delegate(KeyValuePair<int, int> a)
 			{
 				m_TaskStates.Add(new KV
