@@ -180,12 +180,11 @@ public class SummonStageBase : MonoBehaviour
                     }
                     List<SummonSkillBase> list = LoopSkillGroups[Random ? indexList[randomListIndex] : randomListIndex].SummonSkills;
 
+                    // The group index moves on once per group, so each group runs once per pass.
+                    randomListIndex = (randomListIndex + 1) % LoopSkillGroups.Count;
                     foreach (SummonSkillBase summonSkillBase in list)
                     {
                         m_CurrentSkill = summonSkillBase;
-                        // The group index moves on for each skill inside the group, not once per
-                        // group, so groups of more than one skill shift which group comes next.
-                        randomListIndex = (randomListIndex + 1) % LoopSkillGroups.Count;
                         float extraTime = m_CurrentSkill.GetExtraTime();
                         m_CurrentSkill.Enter();
                         Summon.SkillTime = m_CurrentSkill.TotalDurationTime + Summon.PreheatTimeUsed + extraTime;
