@@ -545,8 +545,8 @@ public class BossStageBase : MonoBehaviour
         // should need a later frame.
         StopAllCoroutines();
         Boss.Instance.Performance.Close(true);
-        // m_Duration stays true here; a new Enter sets it again.
-        m_Duration = true;
+        // m_Duration ends with the stage; a new Enter sets it again.
+        m_Duration = false;
     }
 
     public virtual IEnumerator MoveToFirstPoint()
