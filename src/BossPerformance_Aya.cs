@@ -1041,8 +1041,8 @@ public class BossPerformance_Aya : BossPerformanceBase
         Data data = SlashDatas[index];
         if (data.FlashToStartPoint)
         {
-            // With a non-zero StartPoint the flash goes to StartPoints[0]. Otherwise it goes to
-            // StartPoint. The flash is skipped when the boss is already within 0.5 units.
+            // The flash goes to StartPoints[0] whether or not StartPoint is set, and is skipped
+            // when the boss is already within 0.5 units.
             if (data.StartPoint != Vector2.zero)
             {
                 if (Vector2.Distance(Boss.Instance.Trans.position, data.StartPoints[0]) > 0.5)
@@ -1052,9 +1052,9 @@ public class BossPerformance_Aya : BossPerformanceBase
             }
             else
             {
-                if (Vector2.Distance(Boss.Instance.Trans.position, data.StartPoint) > 0.5)
+                if (Vector2.Distance(Boss.Instance.Trans.position, data.StartPoints[0]) > 0.5)
                 {
-                    yield return StartCoroutine((Boss.Instance.Stages[Boss.Instance.CurrentStageIndex].m_CurrentSkill as AyaSkill).Flash(data.StartPoint));
+                    yield return StartCoroutine((Boss.Instance.Stages[Boss.Instance.CurrentStageIndex].m_CurrentSkill as AyaSkill).Flash(data.StartPoints[0]));
                 }
             }
             

@@ -811,8 +811,8 @@ public class SummonPerformance_Aya : SummonPerformanceBase
         {
             var data = SlashDatas[index];
             // When FlashToStartPoint is set, the boss first flashes to the start, unless it is
-            // already within 0.5 units. A non-zero StartPoint makes StartPoints[0] the target;
-            // otherwise StartPoint is used.
+            // already within 0.5 units. The target is StartPoints[0] whether or not StartPoint
+            // is set.
             if(data.FlashToStartPoint)
             {
                 if (data.StartPoint != Vector2.zero)
@@ -822,9 +822,9 @@ public class SummonPerformance_Aya : SummonPerformanceBase
                         yield return StartCoroutine((Summon.Stages[Summon.CurrentStageIndex].m_CurrentSkill as SummonAyaSkill).Flash(data.StartPoints[0]));
                     }
                 }
-                else if (Vector2.Distance(Summon.transform.position, data.StartPoint) > 0.5f)
+                else if (Vector2.Distance(Summon.transform.position, data.StartPoints[0]) > 0.5f)
                 {
-                    yield return StartCoroutine((Summon.Stages[Summon.CurrentStageIndex].m_CurrentSkill as SummonAyaSkill).Flash(data.StartPoint));
+                    yield return StartCoroutine((Summon.Stages[Summon.CurrentStageIndex].m_CurrentSkill as SummonAyaSkill).Flash(data.StartPoints[0]));
                 }
             }
             if (!string.IsNullOrEmpty(data.XuliAnimName))

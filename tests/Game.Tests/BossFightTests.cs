@@ -150,10 +150,18 @@ public class BossFightTests
         Assert.IsType<BossPerformance_Aya>(Boss.Instance.Performance);
         Assert.NotNull(AyaConfig.Instance);
         var fight = new Fight();
-        Assert.True(fight.ShootUntil(AtHub, 60f, "射命丸文_分身"));
+        bool atOrigin = false;
+        Assert.True(fight.ShootUntil(() =>
+        {
+            atOrigin |= Boss.Instance != null && ((Vector2)Boss.Instance.Trans.position).magnitude < 0.5f;
+            return AtHub();
+        }, 60f, "射命丸文_分身"));
         Assert.Equal(new[] { 0, 1, 2 }, fight.Stages);
         Assert.True(fight.Hit);
         Assert.Contains("射命丸文_分身", fight.Seen);
+        // Her sweep (横扫) flashes to its first start point, never to the origin its unset
+        // StartPoint holds.
+        Assert.False(atOrigin);
         AssertCleared(4, 5);
     });
 
